@@ -1,0 +1,23 @@
+using MelnoMex.BelvoVio.Client.App.Matter.Events;
+using MelnoMex.BelvoVio.Client.App.Matter.Events.TenantEvents;
+
+namespace MelnoMex.BelvoVio.Interfaces.Data.Sync.Events
+{
+    /// <summary>
+    /// StaffCode hides the base property. The constructor sets only this one, so the base StaffCode
+    /// stays null.
+    /// </summary>
+    public class StaffFiredEvent : StaffDomainEvent
+    {
+        public string StaffCode { get; private set; }
+
+        public StaffFiredEvent() : base(null)
+        {
+        }
+
+        public StaffFiredEvent(string tenant, string staffCode) : base(tenant)
+        {
+            StaffCode = staffCode;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using MelnoMex.BelvoVio.Client;
+
+namespace MelnoMex.BelvoVio.Domain.Data
+{
+    public abstract class RvAggRootDynamicApply : RvAggregateRoot
+    {
+        protected RvAggRootDynamicApply()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelvoVio.Annotations
+{
+    public enum AssertionConditionType
+    {
+        /// <summary>
+        /// The values are explicit, so reordering members does not change them.
+        /// </summary>
+        IS_TRUE = 0, 
+        IS_FALSE = 1, 
+        IS_NULL = 2, 
+        IS_NOT_NULL = 3, 
+    }
+}

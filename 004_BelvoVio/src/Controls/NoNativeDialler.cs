@@ -1,0 +1,17 @@
+using BelvoVio.Features.Phone;
+using System;
+using System.Reactive;
+
+namespace BelvoVio.Controls
+{
+public class NoNativeDialler : IDialNumbers
+{
+    /// <summary>
+    /// Both arguments are ignored and no call is placed; the result is built from a null duration.
+    /// </summary>
+    public IObservable<TimeSpan?> Call(string phoneNumber, bool useSkype)
+    {
+        return default(TimeSpan?).ToObservable();
+    }
+  }
+}

@@ -1,0 +1,38 @@
+using System.Linq;
+using BelvoVio.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BelvoVio.Features.BelvoVio_Mobile.Parties
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PartyNotesPage : ContentPage
+    {
+        public PartyNotesPage()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            var context = BindingContext as PartyNotesPageModel;
+            context.Messages.CollectionChanged += (sender, e) =>
+            {
+                // The list is rotated 180 degrees, so the first message sits at the bottom. An
+                // empty collection skips scrolling.
+                var mostRecentMessage = context.Messages.FirstOrDefault();
+                if (mostRecentMessage != null)
+                    listView.ScrollTo(mostRecentMessage, ScrollToPosition.Start, true);
+            };
+            base.OnAppearing();
+        }
+
+        private void ListView_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            // Clearing the selection raises ItemSelected again with null, which this check
+            // ignores.
+            if (e.SelectedItem != null)
+                listView.SelectedItem = null;
+        }
+    }
+};

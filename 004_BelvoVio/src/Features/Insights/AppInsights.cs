@@ -1,0 +1,10 @@
+namespace BelvoVio.Features.Insights
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class AppInsights
+    {
+
+    }
+}

@@ -1,0 +1,21 @@
+using System.Reactive.Linq;
+using BelvoVio.Features.Navigation.Pages;
+using Rxns.Interfaces;
+using Rxns.Reactive;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Acr.UserDialogs;
+
+namespace BelvoVio.Features.Settings
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChangePasswordPage : RvPopupPage
+    {
+        public ChangePasswordPage()
+        {
+            // Password fields and SaveCommand bind to a BindingContext this constructor never
+            // sets.
+            InitializeComponent();
+        }
+    }
+}

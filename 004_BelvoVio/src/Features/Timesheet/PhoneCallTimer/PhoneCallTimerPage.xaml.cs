@@ -1,0 +1,15 @@
+using BelvoVio.Features.Navigation.Pages;
+using BelvoVio.ViewModels.Timesheet.PhoneCallTimer;
+
+namespace BelvoVio.Features.Timesheet.PhoneCallTimer
+{
+   public partial class PhoneCallTimerPage : RvContentPage
+   {
+      public PhoneCallTimerPage()
+      {
+         // Builds the dialler, which pushes its MakeCallCommand back into the view model
+         // (OneWayToSource).
+         InitializeComponent();
+      }
+   }
+}

@@ -1,0 +1,15 @@
+using BelvoVio.Features.Navigation.Pages;
+using BelvoVio.ViewModels.Timesheet.PhoneCallTimer;
+
+namespace BelvoVio.Features.Timesheet.PhoneCallTimer
+{
+   public partial class PhoneCallTimerTabbedPage : RvTabbedPage
+	{
+		public PhoneCallTimerTabbedPage()
+		{
+			// The tabs and the selected page bind to the view model, and the selection syncs both
+			// ways.
+			InitializeComponent();
+		}
+	}
+}

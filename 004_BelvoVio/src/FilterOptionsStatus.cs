@@ -1,0 +1,9 @@
+/// <summary>
+/// Declared in the global namespace. All is zero and is the default value.
+/// </summary>
+public enum FilterOptionsStatus
+{
+    All,
+    Current,
+    Complete
+}

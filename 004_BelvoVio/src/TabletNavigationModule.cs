@@ -1,0 +1,22 @@
+using Xamarin.Forms;
+using mvvm = BelvoVio.MvvmNavigation;
+using MelnoMex.Common.Client.Extensions.System;
+using BelvoVio.Features.Matters;
+using BelvoVio.Features.Timesheet.Details;
+using Autofac;
+
+namespace BelvoVio
+{
+    /// <summary>
+    /// Registers nothing. BelvoVioConnectModule loads PhoneNavigationModule, not this one.
+    /// </summary>
+    public class TabletNavigationModule : Module
+    {
+        protected override void Load (ContainerBuilder cb) {
+
+            
+
+            base.Load (cb);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Android.App;
+using Android.Content;
+
+namespace Belvovio.Droid.Common
+{
+    /// <summary>
+    /// Result of a screen started for a result.
+    /// </summary>
+    public class ActivityResult
+    {
+        public int REturnCode { get; set; }
+        public Result Outcome { get; set; }
+        public Intent Sender { get; set; }
+    }
+}
