@@ -207,7 +207,7 @@ namespace BelvoVio.Droid
                     AppHost.Instance,
                     new DroidPlatformModule(
                         Acr.UserDialogs.UserDialogs.Instance,
-                        this
+                        new Services.ActivityContext(StartActivity, StartActivityForResult, _activityResults, RequestPermissions, _permissionResults, ContentResolver, RegisterReceiver)
                     ),
                     cb =>
                     {

@@ -2,6 +2,7 @@ using System.Globalization;
 using Android.Content.Res;
 using Java.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BelvoVio.Droid.LocaliseDroid))]
 // ReSharper disable once CheckNamespace
 namespace BelvoVio.Droid
 {

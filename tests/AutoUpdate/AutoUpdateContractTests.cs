@@ -5,6 +5,8 @@ using Xunit;
 
 namespace BelvoVio.Tests.AutoUpdate
 {
+    using AppEvents = MelnoMex.AutoUpdate.Interface.AppEvents;
+
     public class AutoUpdateContractTests
     {
         // A hosted app as the host loads it: it logs while starting and asks for restarts.

@@ -16,6 +16,7 @@ using MelnoMex.BelvoVio.Client.App;
 using MelnoMex.BelvoVio.Client.App.Events;
 using MelnoMex.BelvoVio.Client.App.Matter.Commands;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
+using MelnoMex.BelvoVio.Client.App.Matter.Read;
 using MelnoMex.BelvoVio.Client.App.Matter.Queries;
 using MelnoMex.BelvoVio.Client.App.Name.Commands;
 using MelnoMex.BelvoVio.Client.App.Name.Model;
@@ -354,6 +355,8 @@ namespace MelnoMex.BelvoVio.Domain.Client
             // Returning false here drops the change entirely. While _trackChanges is off, anything
             // emitted on Output is never queued for sending.
             if (!_trackChanges) return false;
+            // The app's own changes come back here through Output after LogChange queued them.
+            if (Changes.Contains(change)) return false;
             Changes.Add(change);
             return true;
         }

@@ -1,18 +1,10 @@
 namespace MelnoMex.BelvoVio.Domain.Client
 {
-    using MelnoMex.BelvoVio.Client.App.Document.Commands;
-    using MelnoMex.BelvoVio.Client.App.Email.Commands;
     using MelnoMex.BelvoVio.Client.App.Matter.Commands;
     using MelnoMex.BelvoVio.Client.App.Name.Commands;
-    using MelnoMex.BelvoVio.Client.App.Time.Commands;
     using MelnoMex.BelvoVio.Client.App.User.Commands;
     using MelnoMex.BelvoVio.Client.App.User.Model;
     using MelnoMex.BelvoVio.Client.Commands;
-    using MelnoMex.BelvoVio.Core;
-    using MelnoMex.BelvoVio.Domain.Client.Config.Commands;
-    using MelnoMex.BelvoVio.Domain.Client.Document.Commands;
-    using MelnoMex.BelvoVio.Domain.Client.Name.Commands;
-    using MelnoMex.BelvoVio.Domain.Client.Time.Commands;
     using MelnoMex.BelvoVio.Domain.Client.Timesheet.Commands;
     using MelnoMex.BelvoVio.Domain.Client.User.Commands;
     using MelnoMex.BelvoVio.Domain.Client.User.Queries;

@@ -6,17 +6,12 @@ using System.Reactive.Subjects;
 using MelnoMex.Interfaces.Client;
 using MelnoMex.Interfaces.Client.Logging;
 using MelnoMex.BelvoVio.Client;
-using MelnoMex.BelvoVio.Domain.App.Commands;
-using MelnoMex.BelvoVio.Domain.App.Queries;
-using MelnoMex.BelvoVio.Domain.App.Result;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
 using MelnoMex.BelvoVio.Domain.Events;
 using System.Collections.Generic;
 using MelnoMex.BelvoVio.Domain.Logging;    
-using MelnoMex.BelvoVio.Domain.ResultAdaptors;
     using MelnoMex.BelvoVio.Client.App;
-    using MelnoMex.BelvoVio.Domain.Events.Entities;
     using MelnoMex.Core.Interfaces.Logging;
 
 /// <summary>

@@ -1,3 +1,5 @@
+using BelvoVio.GraphQL.App;
+
 namespace MelnoMex.BelvoVio.Domain.Client
 {
     using System;
@@ -131,9 +133,9 @@ namespace MelnoMex.BelvoVio.Domain.Client
             {
                 case LookupMatterSummaries.FilterOptionsStatus.All :
                     return true;                    
-                case LookupMatterSummaries.FilterOptionsStatus.Completed :
+                case LookupMatterSummaries.FilterOptionsStatus.Complete :
                     return m.IsComplete;
-                case LookupMatterSummaries.FilterOptionsStatus.Uncompleted :
+                case LookupMatterSummaries.FilterOptionsStatus.Current :
                     return !m.IsComplete;
                 default :
                     return true;

@@ -8,7 +8,6 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using MelnoMex.Common.Client.Http;
 using MelnoMex.Common.Client.Reactive;
-using MelnoMex.Common.Client.Scheduling;
 using MelnoMex.Core.Interfaces.Reliability;
 using MelnoMex.Interfaces.Client.Configuration;
 using MelnoMex.Interfaces.Client.Http;

@@ -1,5 +1,4 @@
 using System;
-using MelnoMex.BelvoVio.Domain.Data.Sync.Commands;
 using MelnoMex.BelvoVio.Domain.Events;
 
 namespace MelnoMex.BelvoVio.Domain.Sync

@@ -1,4 +1,5 @@
 using MelnoMex.BelvoVio.Domain.Data.Commands;
+using MelnoMex.Interfaces.Client.Commands;
 
 namespace MelnoMex.BelvoVio.Domain.Tenant
 {

@@ -6,7 +6,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Input;
 using Features.Timesheet;
-using MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries.LookupTimeslips;
+using static MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries.LookupTimeslips;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using BelvoVio.Common;

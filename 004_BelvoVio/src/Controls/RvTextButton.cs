@@ -10,7 +10,7 @@ using Xamarin.Forms;
 
 namespace BelvoVio.Controls
 {
-	public class RvTextButton : ContentView
+	public partial class RvTextButton : ContentView
 	{
 		private readonly Label _label;
 		private readonly Grid _grid;

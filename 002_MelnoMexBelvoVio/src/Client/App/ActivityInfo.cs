@@ -1,5 +1,6 @@
 using System;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
+using BelvoVio.Common;
 
 namespace MelnoMex.BelvoVio.Client.App
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MelnoMex.BelvoVio.Client.App.Firm.Model;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
+using MelnoMex.BelvoVio.Client.App.Matter.Read;
 using MelnoMex.BelvoVio.Client.App.Model;
 
 namespace MelnoMex.BelvoVio.Client.App

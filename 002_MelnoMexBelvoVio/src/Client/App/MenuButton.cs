@@ -1,5 +1,6 @@
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
 using MelnoMex.BelvoVio.Client.App.Name.Model;
+using BelvoVio.Common;
 
 namespace MelnoMex.BelvoVio.Client.App
 {

@@ -1,4 +1,3 @@
-using MelnoMex.Common.Client.Data.Observables;
 using MelnoMex.Interfaces.Client.Commands;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Client.App.Events;
@@ -75,10 +74,6 @@ namespace MelnoMex.BelvoVio.Client.App
             current.Settings.SaveCredentials = false;
             return current;
         }
-    }
-
-    class RxRvApp
-    {
     }
 
 }

@@ -4,6 +4,11 @@ namespace MelnoMex.BelvoVio.Client.Commands
 {
     public class UserCmd<T> : TenantCmd<T>, IRequireUserContext, IUserCmd
     {
+        /// <summary>
+        /// Tenant and user start unset, for serializers and commands that get them later.
+        /// </summary>
+        public UserCmd() : this(null, null) { }
+
         public UserCmd(string tenant, string userName) : base(tenant)
         {
             UserName = userName;

@@ -7,6 +7,11 @@ namespace MelnoMex.BelvoVio.Client.Querys
     {
         public string UserName { get; private set; }
         
+        /// <summary>
+        /// Tenant and user start unset, for serializers and queries that get them later.
+        /// </summary>
+        public UserQry() : this(null, null) { }
+
         public UserQry(string tenant, string userName) : base(tenant)
         {
             UserName = userName;

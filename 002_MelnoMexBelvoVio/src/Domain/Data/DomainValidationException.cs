@@ -1,5 +1,4 @@
 using System;
-using MelnoMex.Interfaces.Client.Querying;
 
 namespace MelnoMex.BelvoVio.Domain.Data
 {

@@ -7,8 +7,6 @@ using MelnoMex.Common.Client.Logging;
 using MelnoMex.Interfaces.Client.Logging;
 using MelnoMex.BelvoVio.Domain.Http;
 using MelnoMex.Interfaces.Client.Services;
-using MelnoMex.BelvoVio.Domain.SupportService;
-using MelnoMex.BelvoVio.Domain.SupportService.Commands;
 
 namespace MelnoMex.BelvoVio.Domain.Client.Services
 {

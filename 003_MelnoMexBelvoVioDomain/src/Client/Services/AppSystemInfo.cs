@@ -1,7 +1,7 @@
 namespace MelnoMex.BelvoVio.Domain.Client.Services
 {
-    using Interfaces.Client.Http;
-    using Interfaces.Client.Configuration;
+    using global::MelnoMex.Interfaces.Client.Http;
+    using global::MelnoMex.Interfaces.Client.Configuration;
 
     /// <summary>
     /// System info whose name is the signed-in user's name, read fresh on every access.

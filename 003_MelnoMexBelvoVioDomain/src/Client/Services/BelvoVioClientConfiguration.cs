@@ -2,7 +2,6 @@ using System;
 using MelnoMex.Interfaces.Client.Configuration;
 using MelnoMex.Common.Client.Configuration;
 using MelnoMex.Interfaces.Client.Extensions;
-using ValueTypeExtensions = MelnoMex.Common.Client.Extensions.ValueTypeExtensions;
 
 namespace MelnoMex.BelvoVio.Domain.Client.Services
 {

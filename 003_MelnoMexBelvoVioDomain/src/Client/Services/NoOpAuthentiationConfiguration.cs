@@ -7,7 +7,7 @@ using ValueTypeExtensions = MelnoMex.Interfaces.Client.Extensions.ValueTypeExten
 
 namespace MelnoMex.BelvoVio.Domain.Client.Services
 {
-    public class NoOpAuthentiationConfiguration : IRvServiceHostConfiguration
+    public class NoOpAuthentiationConfiguration : IRvServiceHostConfiguration, IBelvoVioServicesConfiguration
     {
         /// <summary>
         /// While the field initialiser runs, Instance is still null, so one new instance is

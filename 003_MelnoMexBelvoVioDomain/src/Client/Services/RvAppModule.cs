@@ -42,7 +42,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.Services
                 httpClient.Timeout = TimeSpan.FromMinutes(timeout == 0 ? 5 : timeout);
 
                 return httpClient;
-            })).AsSelf().SingleInstance();
+            })).AsSelf().Named<HttpClient>("anonymous").SingleInstance();
 
             cb.Register(c => {
                 var cc = c.Resolve<IComponentContext>();
@@ -100,14 +100,14 @@ namespace MelnoMex.BelvoVio.Domain.Client.Services
 
             cb.Register<RvApp>(container =>
             {
-                // The cast assumes the resolving context also implements IApplicationContainer;
-                // otherwise resolution throws InvalidCastException.
-                var appContainer = (IApplicationContainer)container;
+                // The app container is the one the client was built in (BelvoVioClientContainer
+                // registers itself as IApplicationContainer).
+                var appContainer = container.Resolve<IApplicationContainer>();
 
                 // Each HTTP error is forwarded as a message only, so the error type and stack are
                 // not passed on.
                 appContainer.GetHttpErrors().Subscribe(error => appContainer.OnError(error.Message));
-                return new RvApp(appContainer);
+                return new RvApp(container.Resolve<IAuthenticationService<UserAccessToken, IUserCredentials>>(), container.Resolve<IRvServiceHostConfiguration>(), container.Resolve<Commanding.ICommandService>(), container.Resolve<ITenantCredentials>(), container.Resolve<IConfigurationProvider>(), container.Resolve<IEncryptStuff>());
             }).AsSelf().SingleInstance();
 
             cb.Register(_ => new MelnoMex.Common.Client.Http.UserCredentials()).AsSelf().AsImplementedInterfaces().SingleInstance();

@@ -4,11 +4,8 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Autofac;
-using MelnoMex.Common.Client.Interfaces;
-using MelnoMex.Common.Client.Interfaces.Implementors;
 using MelnoMex.Common.Client.Reactions.Interfaces;
 using MelnoMex.Common.Client.Reactive;
-using MelnoMex.Common.Client.Scheduling;
 using MelnoMex.Interfaces.Client.Configuration;
 using MelnoMex.Interfaces.Client.Extensions;
 using MelnoMex.Interfaces.Client.Reactive;
@@ -24,6 +21,7 @@ using MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries;
 using MelnoMex.BelvoVio.Domain.Commanding;
 using MelnoMex.BelvoVio.Domain.Data;
 using MelnoMex.BelvoVio.Domain.Timesheet.Queries;
+using BelvoVio.GraphQL.App;
 
 
 namespace MelnoMex.BelvoVio.Domain.Client.Timesheet

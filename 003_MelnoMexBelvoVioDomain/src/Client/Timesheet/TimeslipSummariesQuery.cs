@@ -1,5 +1,5 @@
 using System;
-using MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries.LookupTimeslips;
+using static MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries.LookupTimeslips;
 
 namespace MelnoMex.BelvoVio.Domain.Client.Timesheet
 {

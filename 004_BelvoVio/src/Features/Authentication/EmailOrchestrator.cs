@@ -4,7 +4,7 @@ using MelnoMex.Common.Client.Logging;
 using MelnoMex.Interfaces.Client.Commands;
 using MelnoMex.Interfaces.Client.Events;
 using BelvoVio.Features.Composition;
-using BelvoVio.Features.Composition.EventPublishingOsBridge;
+using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.BelvoVio_Mobile;

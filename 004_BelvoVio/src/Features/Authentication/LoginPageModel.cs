@@ -4,8 +4,8 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Input;
-using MelnoMex.Client.Accounting.Configuration;
 using MelnoMex.Interfaces.Client.Configuration;
+using MelnoMex.Interfaces.Client.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Interfaces.Client.Services;
 using MelnoMex.BelvoVio.Domain;
@@ -19,7 +19,6 @@ using BelvoVio.GraphQL.App;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using Xamarin.Forms;
-using MelnoMex.Common.Client.Reactions.String;
 namespace BelvoVio.Features.Authentication
 {
     public class LoginPageModel : RxnViewModel
@@ -361,7 +360,7 @@ namespace BelvoVio.Features.Authentication
             IsRegisterMode = Tenant.IsNullOrWhitespace();
 
             // updates
-            OnReaction(p => p.IsRegisterMode, true)
+            this.OnReaction(p => p.IsRegisterMode, true)
                 .UpdateUIWith(isRegistered =>
                 {
                     IsRegisterMode = isRegistered;
@@ -376,7 +375,7 @@ namespace BelvoVio.Features.Authentication
                 .DisposedBy(onDispose);
 
             //commands
-            var isLoginEnabled = OnReaction(true, RxRvApp.UIScheduler, p => p.Tenant, p => p.Password, p => p.UserName, p => p.IsLoggingIn)
+            var isLoginEnabled = this.OnReaction(true, RxRvApp.UIScheduler, p => p.Tenant, p => p.Password, p => p.UserName, p => p.IsLoggingIn)
                 .Select(w => !IsLoggingIn && w.Values.All(v => v != null && !v.ToString().IsNullOrWhitespace()));
 
             LoginCommand = _publish.OnExecute<IEvent>(_ =>
@@ -409,7 +408,7 @@ namespace BelvoVio.Features.Authentication
                                                   return new UserAttemptingLogin(Tenant, UserName, Password, RememberMe);
                                               }, isLoginEnabled);
 
-            var isResetEnabled = OnReaction(true, RxRvApp.UIScheduler, p => p.Tenant, p => p.UserName)
+            var isResetEnabled = this.OnReaction(true, RxRvApp.UIScheduler, p => p.Tenant, p => p.UserName)
                 .Select(w => w.Values.All(v => v != null && !v.ToString().IsNullOrWhitespace()));
             // The question carries the reset request, so nothing is reset until the user confirms.
             // It is enabled only when tenant and user name are both filled.
@@ -422,7 +421,7 @@ namespace BelvoVio.Features.Authentication
 
             // Only UserName changes are watched here. A tenant edit alone does not recompute
             // CanReset until IsRegisterMode or UserName changes.
-            OnReaction(o => o.UserName).UpdateUIWith(o =>
+            this.OnReaction(o => o.UserName).UpdateUIWith(o =>
             {
                 if (!Tenant.IsNullOrWhitespace() && !UserName.IsNullOrWhitespace())
                 {
@@ -489,10 +488,10 @@ namespace BelvoVio.Features.Authentication
 
             // Every change to ServiceUrl, whether typed or set by the picker, is pushed straight
             // to the user session. This is how the picker choice reaches SetAccessUrl.
-            OnReaction(o => ServiceUrl)
+            this.OnReaction(o => ServiceUrl)
                 .Do(ServiceUrlChanged).Until(OnError).DisposedBy(onDispose);
 
-            OnReaction(o => o.ServiceURLPickerIndex).Do(ServicePickerChanged).Until(OnError).DisposedBy(onDispose);
+            this.OnReaction(o => o.ServiceURLPickerIndex).Do(ServicePickerChanged).Until(OnError).DisposedBy(onDispose);
 
             return onDispose;
         }

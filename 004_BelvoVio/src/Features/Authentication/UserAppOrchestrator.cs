@@ -9,7 +9,7 @@ using MelnoMex.BelvoVio.Domain.Client.Services;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Branding;
 using BelvoVio.Features.Composition;
-using BelvoVio.Features.Composition.EventPublishingOsBridge;
+using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Connect;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;

@@ -1,7 +1,7 @@
 using BelvoVio.Features.Menu;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.Features.Settings.SettingsPageModel;
+using static BelvoVio.Features.Settings.SettingsPageModel;
 using Xamarin.Forms;
 
 namespace BelvoVio.Features.Composition

@@ -1,6 +1,5 @@
 using System;
 using MelnoMex.Interfaces.Client.Events;
-using BelvoVio.Features.Timesheet.Timeslip.SelectActivityPageModel;
 
 namespace BelvoVio.Features.Composition
 {

@@ -8,7 +8,7 @@ using MelnoMex.Common.Client.Logging;
 using MelnoMex.Interfaces.Client.Events;
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.BelvoVio_Mobile.EventSync;
-using BelvoVio.Features.Timesheet.Timeslip.SelectActivityPageModel;
+using static BelvoVio.Features.Timesheet.Timeslip.SelectActivityPageModel;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Commands;
 using BelvoVio.GraphQL.Client.Query.Generic;

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Reactive.Subjects;
 using System.Threading;
-using Plugin.Settings;
 using BelvoVio.GraphQL.Client;
 using BelvoVio.GraphQL.Client.Commands;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using MelnoMex.BelvoVio.Domain;
-using MelnoMex.BelvoVio.Domain.Common;
 using BelvoVio.GraphQL.Settings;
 
 namespace BelvoVio.GraphQL.App

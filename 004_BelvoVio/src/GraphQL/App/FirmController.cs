@@ -10,7 +10,6 @@ using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Models.Firm;
 using BelvoVio.GraphQL.Client.Query.Result;
 using MelnoMex.BelvoVio.Domain;
-using MelnoMex.BelvoVio.Domain.Common;
 
 namespace BelvoVio.GraphQL.App
 {

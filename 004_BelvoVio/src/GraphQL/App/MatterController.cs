@@ -67,7 +67,7 @@ namespace BelvoVio.GraphQL.App
             _scheduler.Schedule(() =>
             {
                 MatterListFragment matterListQuery = new MatterListFragment(continuation.StartIndex, continuation.PageSize, query.Filter, query.Type, query.Status);
-                GraphClient.Instance.Query(matterListQuery, result =>
+                GraphClient.Instance.Query<MatterListQuery>(matterListQuery, result =>
                 {
                     // Tagging the result with the token id lets listeners match each page to the
                     // request that asked for it, since all results share one stream.

@@ -227,7 +227,7 @@ namespace BelvoVio.GraphQL.App
             _scheduler.Schedule(() =>
             {
                 GraphClient.Instance
-                          .Query(new PartyMattersQuery(query.NameId.Value, continuation.StartIndex, continuation.PageSize), result =>
+                          .Query<PartyMattersMasterQuery>(new PartyMattersQuery(query.NameId.Value, continuation.PageSize, continuation.StartIndex), result =>
                             {
                                 result.QueryId = continuation.TokenID;
                                 PartySubscription.OnNext(result);
@@ -344,7 +344,7 @@ namespace BelvoVio.GraphQL.App
             _scheduler.Schedule(() =>
             {
                 GraphClient.Instance
-                            .Query(new StaffDetailsQuery(nameId), result =>
+                            .Query<StaffMasterQuery>(new StaffDetailsQuery(nameId), result =>
                             {
 
                                 PartySubscription.OnNext(result);

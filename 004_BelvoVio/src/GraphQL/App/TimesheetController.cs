@@ -165,7 +165,7 @@ namespace BelvoVio.GraphQL.App
         {
             _scheduler.Schedule(() =>
             {
-                GraphClient.Instance.Mutate(new FavouriteActivityMutation(shouldFavourite, activityName: activityName), (FavouriteActivityMutation result) =>
+                GraphClient.Instance.Mutate(new FavouriteActivityMutation(shouldFavourite, 0, activityName), (FavouriteActivityMutation result) =>
                 {
                     TimesheetSubscription.OnNext(result);
                 }, _onErrorAction).Wait();

@@ -18,7 +18,6 @@ namespace BelvoVio.GraphQL.App
     using GraphQL.Client.Query;
     using GraphQL.Client.Query.Result;
     using GraphQL.Client.Query.Generic;
-    using GraphQL.Client.Stream;
     using GraphQL.Settings;
     using Splat;
     using System.Reactive.Linq;

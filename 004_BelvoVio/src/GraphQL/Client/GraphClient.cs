@@ -1,6 +1,5 @@
 namespace BelvoVio.GraphQL.Client
 {
-    using BelvoVio.Common.Client.XamarinPopups;
     using System;
     using System.Net.Http;
     using System.Text;

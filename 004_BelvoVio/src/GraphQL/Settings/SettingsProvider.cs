@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using MelnoMex.Common.Data;
 using MelnoMex.Interfaces.Client.Extensions;
 using BelvoVio.Common;
 using BelvoVio.GraphQL.Client;
@@ -12,12 +11,10 @@ using BelvoVio.GraphQL.Client.Query.Generic;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reactive.Additions;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Xamarin.Forms;
-using static BelvoVio.Common.ApiConst;
 
 namespace BelvoVio.GraphQL.Settings
 {

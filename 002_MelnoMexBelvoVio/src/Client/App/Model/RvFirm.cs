@@ -3,7 +3,6 @@ using System.Linq;
 using MelnoMex.BelvoVio.Client.App.Events;
 using MelnoMex.BelvoVio.Client.App.Matter.Events;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
-using MelnoMex.BelvoVio.Client.State;
 using MelnoMex.BelvoVio.Domain.Client.Matter.Model;
 using MelnoMex.BelvoVio.Domain.Data;
 using MelnoMex.BelvoVio.Domain.Events;

@@ -2,7 +2,6 @@ using System;
 using MelnoMex.Interfaces.Client.Commands;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Common.Client.Commands;
-using MelnoMex.Interfaces.Domain.Event;
 
 namespace MelnoMex.BelvoVio.Domain.Data.Commands
 {

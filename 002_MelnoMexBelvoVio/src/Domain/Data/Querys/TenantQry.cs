@@ -1,4 +1,3 @@
-using MelnoMex.Interfaces.Client.Querying;
 using MelnoMex.BelvoVio.Client.Querys;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
 using System;

@@ -3,6 +3,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using MelnoMex.BelvoVio.Client.App;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
+using MelnoMex.BelvoVio.Client.App.Matter.Read;
 
 namespace MelnoMex.BelvoVio.Domain.Client.App.Documents
 {

@@ -2,7 +2,6 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Commands
 {
     using MelnoMex.BelvoVio.Client.Commands;
     using MelnoMex.BelvoVio.Client.Querys;
-    using MelnoMex.BelvoVio.Domain.Timesheet.Rules;
     using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
 
     /// <summary>

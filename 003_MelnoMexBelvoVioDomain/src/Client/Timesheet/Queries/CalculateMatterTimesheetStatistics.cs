@@ -4,7 +4,6 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
     using System.Linq;
 
     using MelnoMex.BelvoVio.Client.Querys;
-    using MelnoMex.BelvoVio.Domain.Timesheet.Rules;
     using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
 
     /// <summary>

@@ -1,3 +1,5 @@
+using BelvoVio.GraphQL.App;
+
 namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
 {
     using System;
@@ -5,7 +7,6 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
 
     using MelnoMex.Interfaces.Client.Reactive;
     using MelnoMex.BelvoVio.Client.Querys;
-    using MelnoMex.BelvoVio.Domain.Timesheet.Rules;
     using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
     /// <summary>
     /// Query for summaries over a date range. From is required and To is optional.

@@ -1,3 +1,5 @@
+using BelvoVio.GraphQL.App;
+
 namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
 {
     using System;
@@ -5,7 +7,6 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
 
     using MelnoMex.Interfaces.Client.Reactive;
     using MelnoMex.BelvoVio.Client.Querys;
-    using MelnoMex.BelvoVio.Domain.Timesheet.Rules;
     using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
     /// <summary>
     /// Paged lookup of slips; the result wraps the slips in a Continuation.
@@ -32,6 +33,10 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
 
         public LookupTimeslips()
             :base()
+        { }
+
+        public LookupTimeslips(DateTimeOffset? from, DateTimeOffset? to = null, FilterOptions? filterOptions = FilterOptions.All, ContinuationToken paging = null)
+            : this(null, null, from, to, filterOptions, paging)
         { }
 
         /// <summary>

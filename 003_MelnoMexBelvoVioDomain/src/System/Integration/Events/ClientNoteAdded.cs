@@ -1,8 +1,3 @@
-using MelnoMex.Core.Interfaces.Database.Versions;
-using MelnoMex.Interfaces.Client.Entities;
-using MelnoMex.Interfaces.Client.Entities.Events;
-using MelnoMex.Interfaces.Client.Entities.ValueTypes;
-
 namespace MelnoMex.BelvoVio.Domain.System.Integration.Events
 {
     public class ClientNoteAdded : BelvoVioEvent, IBelvoVioSuccessEvent

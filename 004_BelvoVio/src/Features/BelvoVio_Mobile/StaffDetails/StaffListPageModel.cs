@@ -13,7 +13,7 @@ using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
 using BelvoVio.Component;
 using BelvoVio.Controls.Grouping;
-using BelvoVio.Features.Composition.EventPublishingOsBridge;
+using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.BelvoVio_Mobile.StaffDetails.StaffList;

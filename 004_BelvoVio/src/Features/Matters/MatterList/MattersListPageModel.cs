@@ -20,7 +20,7 @@ using MelnoMex.BelvoVio.Domain;
 using BelvoVio.Common;
 using BelvoVio.Common.Behaviours;
 using BelvoVio.Features.Composition;
-using BelvoVio.Features.Composition.EventPublishingOsBridge;
+using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Connect;
 using BelvoVio.Features.InfiniteScroll;
 using BelvoVio.Features.Navigation;

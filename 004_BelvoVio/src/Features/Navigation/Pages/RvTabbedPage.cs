@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Acr.UserDialogs;
+using MelnoMex.Core;
 using MelnoMex.Common.Client.Logging;
 using MelnoMex.Interfaces.Client;
 using MelnoMex.Interfaces.Client.Extensions;

@@ -13,7 +13,7 @@ using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Domain;
 using BelvoVio.Component;
-using BelvoVio.Features.Composition.EventPublishingOsBridge;
+using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Commands;

@@ -15,7 +15,7 @@ using MelnoMex.Common.Client.Reactions.Actions;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using System.Reactive.Linq;
-using BelvoVio.Controls.RvContactList;
+using static BelvoVio.Controls.RvContactList;
 
 namespace BelvoVio.Features.Timesheet.PhoneCallTimer
 {

@@ -1,5 +1,5 @@
 using System;
-using BelvoVio.Controls.RvContactList;
+using static BelvoVio.Controls.RvContactList;
 using BelvoVio.Features.Navigation.Pages;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Reactions;

@@ -1,3 +1,4 @@
+using System;
 using BelvoVio.GraphQL.Client.Query.Result;
 
 namespace BelvoVio.GraphQL.Client.Commands

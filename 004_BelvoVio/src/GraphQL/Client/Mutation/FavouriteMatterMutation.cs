@@ -1,4 +1,3 @@
-using BelvoVio.GraphQL.Client.Models.Matters;
 using BelvoVio.GraphQL.Client.Query.Generic;
 
 namespace BelvoVio.GraphQL.Client.Mutation

@@ -20,7 +20,7 @@ namespace BelvoVio.GraphQL.Client.Mutation
             {
                 DeviceHandle = deviceHandle,
                 NotificationChannel =
-                    Device.OS == TargetPlatform.Android ? DeviceType.Android : DeviceType.iOS
+                    Device.OS == TargetPlatform.Android ? DeviceType.Android : DeviceType.I_OS
             };
             AddVariables(variables);
         }

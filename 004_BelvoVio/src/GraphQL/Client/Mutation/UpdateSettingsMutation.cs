@@ -1,6 +1,6 @@
 using System;
 
-using AppConst = BelvoVio.Common.Client.Constants.AppConst;
+using AppConst = BelvoVio.AppConst;
 
 using Newtonsoft.Json;
 

@@ -1,5 +1,4 @@
 using System;
-using ConventionFramework.DomainEvents;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Events;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Events

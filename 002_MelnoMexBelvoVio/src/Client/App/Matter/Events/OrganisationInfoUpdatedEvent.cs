@@ -1,4 +1,3 @@
-using ConventionFramework.DomainEvents;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Events;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Events

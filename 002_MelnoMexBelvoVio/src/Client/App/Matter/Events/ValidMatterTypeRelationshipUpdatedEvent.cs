@@ -1,4 +1,3 @@
-using ConventionFramework.DomainEvents;
 using MelnoMex.BelvoVio.Domain.Events;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Events

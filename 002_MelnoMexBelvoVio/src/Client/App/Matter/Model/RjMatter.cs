@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using MelnoMex.BelvoVio.Client.Api;
-using MelnoMex.BelvoVio.Client.Api.Server;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Model

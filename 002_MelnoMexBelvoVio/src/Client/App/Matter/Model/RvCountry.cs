@@ -11,7 +11,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         public string Country { get; private set; }
         public string CountryCode { get; private set; }
         public RvCountry() { }
-        public RvCountry(string country, string code)
+        public RvCountry(string country, string code = null)
         {
             Country = country;
             CountryCode = code;

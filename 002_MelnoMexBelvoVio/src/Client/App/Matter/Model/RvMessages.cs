@@ -6,6 +6,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
     using global::MelnoMex.BelvoVio.Client.App.Matter.Auto;
     using global::MelnoMex.BelvoVio.Client.App.Matter.Events;
+    using global::MelnoMex.BelvoVio.Client.App.Matter.Read;
     using global::MelnoMex.BelvoVio.Domain.Client.Matter.Events;
     using global::MelnoMex.BelvoVio.Domain.Events;
 

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ConventionFramework;
-using ConventionFramework.DomainEvents;
-using ConventionFramework.Exceptions;
 using MelnoMex.BelvoVio.Client.App.Matter.Events;
-using MelnoMex.BelvoVio.Client.Matter.Model;
 using MelnoMex.BelvoVio.Domain.Events;
 using MelnoMex.BelvoVio.Interfaces.Data.Model;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Events;

@@ -1,9 +1,6 @@
 using System;
-using ConventionFramework;
 using MelnoMex.BelvoVio.Interfaces.Data.Model;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Events;
-using Rxns;
-using Rxns.Extensions;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 {

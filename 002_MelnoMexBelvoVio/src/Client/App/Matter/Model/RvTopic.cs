@@ -3,10 +3,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using MelnoMex.BelvoVio.Interfaces.Data.Model;
-using ConventionFramework;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Events;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Model;
-using Rxns;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 {

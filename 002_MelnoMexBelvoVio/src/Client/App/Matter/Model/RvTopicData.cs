@@ -1,5 +1,4 @@
 using System;
-using ConventionFramework;
 using MelnoMex.BelvoVio.Interfaces.Data.Model;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Events;
 using MelnoMex.BelvoVio.Interfaces.Data.Sync.Model;

@@ -1,5 +1,4 @@
 using MelnoMex.BelvoVio.Client.Querys;
-using MelnoMex.BelvoVio.Client.Server;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Queries
 {

@@ -1,6 +1,6 @@
 using MelnoMex.BelvoVio.Client.Querys;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
-using MelnoMex.BelvoVio.Client.Server;
+using MelnoMex.BelvoVio.Client.App.Matter.Read;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Queries
 {

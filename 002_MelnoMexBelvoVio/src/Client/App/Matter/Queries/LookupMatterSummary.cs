@@ -1,6 +1,5 @@
 using MelnoMex.BelvoVio.Client.Querys;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
-using MelnoMex.BelvoVio.Client.Server;
 using MelnoMex.BelvoVio.Domain.Client.Matter.Model;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Queries

@@ -49,7 +49,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Read
         /// <summary>
         /// Loads from a query result. Roles, CanBeUsedExternally and LastUpdate are left unchanged.
         /// </summary>
-        public void ApplyResult(Domain.Client.Matter.Model.RjMatterDocument result)
+        public void ApplyResult(Model.RjMatterDocument result)
         {
             EnteredBy = result.AddedBy;
             Title = result.Title;

@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using MelnoMex.BelvoVio.Domain.Client.Matter.Model;
 using MelnoMex.BelvoVio.Client.Shared.Model;
 using MelnoMex.BelvoVio.Client.App.Name.Model;
+using MelnoMex.BelvoVio.Client.App.Matter.Model;
 
 namespace MelnoMex.BelvoVio.Client.App.Matter.Read
 {

@@ -3,19 +3,7 @@ using MelnoMex.BelvoVio.Client.App.Matter.Model;
 using MelnoMex.BelvoVio.Client.App.Name.Model;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
-using MelnoMex.BelvoVio.Domain.Data.Data.RjSql;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
-using MelnoMex.BelvoVio.Domain.Data.Sql;
-using MelnoMex.BelvoVio.Domain.Orm.Data;
-using MelnoMex.BelvoVio.Domain.Orm.Data.DataStore;
-using MelnoMex.BelvoVio.Domain.Orm.Query;
-using MelnoMex.BelvoVio.Domain.Orm.Query.Functions;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryBuilder;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryModel;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryModel.QuerySpecification;
-using MelnoMex.BelvoVio.Domain.Orm.Query.SqlClauses;
-using MelnoMex.BelvoVio.Domain.Orm.TinyIoC;
-using MelnoMex.BelvoVio.Domain.Orm.Util;
 
 namespace MelnoMex.BelvoVio.Client.App.Name.Commands
 {
@@ -58,6 +46,8 @@ namespace MelnoMex.BelvoVio.Client.App.Name.Commands
     {
         public bool ShouldFavourite { get; set; }
         public FavouritePartyCmd() : base(null, null, null) { }
+        public FavouritePartyCmd(string nameKey, bool shouldFavourite) : this(null, nameKey, null, shouldFavourite) { }
+
         public FavouritePartyCmd(string tenant, string nameKey, string userName, bool shouldFavourite) : base(tenant, nameKey, userName)
         {
             this.ShouldFavourite = shouldFavourite;
@@ -90,6 +80,9 @@ namespace MelnoMex.BelvoVio.Client.App.Name.Commands
             Message = message;
             IsInternal = isInternal;
         }
+
+        public AttachPartyMessageCmd(string nameKey, string subject, string message, bool isInternal)
+            : this(null, null, nameKey, subject, message, isInternal) { }
 
         /// <summary>
         /// Passes nameKey into the tenant position and userName into the name key position, then

@@ -1,26 +1,12 @@
 using Newtonsoft.Json;
-using MelnoMex.BelvoVio.Client.App.Account.ViewModel;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
-using MelnoMex.BelvoVio.Client.App.Matter.ViewModel;
+using MelnoMex.BelvoVio.Client.App.Matter.Read;
 using MelnoMex.BelvoVio.Client.App.Name.Model;
 using MelnoMex.BelvoVio.Client.Querys;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
-using MelnoMex.BelvoVio.Domain.Data.Data.RjSql;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
-using MelnoMex.BelvoVio.Domain.Data.Sql;
-using MelnoMex.BelvoVio.Domain.Orm.Data;
-using MelnoMex.BelvoVio.Domain.Orm.Data.DataStore;
-using MelnoMex.BelvoVio.Domain.Orm.Query;
-using MelnoMex.BelvoVio.Domain.Orm.Query.Functions;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryBuilder;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryModel;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryModel.QuerySpecification;
-using MelnoMex.BelvoVio.Domain.Orm.Query.SqlClauses;
-using MelnoMex.BelvoVio.Domain.Orm.ResultMap;
-using MelnoMex.BelvoVio.Domain.Orm.TinyIoC;
-using MelnoMex.BelvoVio.Domain.Orm.Util;
 
 namespace MelnoMex.BelvoVio.Client.App.Name.Commands
 {

@@ -1,5 +1,4 @@
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
-using MelnoMex.BelvoVio.Domain.Orm.Query.Functions;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;

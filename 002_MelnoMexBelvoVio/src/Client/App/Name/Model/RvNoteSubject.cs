@@ -1,8 +1,4 @@
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
-using MelnoMex.BelvoVio.Domain.Data.RjSql;
-using MelnoMex.BelvoVio.Domain.Orm.Data;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryBuilder;
-using MelnoMex.BelvoVio.Domain.Orm.ResultMap;
 
 namespace MelnoMex.BelvoVio.Client.App.Name.Model
 {

@@ -1,13 +1,6 @@
-using MelnoMex.BelvoVio.Client.App.Target.ViewModel;
 using MelnoMex.BelvoVio.Client.App.Timesheet.Queries;
 using MelnoMex.BelvoVio.Client.Commands;
 using MelnoMex.BelvoVio.Client.Querys;
-using MelnoMex.BelvoVio.Domain.Data.Data.RjSql;
-using MelnoMex.BelvoVio.Domain.Data.Sql;
-using MelnoMex.BelvoVio.Domain.Orm.Data;
-using MelnoMex.BelvoVio.Domain.Orm.Query;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryBuilder;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryModel;
 
 namespace MelnoMex.BelvoVio.Client.App.Timesheet.Commands
 {

@@ -1,12 +1,6 @@
-using MelnoMex.BelvoVio.Client.App.Target;
 using MelnoMex.BelvoVio.Client.App.Timesheet.Queries;
 using MelnoMex.BelvoVio.Client.App.User.Model;
 using MelnoMex.BelvoVio.Client.Commands;
-using MelnoMex.BelvoVio.Domain.Data.Data.RjSql;
-using MelnoMex.BelvoVio.Domain.Data.Sql;
-using MelnoMex.BelvoVio.Domain.Orm.Query;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryBuilder;
-using MelnoMex.BelvoVio.Domain.Orm.Query.QueryModel;
 using System;
 using System.Net.Http;
 using MelnoMex.BelvoVio.Client.App.Timesheet.Commands;

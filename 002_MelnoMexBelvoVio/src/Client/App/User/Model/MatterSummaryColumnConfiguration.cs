@@ -1,3 +1,5 @@
+using BelvoVio.Controls;
+
 namespace MelnoMex.BelvoVio.Client.App.User.Model
 {
     /// <summary>

@@ -194,6 +194,16 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Model
             return this;
         }
 
+        /// <summary>
+        /// Makes another timeslip hold exactly this one's values, its ID and submitted state
+        /// included.
+        /// </summary>
+        public void CopyTo(RvTimeslip other)
+        {
+            foreach (var field in typeof(RvTimeslip).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                field.SetValue(other, field.GetValue(this));
+        }
+
         public void AssignId(int id)
         {
             ID = id;

@@ -2,6 +2,7 @@ using MelnoMex.Interfaces.Client.Reactive;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
 using MelnoMex.BelvoVio.Client.Querys;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
+using BelvoVio.GraphQL.App;
 
 namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries
 {

@@ -1,4 +1,3 @@
-using Rxns.Interfaces;
 
 namespace MelnoMex.BelvoVio.Interfaces.Data.Sync.Events
 {

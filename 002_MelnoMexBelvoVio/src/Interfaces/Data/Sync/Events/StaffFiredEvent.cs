@@ -1,5 +1,4 @@
 using MelnoMex.BelvoVio.Client.App.Matter.Events;
-using MelnoMex.BelvoVio.Client.App.Matter.Events.TenantEvents;
 
 namespace MelnoMex.BelvoVio.Interfaces.Data.Sync.Events
 {

@@ -17,11 +17,10 @@ using MelnoMex.BelvoVio.Client.App;
 using MelnoMex.BelvoVio.Client.App.Events;
 using MelnoMex.BelvoVio.Client.App.User.Commands;
 using MelnoMex.BelvoVio.Client.Commands;
-using MelnoMex.BelvoVio.Client.Enumerations;
-using MelnoMex.BelvoVio.Common.Client.Calcs.Commands;
 using MelnoMex.BelvoVio.Domain.Client.Configuration;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
 using MelnoMex.BelvoVio.Domain.Events;
+using BelvoVio.GraphQL.App;
 
 namespace MelnoMex.BelvoVio.Domain.Client.App.Firm.Model
 {

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using MelnoMex.Common.Client.PropertyBinding.Annotations;
 
 namespace MelnoMex.BelvoVio.Domain.Client.App.Firm.Model
 {

@@ -1,4 +1,3 @@
-using BelvoVio.Common.Client.Utilities;
 using BelvoVio.GraphQL.Client.Query.Generic;
 
 namespace BelvoVio.GraphQL.Client.Models.Timesheet

@@ -20,7 +20,7 @@ namespace BelvoVio.GraphQL.Client.Models.User
         {
             AddVariables(new Variables
             {
-                AppType = Common.Client.Constants.AppConst.AppVersion.ToString()
+                AppType = AppConst.AppVersion.ToString()
             });
         }
 

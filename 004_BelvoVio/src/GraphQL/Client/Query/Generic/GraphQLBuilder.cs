@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -277,7 +278,7 @@ namespace BelvoVio.GraphQL.Client.Query.Generic
                val += "]";
                fvalue = val;
             }
-            code += string.Format(" {0}: {1},", Uncapitalize(argument.Key), fvalue.ToString());
+            code += string.Format(" {0}: {1},", Uncapitalize(argument.Key), Convert.ToString(fvalue, CultureInfo.InvariantCulture));
          }
 
          // Removes the leading space of the first pair and the trailing comma of the last.

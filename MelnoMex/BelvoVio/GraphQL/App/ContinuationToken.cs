@@ -18,5 +18,10 @@ namespace BelvoVio.GraphQL.App
         public bool HasMore => StartIndex + PageSize < TotalCount;
 
         public void Continue() => StartIndex += PageSize;
+
+        /// <summary>
+        /// Same as HasMore: another page can be asked for.
+        /// </summary>
+        public bool CanContinue => HasMore;
     }
 }

@@ -1,6 +1,7 @@
 using System;
+using MelnoMex.Core.Interfaces.Logging;
 
-namespace MelnoMex.BelvoVio.Client.App
+namespace MelnoMex.Interfaces.Client.Logging
 {
     public class LogMessage<T>
     {

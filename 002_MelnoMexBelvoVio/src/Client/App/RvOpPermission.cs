@@ -1,0 +1,10 @@
+namespace MelnoMex.BelvoVio.Client.App
+{
+    /// <summary>
+    /// Operations a command or query can demand through RvPermissionAttribute.
+    /// </summary>
+    public enum RvOpPermission
+    {
+        TenantAdmin
+    }
+}

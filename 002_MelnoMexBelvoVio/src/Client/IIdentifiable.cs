@@ -1,0 +1,10 @@
+namespace MelnoMex.BelvoVio.Client
+{
+    /// <summary>
+    /// An entity that can say what its key is.
+    /// </summary>
+    public interface IIdentifiable<T>
+    {
+        T GetId();
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelvoVio.Features.Navigation
+{
+    public enum NavigationActionType
+    {
+        Push,
+        Pop,
+        PopTo,
+        Swap
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelvoVio.GraphQL.Client.Query.Generic
+{
+   public class GraphMutation : GraphObject
+   {
+   }
+}

@@ -1,0 +1,23 @@
+using System;
+using BelvoVio.Features.Navigation.Pages;
+using Newtonsoft.Json;
+
+namespace MelnoMex.Common.Client.Reactions.Commanding
+{
+    /// <summary>
+    /// A page cfg carried in a URL as its public properties: UrlEncode writes them, FromUrl reads
+    /// them back into a new cfg of the same type.
+    /// </summary>
+    public class PropertiesBasedCfg : ICfgFromUrl
+    {
+        public string UrlEncode()
+        {
+            return Uri.EscapeDataString(JsonConvert.SerializeObject(this));
+        }
+
+        public object FromUrl(string urlEncodedCfg)
+        {
+            return JsonConvert.DeserializeObject(Uri.UnescapeDataString(urlEncodedCfg), GetType());
+        }
+    }
+}

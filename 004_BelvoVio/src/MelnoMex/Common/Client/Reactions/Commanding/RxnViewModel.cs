@@ -1,0 +1,163 @@
+using System;
+using System.ComponentModel;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Runtime.CompilerServices;
+using MelnoMex.Common.Client.Logging;
+using MelnoMex.Common.Client.Reactions.Interfaces;
+using MelnoMex.Interfaces.Client.Events;
+using BelvoVio.Features.Navigation;
+using BelvoVio.Features.Navigation.Pages;
+using BelvoVio.GraphQL.App;
+
+namespace MelnoMex.Common.Client.Reactions.Commanding
+{
+    /// <summary>
+    /// Base of the app's page models. A page model reads and changes the app through _app, moves
+    /// between pages by publishing what _nav returns, publishes its user actions through _publish
+    /// and reacts to published events with OnReactionTo. The event manager hands it _publish and
+    /// the event stream when the container makes it.
+    ///
+    /// Lifecycle, driven by the page: Show when it appears (what it returns is disposed on Hide),
+    /// ShowLongRunning for slower set-up, Hide when it goes, Dispose when it is dropped.
+    /// Everything added to OnHide is disposed on Hide.
+    /// </summary>
+    public class RxnViewModel : ReportsStatus, IRxnPageModel, IViewModel, INotifyPropertyChanged, IEventPublisher<IEvent>, IEventSubscriber<IEvent>
+    {
+        protected readonly AppController _app;
+        protected readonly INavigationService<IRxnPageModel> _nav;
+        protected Action<IEvent> _publish;
+
+        /// <summary>
+        /// This page model as the asker of a question, so that replies addressed to it can be told
+        /// apart with IsFor(me).
+        /// </summary>
+        protected readonly RxnSource me = new RxnSource();
+
+        private IObservable<IEvent> _events = Observable.Never<IEvent>();
+        private IDisposable _shown;
+        private string _pageTitle;
+        private bool _isLoading;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public RxnViewModel(AppController app, INavigationService<IRxnPageModel> nav)
+        {
+            _app = app;
+            _nav = nav;
+            OnHide = new CompositeDisposable();
+        }
+
+        /// <summary>
+        /// Disposed, and made anew, each time the page hides.
+        /// </summary>
+        protected CompositeDisposable OnHide { get; private set; }
+
+        public string PageTitle
+        {
+            get { return _pageTitle; }
+            set
+            {
+                if (_pageTitle == value) return;
+                _pageTitle = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public bool IsLoading
+        {
+            get { return _isLoading; }
+            set
+            {
+                if (_isLoading == value) return;
+                _isLoading = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        {
+            _publish = eventFunc;
+        }
+
+        public void ConfigureEventSource(IObservable<IEvent> events)
+        {
+            _events = events;
+        }
+
+        /// <summary>
+        /// Every event published from now on.
+        /// </summary>
+        public IObservable<IEvent> OnReaction()
+        {
+            return _events;
+        }
+
+        /// <summary>
+        /// Every T published from now on.
+        /// </summary>
+        public IObservable<T> OnReactionTo<T>()
+        {
+            return _events.OfType<T>();
+        }
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        public virtual void Create()
+        {
+        }
+
+        public virtual IDisposable Show()
+        {
+            return Disposable.Empty;
+        }
+
+        public virtual IObservable<IDisposable> ShowLongRunning()
+        {
+            return Observable.Return(Disposable.Empty);
+        }
+
+        /// <summary>
+        /// Called by the page as it appears: runs Show and ShowLongRunning and keeps what they
+        /// give until Hide.
+        /// </summary>
+        public void Appear()
+        {
+            _shown?.Dispose();
+            var shown = new CompositeDisposable();
+            _shown = shown;
+
+            shown.Add(Show() ?? Disposable.Empty);
+            shown.Add(ShowLongRunning()?.Subscribe(shown.Add, OnError) ?? Disposable.Empty);
+        }
+
+        public virtual void Hide()
+        {
+            _shown?.Dispose();
+            _shown = null;
+            OnHide.Dispose();
+            OnHide = new CompositeDisposable();
+        }
+
+        public virtual void BackgroundShow()
+        {
+        }
+
+        public virtual void Sleep()
+        {
+        }
+
+        public virtual void Wake()
+        {
+        }
+
+        public override void Dispose()
+        {
+            Hide();
+            base.Dispose();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelnoMex.Common.Client.IoC
+{
+    /// <summary>
+    /// The route of commands handled inside this app (as opposed to a remote service).
+    /// </summary>
+    public class LocalRouteInfo
+    {
+        public string Route { get { return "local"; } }
+    }
+}

@@ -1,0 +1,11 @@
+using MelnoMex.Interfaces.Client.Events;
+
+namespace MelnoMex.Interfaces.Client.Commanding
+{
+    /// <summary>
+    /// Marker for events that ask for something to be done rather than report that it was.
+    /// </summary>
+    public interface IAction : IEvent
+    {
+    }
+}

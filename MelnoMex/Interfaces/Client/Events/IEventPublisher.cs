@@ -1,0 +1,13 @@
+using System;
+
+namespace MelnoMex.Interfaces.Client.Events
+{
+    /// <summary>
+    /// Something that publishes events of its own accord. The event manager hands it the publish
+    /// function before it is used.
+    /// </summary>
+    public interface IEventPublisher<T>
+    {
+        void ConfigiurePublishFunc(Action<T> eventFunc);
+    }
+}
