@@ -15,7 +15,6 @@ using SQLite;
 using System.Reactive.Subjects;
 using Xamarin.Forms;
 
-using TrackerControl = BelvoVio.Features.Timesheet.TimerControl;
 
 namespace BelvoVio
 {

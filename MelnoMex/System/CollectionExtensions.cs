@@ -14,13 +14,5 @@ namespace System
                 action(item);
             }
         }
-
-        /// <summary>
-        /// Adds the entry, or replaces the value already under that key.
-        /// </summary>
-        public static void AddReplace<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
-        {
-            dictionary[key] = value;
-        }
     }
 }

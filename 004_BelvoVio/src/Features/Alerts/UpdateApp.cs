@@ -1,5 +1,4 @@
 using MelnoMex.Interfaces.Client.Events;
-using BelvoVio.Services.Client;
 using System;
 
 namespace BelvoVio.Features.Alerts

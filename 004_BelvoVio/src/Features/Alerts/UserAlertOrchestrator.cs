@@ -9,9 +9,7 @@ using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Core.Interfaces.Logging;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Domain;
-using BelvoVio.Controls.LoadingView;
 using BelvoVio.Controls.Notifications;
-using BelvoVio.Domain;
 using BelvoVio.Features.Navigation;
 using Xamarin.Essentials;
 

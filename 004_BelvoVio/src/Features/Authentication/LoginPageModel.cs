@@ -5,7 +5,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Input;
 using MelnoMex.Interfaces.Client.Configuration;
-using MelnoMex.Interfaces.Client.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Interfaces.Client.Services;
 using MelnoMex.BelvoVio.Domain;

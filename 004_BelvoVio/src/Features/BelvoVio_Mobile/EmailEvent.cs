@@ -1,6 +1,7 @@
 using System;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Party;
+using MelnoMex.Interfaces.Client.Events;
 
 namespace BelvoVio.Features.BelvoVio_Mobile
 {

@@ -2,7 +2,6 @@ using System;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Domain;
-using BelvoVio.Domain;
 
 namespace BelvoVio.Features.Email
 {

@@ -35,6 +35,29 @@ namespace MelnoMex.Common.Client.Reactive
         }
 
         /// <summary>
+        /// Runs the function on the scheduler when subscribed, and gives its result.
+        /// </summary>
+        public static IObservable<T> Run<T>(this IScheduler scheduler, Func<T> fn)
+        {
+            return Observable.Create<T>(o => scheduler.Schedule(() =>
+            {
+                T result;
+                try
+                {
+                    result = fn();
+                }
+                catch (Exception e)
+                {
+                    o.OnError(e);
+                    return;
+                }
+
+                o.OnNext(result);
+                o.OnCompleted();
+            }));
+        }
+
+        /// <summary>
         /// Runs the action for each value on the UI scheduler and passes the value on.
         /// </summary>
         public static IObservable<T> UpdateUIWith<T>(this IObservable<T> source, Action<T> action)

@@ -8,7 +8,6 @@ using MelnoMex.Common.Client;
 using MelnoMex.Common.Client.Commanding;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
-using MelnoMex.Interfaces.Client.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Navigation;

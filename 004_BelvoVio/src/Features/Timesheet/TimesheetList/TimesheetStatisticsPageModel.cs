@@ -27,7 +27,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.GraphQL.Client.Subscription;
 using Rxns;
 using Xamarin.Forms;
-using IAction = MelnoMex.Interfaces.Client.Commanding.IAction;
+using IAction = MelnoMex.Interfaces.Client.Events.IAction;
 using IEvent = MelnoMex.Interfaces.Client.Events.IEvent;
 
 namespace BelvoVio.Features.Timesheet.TimesheetList

@@ -1,6 +1,4 @@
-using MelnoMex.Interfaces.Client.Events;
-
-namespace MelnoMex.Interfaces.Client.Commanding
+namespace MelnoMex.Interfaces.Client.Events
 {
     /// <summary>
     /// Marker for events that ask for something to be done rather than report that it was.
