@@ -23,8 +23,6 @@ using BelvoVio.Features;
 using BelvoVio.Features.Search;
 using MelnoMex.BelvoVio.Client;
 using System.Reactive.PlatformServices;
-using BelvoVio.Core;
-using BelvoVio.Custom;
 using System.Reflection;
 using BelvoVio.Controls;
 

@@ -1,7 +1,6 @@
 using System;
 
 using Xamarin.Forms;
-using BelvoVio.Features.Composition.Interfaces;
 using Autofac;
 
 namespace BelvoVio

@@ -51,7 +51,7 @@ namespace BelvoVio.Tests.GraphQL
                 () => GraphClient.Instance.Query(new PartyDetailsQuery(42), r => party = r, _ => { }));
 
             Assert.Contains("partydetails (nameId: 42){ __typename ... on Individual", sent);
-            Assert.Equal("Ann", ((BelvoVio.GraphQL.Client.Models.Party.Individual)party.PartyDetails).FirstName);
+            Assert.Equal("Ann", party.Individual.FirstName);
             Assert.Equal(42, party.PartyDetails.Id);
             Assert.Null(party.Organisation);
             Assert.True(party.Options.MatterOptions.CanShowDocuments);

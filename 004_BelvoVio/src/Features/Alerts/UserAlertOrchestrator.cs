@@ -5,6 +5,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Acr.UserDialogs;
 using MelnoMex.Common.Client.Logging;
+using MelnoMex.Common.Client.Extensions;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Core.Interfaces.Logging;
 using MelnoMex.Interfaces.Client.Events;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using MelnoMex.Common.Client.Logging;
+using MelnoMex.Common.Client.Extensions;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Domain.Client.Services;

@@ -9,7 +9,6 @@ using BelvoVio.Features.Menu;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using MelnoMex.Common.Client;
-using MelnoMex.Common.Client.Commanding;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;

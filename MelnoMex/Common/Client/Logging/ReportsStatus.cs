@@ -67,6 +67,21 @@ namespace MelnoMex.Common.Client.Logging
             Send(LogLevel.Verbose, info, args);
         }
 
+        /// <summary>
+        /// Runs the action; if it throws, the error is reported here and the caller carries on.
+        /// </summary>
+        public void TryCatch(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                OnError(e);
+            }
+        }
+
         protected void Send(LogLevel level, string info, object[] args)
         {
             _information.OnNext(new LogMessage<string> { Level = level, Message = Format(info, args), Reporter = ReporterName });

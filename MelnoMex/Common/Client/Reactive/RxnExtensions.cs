@@ -3,8 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Reactive;
 using System.Reactive.Concurrency;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using MelnoMex.Common.Client.Logging;
 
 namespace MelnoMex.Common.Client.Reactive
 {
@@ -29,32 +33,169 @@ namespace MelnoMex.Common.Client.Reactive
         /// </summary>
         public static IScheduler UntilScheduler { get; set; }
 
-        public static IDisposable Run(this IScheduler scheduler, Action action)
+        /// <summary>
+        /// Runs the action on the scheduler straight away (whether or not anyone subscribes); the
+        /// result completes once it has run. Run never throws: a failure goes to the app's log
+        /// (ReportsStatusLogging), and so to the error channels, and the result just completes.
+        /// </summary>
+        public static IObservable<Unit> Run(this IScheduler scheduler, Action action)
         {
-            return scheduler.Schedule(action);
+            return scheduler.Run(() =>
+            {
+                action();
+                return Unit.Default;
+            });
         }
 
         /// <summary>
-        /// Runs the function on the scheduler when subscribed, and gives its result.
+        /// As Run(action), giving the function's result; nothing when it failed.
         /// </summary>
         public static IObservable<T> Run<T>(this IScheduler scheduler, Func<T> fn)
         {
-            return Observable.Create<T>(o => scheduler.Schedule(() =>
+            var result = new AsyncSubject<T>();
+
+            scheduler.Schedule(() =>
             {
-                T result;
                 try
                 {
-                    result = fn();
+                    result.OnNext(fn());
                 }
                 catch (Exception e)
                 {
-                    o.OnError(e);
-                    return;
+                    ReportsStatusLogging.Log.OnError(e);
                 }
 
-                o.OnNext(result);
-                o.OnCompleted();
-            }));
+                result.OnCompleted();
+            });
+
+            return result;
+        }
+
+        /// <summary>
+        /// Rate limit: the first value passes at once and opens a window; the last value that
+        /// arrives during the window passes when it closes (and opens the next).
+        /// </summary>
+        public static IObservable<T> BufferFirstLast<T>(this IObservable<T> source, TimeSpan window, IScheduler scheduler = null)
+        {
+            scheduler = scheduler ?? DefaultScheduler.Instance;
+
+            return Observable.Create<T>(o =>
+            {
+                var gate = new object();
+                var open = false;
+                var hasPending = false;
+                var pending = default(T);
+                var timer = new SerialDisposable();
+
+                Action closeWindow = null;
+                closeWindow = () =>
+                {
+                    lock (gate)
+                    {
+                        if (!hasPending)
+                        {
+                            open = false;
+                            return;
+                        }
+
+                        var next = pending;
+                        hasPending = false;
+                        pending = default(T);
+                        o.OnNext(next);
+                        timer.Disposable = scheduler.Schedule(window, closeWindow);
+                    }
+                };
+
+                var subscription = source.Subscribe(value =>
+                {
+                    lock (gate)
+                    {
+                        if (open)
+                        {
+                            pending = value;
+                            hasPending = true;
+                            return;
+                        }
+
+                        open = true;
+                        o.OnNext(value);
+                        timer.Disposable = scheduler.Schedule(window, closeWindow);
+                    }
+                }, o.OnError, o.OnCompleted);
+
+                return new CompositeDisposable(subscription, timer);
+            });
+        }
+
+        /// <summary>
+        /// Drops repeats: a value passes unless one with the same key passed less than window ago.
+        /// </summary>
+        public static IObservable<T> BufferFirstLastDistinct<T>(this IObservable<T> source, Func<T, object> keySelector, TimeSpan window, IScheduler scheduler = null)
+        {
+            scheduler = scheduler ?? DefaultScheduler.Instance;
+
+            return Observable.Defer(() =>
+            {
+                var passed = new Dictionary<object, DateTimeOffset>();
+
+                return source.Where(value =>
+                {
+                    var key = keySelector(value) ?? string.Empty;
+                    var now = scheduler.Now;
+                    lock (passed)
+                    {
+                        if (passed.TryGetValue(key, out var at) && now - at < window) return false;
+
+                        passed[key] = now;
+                        return true;
+                    }
+                });
+            });
+        }
+
+        /// <summary>
+        /// One at a time: the first value passes, and each later one waits until release signals
+        /// that the one before it is done.
+        /// </summary>
+        public static IObservable<T> Throttle<T, TRelease>(this IObservable<T> source, IObservable<TRelease> release)
+        {
+            return Observable.Create<T>(o =>
+            {
+                var gate = new object();
+                var waiting = new Queue<T>();
+                var busy = false;
+
+                var released = release.Subscribe(_ =>
+                {
+                    lock (gate)
+                    {
+                        if (waiting.Count == 0)
+                        {
+                            busy = false;
+                            return;
+                        }
+
+                        o.OnNext(waiting.Dequeue());
+                    }
+                });
+
+                var values = source.Subscribe(value =>
+                {
+                    lock (gate)
+                    {
+                        if (busy)
+                        {
+                            waiting.Enqueue(value);
+                            return;
+                        }
+
+                        busy = true;
+                        o.OnNext(value);
+                    }
+                }, o.OnError, o.OnCompleted);
+
+                return new CompositeDisposable(values, released);
+            });
         }
 
         /// <summary>
@@ -124,6 +265,15 @@ namespace MelnoMex.Common.Client.Reactive
             }
 
             return ObserveOn(changes, scheduler);
+        }
+
+        /// <summary>
+        /// The same as OnReaction: the property's value each time it changes.
+        /// </summary>
+        public static IObservable<TProp> OnReactionTo<T, TProp>(this T source, Expression<Func<T, TProp>> property, bool initial = false, IScheduler scheduler = null)
+            where T : INotifyPropertyChanged
+        {
+            return source.OnReaction(property, initial, scheduler);
         }
 
         private static IObservable<string> Changes(INotifyPropertyChanged source)

@@ -1,4 +1,3 @@
-using MelnoMex.Common.Client.Reactions.Commanding;
 using BelvoVio.GraphQL.App;
 
 namespace BelvoVio.Features.Navigation.Pages

@@ -6,7 +6,8 @@ namespace MelnoMex.Common.Client.Reactions.Commanding
 {
     /// <summary>
     /// Wraps a command so that CanExecute is the latest value of canExecute (true until the first
-    /// value arrives). Execute does nothing while it cannot execute.
+    /// value arrives). CanExecute is what a button shows; Execute called directly still runs,
+    /// so what it runs must make its own checks.
     /// </summary>
     public class RxnCommand : IRxnCommand
     {
@@ -40,8 +41,6 @@ namespace MelnoMex.Common.Client.Reactions.Commanding
 
         public void Execute(object parameter)
         {
-            if (!CanExecute(parameter)) return;
-
             _inner.Execute(parameter);
         }
 

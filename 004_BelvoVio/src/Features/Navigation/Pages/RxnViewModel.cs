@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
@@ -7,10 +8,9 @@ using MelnoMex.Common.Client.Logging;
 using MelnoMex.Common.Client.Reactions.Interfaces;
 using MelnoMex.Interfaces.Client.Events;
 using BelvoVio.Features.Navigation;
-using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
 
-namespace MelnoMex.Common.Client.Reactions.Commanding
+namespace BelvoVio.Features.Navigation.Pages
 {
     /// <summary>
     /// Base of the app's page models. A page model reads and changes the app through _app, moves
@@ -94,11 +94,12 @@ namespace MelnoMex.Common.Client.Reactions.Commanding
         }
 
         /// <summary>
-        /// Every T published from now on.
+        /// Every T published from now on, observed on the scheduler when one is given.
         /// </summary>
-        public IObservable<T> OnReactionTo<T>()
+        public IObservable<T> OnReactionTo<T>(IScheduler scheduler = null)
         {
-            return _events.OfType<T>();
+            var events = _events.OfType<T>();
+            return scheduler == null ? events : events.ObserveOn(scheduler);
         }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)

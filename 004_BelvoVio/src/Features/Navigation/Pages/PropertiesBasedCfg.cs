@@ -1,8 +1,7 @@
 using System;
-using BelvoVio.Features.Navigation.Pages;
 using Newtonsoft.Json;
 
-namespace MelnoMex.Common.Client.Reactions.Commanding
+namespace BelvoVio.Features.Navigation.Pages
 {
     /// <summary>
     /// A page cfg carried in a URL as its public properties: UrlEncode writes them, FromUrl reads
