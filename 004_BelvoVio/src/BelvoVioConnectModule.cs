@@ -12,15 +12,11 @@ using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Logging;
 using MelnoMex.Common.Client.Extensions.System;
 
-using MelnoMex.Interfaces.Client.Networking;
-using MelnoMex.Interfaces.Client.Languages;
-using MelnoMex.Interfaces.Client.Authentication;
 
 using MelnoMex.Core;
 using MelnoMex.BelvoVio.Domain;
 
 using MelnoMex.Interfaces.Client.Events;
-using MelnoMex.Interfaces.Client.Reactions;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Authentication;
 using BelvoVio.Features.Email;
@@ -29,10 +25,6 @@ using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Settings;
 using BelvoVio.Features.Timesheet;
 using BelvoVio.GraphQL.App;
-using BelvoVio.Interfaces.Client.Networking;
-using BelvoVio.Interfaces.Client.System;
-using BelvoVio.Interfaces.Common;
-using BelvoVio.Services.Analytics;
 using Br = System.Reactive.Concurrency.Scheduler;
 
 namespace BelvoVio

@@ -18,7 +18,6 @@ using MelnoMex.Common.Client.Reactive;
 
 using MelnoMex.Interfaces;
 using MelnoMex.Interfaces.Client.Events;
-using MelnoMex.Interfaces.Client.Reactions;
 
 using MelnoMex.Common.Client.Extensions.System;
 

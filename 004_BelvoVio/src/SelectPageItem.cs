@@ -1,16 +1,9 @@
 using System.Net.Http;
 using PropertyChanged;
-using MelnoMex.Common.Client.API.Dependencies;
-using MelnoMex.Common.Client.Services.Popups;
-using MelnoMex.Interfaces.Client.API.Core.Dependencies;
-using BelvoVio.Client.Services.API.V1_1;
-using BelvoVio.Client.Services.Dependencies.MVVM.PageService;
 using Rxns.Logging;
 using Rxns.NewtonsoftSerialization;
 using Rxns.Interfaces;
-using BelvoVio.Client.Services.Dependencies.Themeing;
 
-using BelvoVio.Client.ViewModels;
 
 namespace BelvoVio
 {

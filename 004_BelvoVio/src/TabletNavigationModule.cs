@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using mvvm = BelvoVio.MvvmNavigation;
 using MelnoMex.Common.Client.Extensions.System;
 using BelvoVio.Features.Matters;
-using BelvoVio.Features.Timesheet.Details;
 using Autofac;
 
 namespace BelvoVio

@@ -1,7 +1,6 @@
 using System.Reactive.Linq;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Party;
-using BelvoVio.Models;
 using Xamarin.Forms;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.BelvoVio.Domain;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactive;
-using RxXaml;
 using Xamarin.Forms;
 
 namespace BelvoVio.Controls

@@ -3,10 +3,7 @@ using System.Reactive.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using BelvoVio.Features.Composition;
-using BelvoVio.GraphQL.Client.Models.Interface;
-using BelvoVio.Resources;
 using MelnoMex.Common;
-using MelnoMex.Common.Models;
 using MelnoMex.BelvoVio.Domain;
 
 namespace BelvoVio.Controls

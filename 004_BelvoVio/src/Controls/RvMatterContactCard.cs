@@ -5,7 +5,6 @@ namespace BelvoVio.Controls
 	using System.Reactive.Linq;
 	using System.Windows.Input;
 	using MelnoMex.Common.Client.Reactive;
-	using MelnoMex.BelvoVio.Client.Helpers;
 	using MelnoMex.BelvoVio.Domain;
 	using GraphQL.Client.Models.Matter;
 	using GraphQL.Client.Models.Party;

@@ -2,7 +2,6 @@ using System;
 using System.Reactive.Linq;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactions.Commanding;
-using BelvoVio.Controls.Buttons;
 using MelnoMex.Common.Client.Reactive;
 using System.Reactive.Disposables;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System;
 using System.Reactive.Concurrency;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.BelvoVio.Domain;
-using BelvoVio.Abstractions.Data;
 using BelvoVio.Features.Composition;
 using Xamarin.Forms;
 using static MelnoMex.Common.Client.Reactive.RxnExtensions;

@@ -1,7 +1,6 @@
 using MelnoMex.BelvoVio.Domain;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.Features.Composition;
-using BelvoVio.GraphQL.Client.Core;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using MelnoMex.Common.Client.Reactive;

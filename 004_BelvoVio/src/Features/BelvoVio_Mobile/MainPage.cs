@@ -1,10 +1,8 @@
 using PropertyChanged;
 
-using BelvoVio.Client.ModelLogic;
 using BelvoVio.Component;
 using BelvoVio.Controls;
 using BelvoVio.Converters;
-using BelvoVio.Domain.Models;
 using BelvoVio.Features.Timesheet.WeekBrowser;
 
 using Xamarin;

@@ -1,9 +1,4 @@
-using BelvoVio.Features.LoadDetails;
-using BelvoVio.Features.Reporting;
 using BelvoVio.Features.Support;
-using BelvoVio.Navigation;
-using BelvoVio.Navigation.Pages;
-using BelvoVio.Shared;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,8 +6,6 @@ namespace BelvoVio.Features.Connect
 {
     using Acr.UserDialogs;
     using BelvoVio.Features.Matters;
-    using BelvoVio.Features.PaymentRequests;
-    using BelvoVio.Features.ProofOfDelivery;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConnectMainPage : ContentPage

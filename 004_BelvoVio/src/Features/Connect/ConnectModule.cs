@@ -7,8 +7,6 @@ using BelvoVio.Features.BelvoVio_Mobile;
 using BelvoVio.Features.BelvoVio_Mobile.Matters;
 using BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages;
 using BelvoVio.Features.BelvoVio_Mobile.Notes;
-using BelvoVio.GraphQL.Client.Interfaces.Lookup;
-using BelvoVio.UiGeneration.utils;
 using Xamarin.Forms;
 
 namespace BelvoVio.Features.Connect

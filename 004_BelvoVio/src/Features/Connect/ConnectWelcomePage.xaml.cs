@@ -1,4 +1,3 @@
-using BelvoVio.Features.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -10,7 +10,6 @@ using System.Reactive.Linq;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using BelvoVio.Features.Alerts;
-using BelvoVio.Features.Home;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using Xamarin.Forms;

@@ -7,17 +7,13 @@ using System.Reactive.Linq;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Reactions.Commanding;
-using MelnoMex.Common.Client.Reactions.Notifying;
 using BelvoVio.Controls;
-using BelvoVio.Date;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.BelvoVio_Mobile;
 using BelvoVio.Features.BelvoVio_Mobile.Matters;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Firm;
-using BelvoVio.GraphQL.Client.Subscriptions.Firm;
-using BelvoVio.GraphQL.Extensions;
 using BelvoVio.Services;
 using Xamarin.Essentials;
 

@@ -15,7 +15,6 @@ using System.Windows.Input;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Apps;
-using BelvoVio.Features.Home;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using Xamarin.Essentials;

@@ -2,7 +2,6 @@ using Autofac;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Common.Client;
 using MelnoMex.Common.Client.Reactive;
-using BelvoVio.Domain.Client.Services;
 
 namespace BelvoVio.Features.Gestures
 {

@@ -1,13 +1,8 @@
 using Autofac;
 using Autofac.Builder;
 using MelnoMex.Interfaces.Client;
-using MelnoMex.Interfaces.Client.DisplayModels.Forms;
 using BelvoVio.GraphQL.App;
-using BelvoVio.Artifacts.Menu;
 using BelvoVio.Features.Matters.MatterList;
-using BelvoVio.Handlers;
-using BelvoVio.Tenant;
-using BelvoVio.Users;
 
 namespace BelvoVio.Features.Matters
 {

@@ -16,6 +16,7 @@ using BelvoVio.GraphQL.Client.Services;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Reactive;
+using MelnoMex.Interfaces.Client.Events;
 
 namespace BelvoVio.Features.Settings
 {

@@ -19,7 +19,6 @@ using BelvoVio.Features.Timesheet;
 using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.GraphQL.App;
 using MelnoMex.Common.Client.Reactive;
-using BelvoVio.Common.Domain.Data.Diary;
 
 namespace BelvoVio.Features.Settings
 {

@@ -5,13 +5,12 @@ using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Input;
-using MelnoMex.Common.Client.Concerns.Navigation;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
-using BelvoVio.Utility;
 using Xamarin.Forms;
+using MelnoMex.Interfaces.Client.Events;
 
 namespace BelvoVio.Features.Settings
 {

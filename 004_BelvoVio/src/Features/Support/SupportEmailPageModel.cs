@@ -9,7 +9,6 @@ using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.Schema;
 using Xamarin.Forms;
 using Device = Xamarin.Forms.Device;
 

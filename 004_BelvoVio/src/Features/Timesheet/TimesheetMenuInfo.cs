@@ -1,4 +1,3 @@
-using BelvoVio.Domain;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.Menu;

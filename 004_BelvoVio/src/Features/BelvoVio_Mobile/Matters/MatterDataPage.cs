@@ -9,7 +9,6 @@ using System.Linq;
 using Autofac;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using BelvoVio.Domain.Models.Matters;
 using BelvoVio.Controls;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters

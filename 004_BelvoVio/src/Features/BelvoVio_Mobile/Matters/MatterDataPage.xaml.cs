@@ -1,7 +1,4 @@
 using System.Reactive.Subjects;
-using BelvoVio.Domain;
-using BelvoVio.Helpers.Core.Extensions;
-using BelvoVio.ViewModels.Mobile.Matters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

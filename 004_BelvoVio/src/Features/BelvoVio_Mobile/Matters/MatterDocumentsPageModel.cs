@@ -7,7 +7,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using MelnoMex.Common.Client.Exceptions;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;

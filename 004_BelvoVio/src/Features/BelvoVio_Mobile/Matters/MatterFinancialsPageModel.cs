@@ -5,20 +5,11 @@ using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Extensions;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
-using MelnoMex.Common.Client.Reactive.Disposables;
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.Features.Reactions;
-using BelvoVio.Features.BelvoVio_Mobile.AdditionalPages;
-using BelvoVio.Features.BelvoVio_Mobile.ContactRexAndSupport;
-using BelvoVio.Features.BelvoVio_Mobile.MessageToFirm;
-using BelvoVio.Features.BelvoVio_Mobile.Reliance;
-using BelvoVio.Features.BelvoVio_Mobile.Reliance.Helpers;
-using BelvoVio.Features.BelvoVio_Mobile.Reliance.MeetingDetails;
 using BelvoVio.Features.Timesheet.PhoneCallTimer;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Query.Result;
-using BelvoVio.GraphQL.Client.Rxns.User;
 using Xamarin.Forms;
 using BelvoVio.Features.Timesheet.Timeslip;
 using System.Collections.Generic;
@@ -27,10 +18,7 @@ using OxyPlot.Axes;
 using OxyPlot;
 using BelvoVio.Controls;
 using BelvoVio.Features.Composition;
-using Reactions;
 using BelvoVio.Features.Services.Permissions;
-using BelvoVio.Features.BelvoVio_Mobile.Events;
-using BelvoVio.GraphQL.Client.Rxns.Matter;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {

@@ -3,7 +3,6 @@ using System.Reactive.Linq;
 using BelvoVio.Controls;
 using BelvoVio.GraphQL;
 using BelvoVio.GraphQL.App;
-using BelvoVio.BelvoVio.Client;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

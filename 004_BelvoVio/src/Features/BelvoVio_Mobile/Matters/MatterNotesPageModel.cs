@@ -18,7 +18,6 @@ using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Interfaces.Client.Reactive;
 using BelvoVio.GraphQL.App;
 using BelvoVio.Features.Composition;
-using BelvoVio.GraphQL.Client.Models.Authorisations;
 using BelvoVio.GraphQL.Client.Models.Matter;
 
 using MelnoMex.Common.Client.Reactive;

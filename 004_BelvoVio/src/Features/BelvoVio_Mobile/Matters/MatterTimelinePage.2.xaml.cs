@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using MelnoMex.Common.Client.DisplayModels;
-using MelnoMex.Common.Client.DisplayModels.Models;
 using Xamarin.Forms;
 using BelvoVio.Features.Matters.MatterList;
 using Newtonsoft.Json;

@@ -1,10 +1,3 @@
-using BelvoVio.Domain;
-using BelvoVio.Domain.MatterItem;
-using BelvoVio.Features.BelvoVio_Mobile.NoteSection;
-using BelvoVio.Features.BelvoVio_Mobile.Shared;
-using BelvoVio.Features.Navigation.ViewModels;
-using BelvoVio.Features.Belvovio_Mobile.Navigation.Chrome;
-using BelvoVio.Features.BelvoVio_Mobile.UserDefaults;
 using Rxns.NetStandard;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,15 +3,12 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Input;
-using MelnoMex.Common.Client.Models;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using BelvoVio.Common;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.Features.Navigation.Popups;
 using BelvoVio.Features.Settings;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.App.PageCache;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
 {

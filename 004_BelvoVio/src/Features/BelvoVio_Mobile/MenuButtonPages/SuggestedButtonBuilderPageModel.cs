@@ -7,7 +7,6 @@ using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Common;
 using BelvoVio.Component;
-using BelvoVio.Domain;
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
@@ -16,6 +15,7 @@ using BelvoVio.Features.Timesheet;
 using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.App;
+using MelnoMex.Interfaces.Client.Events;
 
 
 namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages

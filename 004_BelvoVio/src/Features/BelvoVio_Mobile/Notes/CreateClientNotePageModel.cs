@@ -23,8 +23,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 	using Navigation.Pages;
 	using Parties.PartiesList;
 	using BelvoVio.Controls;
-	using Reactions.Events;
-	using BelvoVio.Features.Nav;
+	using MelnoMex.Interfaces.Client.Events;
+	using BelvoVio.Features.Navigation.Pages;
 
 	/// <inheritdoc />
 	public class CreateClientNotePageModel : RxnViewModel, IViewModelWithCfg<CreateClientNotePageModel.Cfg>

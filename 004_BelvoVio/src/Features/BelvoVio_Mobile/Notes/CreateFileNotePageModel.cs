@@ -11,17 +11,13 @@ using BelvoVio.Controls;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.Matters.MatterList;
-using BelvoVio.Features.Matters.MatterTimesheet;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.Features.BelvoVio_Mobile.MinervaMessages;
 using BelvoVio.Features.Settings;
 using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client;
-using BelvoVio.GraphQL.Client.Mutations;
 using BelvoVio.GraphQL.Client.Query.Generic;
-using BelvoVio.GraphQL.Client.Subscriptions;
 using Splat;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Notes

@@ -1,6 +1,5 @@
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using MelnoMex.Interfaces.Client.Reactions;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using BelvoVio.Controls;

@@ -1,8 +1,5 @@
 using Autofac;
-using BelvoVio.Domain.Core.Jobs;
-using BelvoVio.Features.Main;
 using BelvoVio.Features.BelvoVio_Mobile.Matters;
-using BelvoVio.Features.BelvoVio_Mobile.Matters.Creation;
 using BelvoVio.Features.BelvoVio_Mobile.Notes;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties

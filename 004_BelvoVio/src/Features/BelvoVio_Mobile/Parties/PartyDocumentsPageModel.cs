@@ -17,7 +17,6 @@ using BelvoVio.Controls;
 using System.Windows.Input;
 using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.Helpers;
-using BelvoVio.Features._Login;
 using BelvoVio.GraphQL.Client.Query;
 using BelvoVio.GraphQL.Client.Query.Result;
 

@@ -1,37 +1,23 @@
-using MelnoMex.Common.Client.Plugins;
 using MelnoMex.Common.Client;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Component;
 using BelvoVio.Controls;
-using BelvoVio.Domain.Core.Jobs;
-using BelvoVio.Features.Main;
 using BelvoVio.Features.Navigation;
-using BelvoVio.Features.Navigation.Popups;
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.Features.BelvoVio_Mobile.Uploader;
-using BelvoVio.Features.BelvoVio_Mobile.Billing;
 using BelvoVio.Features.BelvoVio_Mobile.Matters;
-using BelvoVio.Features.BelvoVio_Mobile.Matters.Creation;
 using BelvoVio.Features.BelvoVio_Mobile.Notes;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.Client.Models.Billing;
-using BelvoVio.GraphQL.Client.Models.Matters;
-using BelvoVio.GraphQL.Client.Models.Notes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelnoMex.Common.Client.Messaging.Payloads;
 using System.Windows.Input;
 using Xamarin.Forms;
 using BelvoVio.GraphQL.Client.Models.Party;
 using BelvoVio.Features.BelvoVio_Mobile.Parties;
 using Autofac;
-using BelvoVio.Controls.Builders.Page;
-using BelvoVio.Controls.Builder;
 
 using System.Reactive.Disposables;
-using MelnoMex.Common.Client.Plugins.Reactive;
 using MelnoMex.Common.Client.Reactions;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties

@@ -12,16 +12,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 	using BelvoVio.Features.Navigation.Pages;
 	using BelvoVio.Features.Timesheet.PhoneCallTimer;
 	using BelvoVio.Features.Timesheet.Timeslip;
-	using BelvoVio.Features.Timesheet.Timeslip.Validation;
 	using BelvoVio.GraphQL.App;
-	using BelvoVio.GraphQL.Client.Enums;
-	using BelvoVio.GraphQL.Client.Models.Common;
-	using BelvoVio.GraphQL.Client.Models.File;
-	using BelvoVio.GraphQL.Client.Models.Lookups;
 	using BelvoVio.GraphQL.Client.Models.Party;
-	using BelvoVio.GraphQL.Client.Models.Project;
 	using BelvoVio.GraphQL.Client.Query.Result;
-	using BelvoVio.GraphQL.MutationInputs;
 	using MelnoMex.Common.Client.Reactions.Commanding;
 
 	using Rg.Plugins.Popup.Contracts;

@@ -12,7 +12,6 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.Controls;
 using BelvoVio.GraphQL.Client.Models.Blob;
 using BelvoVio.GraphQL.Client.Models.Matter;
-using MelnoMex.Interfaces.Client.Models;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages;

@@ -1,6 +1,5 @@
 using BelvoVio.Features.BelvoVio_Mobile.StaffDetails.StaffList;
 
-using BelvoVio.Infrastructure;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

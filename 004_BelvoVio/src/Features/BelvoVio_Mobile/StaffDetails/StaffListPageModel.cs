@@ -18,8 +18,6 @@ using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.BelvoVio_Mobile.StaffDetails.StaffList;
 using BelvoVio.Features.Parties.PartiesList;
-using BelvoVio.Features.Parties.PartyOverview;
-using BelvoVio.Features.BelvoVio_Mobile.ClientDetails.ClientList;
 using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Commands;

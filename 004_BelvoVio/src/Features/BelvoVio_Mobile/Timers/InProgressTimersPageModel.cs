@@ -20,6 +20,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.Controls;
 using Rxns.Interfaces.Local;
+using MelnoMex.Interfaces.Client.Events;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Timers
 {

@@ -10,7 +10,6 @@ using BelvoVio.Features.Timesheet.WeekBrowser;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Authentication;
 using BelvoVio.GraphQL.App;
-using BelvoVio.Features.Timesheet.Modify;
 using Xamarin.Forms;
 
 using System;

@@ -1,6 +1,5 @@
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.Settings;
-using BelvoVio.Features.Timesheet.WeekBrowser.WeekSummary;
 using Xamarin.Forms;
 
 namespace BelvoVio.Features.Branding.MELTENEX

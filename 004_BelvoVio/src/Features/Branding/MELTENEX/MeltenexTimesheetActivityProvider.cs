@@ -4,10 +4,8 @@ using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Common;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.Features.Timesheet.WeekBrowser;
-using BelvoVio.Features.Timesheet.WeekBrowser.Activities;
 using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.Features.Settings;
-using BelvoVio.Features.Timesheet.Modify;
 using BelvoVio.Features.Composition;
 
 namespace BelvoVio.Features.Branding.MELTENEX

@@ -3,16 +3,11 @@ using BelvoVio.GraphQL.App;
 namespace BelvoVio.Features.Navigation.Pages
 {
     /// <summary>
-    /// A page model whose page tells it before it appears (WillAppear), so it can ready its
-    /// output before Show.
+    /// A page model for a page that shows output (lists, details) rather than taking input.
     /// </summary>
     public class OutputViewModel : RxnViewModel
     {
         public OutputViewModel(AppController app, INavigationService<IRxnPageModel> nav) : base(app, nav)
-        {
-        }
-
-        public virtual void WillAppear()
         {
         }
     }

@@ -143,6 +143,13 @@ namespace BelvoVio.Features.Navigation.Pages
             OnHide = new CompositeDisposable();
         }
 
+        /// <summary>
+        /// Called by the page just before it appears, ahead of Show.
+        /// </summary>
+        public virtual void WillAppear()
+        {
+        }
+
         public virtual void BackgroundShow()
         {
         }

@@ -17,7 +17,6 @@ using static BelvoVio.Features.Composition.EventPublishingOsBridge;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Commands;
-using BelvoVio.GraphQL.Client.Exceptions;
 using BelvoVio.GraphQL.Client.Models.Party;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;

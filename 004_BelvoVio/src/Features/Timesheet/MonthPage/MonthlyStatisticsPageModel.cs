@@ -8,20 +8,15 @@ using System.Windows.Input;
 using BelvoVio.Common;
 using BelvoVio.Component;
 using BelvoVio.Controls;
-using BelvoVio.Extensions;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.Client.Models.Reference;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
-using BelvoVio.GraphQL.Client.Mutation.Enum;
-using BelvoVio.GraphQL.Client.Mutation.Generic;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
 using MelnoMex.Common.Client.Reactive;
 using System.Reactive.Subjects;
 using Splat;
-using MelnoMex.BelvoVio.Domain.Entities.Timesheet;
 
 namespace BelvoVio.Features.Timesheet.MonthPage {
     /// <summary>

@@ -1,5 +1,4 @@
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.ViewModels.Timesheet.PhoneCallTimer;
 
 namespace BelvoVio.Features.Timesheet.PhoneCallTimer
 {

@@ -11,7 +11,6 @@ using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Result;
 using System.Reactive.Disposables;
 using MelnoMex.Common.Client.Reactive;
-using MelnoMex.Common.Client.Reactions.Actions;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using System.Reactive.Linq;

@@ -1,4 +1,3 @@
-using BelvoVio.ViewModels.Timesheet.PhoneCallTimer;
 using Xamarin.Forms;
 
 namespace BelvoVio.Features.Timesheet.PhoneCallTimer

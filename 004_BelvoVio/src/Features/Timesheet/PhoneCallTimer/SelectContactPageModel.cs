@@ -3,7 +3,6 @@ using static BelvoVio.Controls.RvContactList;
 using BelvoVio.Features.Navigation.Pages;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Reactions;
-using MelnoMex.Common.Client.Reactions.Actions;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 

@@ -1,6 +1,5 @@
 using BelvoVio.Controls;
 using BelvoVio.Features.Expense;
-using BelvoVio.Features.Matter;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

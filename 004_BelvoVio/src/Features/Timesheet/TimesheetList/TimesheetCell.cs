@@ -1,22 +1,15 @@
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using BelvoVio.Controls;
-using BelvoVio.Features.Customers.Details;
 using BelvoVio.Features.Navigation;
 using BelvoVio.GraphQL.App;
-using BelvoVio.Features.Timesheet.TimesheetDetails;
-using BelvoVio.GraphQLClient.Timesheet.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelvoVio.Features.Customers.CustomerDetailsPage.Hero;
 using BelvoVio.Helpers;
-using BelvoVio.Features.Organisations.SignOn.Authentication;
-using BelvoVio.Features.Organisations.Switch;
 using static BelvoVio.Features.Customers.CustomerList.CustomerListPageModel;
 using BelvoVio.Features.Customers.CustomerList;
 using BelvoVio.Features.Timesheet.TimesheetDetails.HourBreakdown;
 using static BelvoVio.ObjectExtensions;
-using BelvoVio.Features.Customers.Add;
 using static BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel;
 using BelvoVio.Features.Timesheet.Timeslip;
 

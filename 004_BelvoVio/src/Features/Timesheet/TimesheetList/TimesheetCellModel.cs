@@ -3,12 +3,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 using BelvoVio.Common;
-using BelvoVio.Common.GraphQL.Query.Result;
 using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using BelvoVio.Domain.FreshMvvm;
 
 namespace BelvoVio.Features.Timesheet.TimesheetList
 {

@@ -18,7 +18,6 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
-using RxAPI.Reactions.TypeKit;
 using MelnoMex.BelvoVio.Domain;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet;
 using static MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries.LookupTimeslips;
@@ -28,6 +27,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Xamarin.Forms;
+using MelnoMex.Interfaces.Client.Events;
 
 namespace BelvoVio.Features.Timesheet.TimesheetList
 {

@@ -1,16 +1,13 @@
 using System;
 using System.Reactive.Linq;
 using MelnoMex.Common.Client.Reactions.Commanding;
-using MelnoMex.Common.Client.Rx;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.Timesheet.Timeslip;
-using BelvoVio.GraphQL.Api;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Models.User;
-using BelvoVio.GraphQL.Services.User;
 using Rxns;
 using Splat;
 using Rxns.Commanding;

@@ -2,10 +2,7 @@ using System.Reactive;
 
 using Xamarin.Forms;
 
-using BelvoVio.Features.Timesheet.ViewModels;
 using BelvoVio.Features.Navigation.Pages;
-using BelvoVio.Features.Timesheet.Timeslip.ViewModels;
-using BelvoVio.Common.Types;
 using Rxns;
 
 namespace BelvoVio.Features.Timesheet.Timeslip

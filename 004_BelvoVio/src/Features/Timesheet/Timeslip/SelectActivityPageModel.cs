@@ -11,7 +11,6 @@ using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Domain;
 using BelvoVio.Component;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.Client.Demo.Enums;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;

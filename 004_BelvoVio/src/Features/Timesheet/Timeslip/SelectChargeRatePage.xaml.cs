@@ -1,4 +1,3 @@
-using BelvoVio.Features.Timesheet.Timeslip.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BelvoVio.Component;

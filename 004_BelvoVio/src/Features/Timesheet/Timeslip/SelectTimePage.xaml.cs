@@ -1,7 +1,6 @@
 using System.Reactive.Linq;
 using MelnoMex.Common.Client;
 using MelnoMex.Common.Client.Reactive;
-using MelnoMex.Common.Reactive;
 using BelvoVio.Features.Navigation.Pages;
 using Rxns;
 

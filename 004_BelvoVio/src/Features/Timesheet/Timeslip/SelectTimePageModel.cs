@@ -7,7 +7,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using System.Windows.Input;
-using Converters.Converters;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
@@ -17,7 +16,6 @@ using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.SideTask.Task;
 using Xamarin.Forms;
 
 namespace BelvoVio.Features.Timesheet.Timeslip

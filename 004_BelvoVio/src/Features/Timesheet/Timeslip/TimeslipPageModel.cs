@@ -22,7 +22,6 @@ using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Commands;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
-using BelvoVio.GraphQL.Models.Responses.AdminSettings;
 using BelvoVio.GraphQL.Settings;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;

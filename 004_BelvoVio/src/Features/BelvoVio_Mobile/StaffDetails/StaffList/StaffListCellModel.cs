@@ -1,4 +1,3 @@
-using MelnoMex.Interfaces.Client.Models;
 using BelvoVio.GraphQL.Client.Models.Party;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails.StaffList
