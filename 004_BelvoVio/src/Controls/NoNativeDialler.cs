@@ -1,6 +1,7 @@
 using BelvoVio.Features.Phone;
 using System;
 using System.Reactive;
+using MelnoMex.Common.Client.Extensions;
 
 namespace BelvoVio.Controls
 {

@@ -10,7 +10,7 @@ namespace BelvoVio.Controls
     public class RvEmailButton : RvLabel
     {
         public static readonly BindableProperty ToProperty =
-            BindableProperty.Create(
+            BindableProperty.Create<RvEmailButton, string>(
                 p => p.To,
                 default(string),
                 BindingMode.OneWay,

@@ -239,10 +239,23 @@ namespace MelnoMex.Common.Client.Reactive
             return ObserveOn(changes, scheduler);
         }
 
-        public static IObservable<TProp> OnReaction<T, TProp>(this T source, IScheduler scheduler, Expression<Func<T, TProp>> property)
+        /// <summary>
+        /// The values of the named properties, by property name, each time any one of them
+        /// changes; read one with ValueOf.
+        /// </summary>
+        public static IObservable<Dictionary<string, object>> OnReaction<T>(this T source, IScheduler scheduler, params Expression<Func<T, object>>[] properties)
             where T : INotifyPropertyChanged
         {
-            return source.OnReaction(property, false, scheduler);
+            return source.OnReaction(false, scheduler, properties);
+        }
+
+        /// <summary>
+        /// The value a reaction gave for the property the selector names (by name, so a selector
+        /// of another type with the same property name reads the same value).
+        /// </summary>
+        public static TValue ValueOf<TSource, TValue>(this IDictionary<string, object> values, Expression<Func<TSource, TValue>> property)
+        {
+            return values.TryGetValue(PropertyName(property), out var value) && value is TValue typed ? typed : default(TValue);
         }
 
         /// <summary>

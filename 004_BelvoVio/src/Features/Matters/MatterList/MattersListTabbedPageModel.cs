@@ -9,6 +9,7 @@ namespace BelvoVio.Features.Matters.MatterList
     using BelvoVio.GraphQL.App;
     using BelvoVio.Helpers;
     using MelnoMex.Common.Client;
+    using MelnoMex.Common.Client.Extensions;
     using MelnoMex.Common.Client.Reactive;
     using System.Reactive;
     using System.Windows.Input;
