@@ -1,8 +1,5 @@
 using System.Net.Http;
 using PropertyChanged;
-using Rxns.Logging;
-using Rxns.NewtonsoftSerialization;
-using Rxns.Interfaces;
 
 
 namespace BelvoVio

@@ -20,8 +20,6 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.GraphQL.Client.Query.Solution;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.GraphQL.Settings;
-using Rxns.Interfaces;
-using RxnFrontEnd.Controls;
 
 namespace BelvoVio.Controls
 {

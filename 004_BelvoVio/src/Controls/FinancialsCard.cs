@@ -1,3 +1,4 @@
+using System;
 using System.Reactive.Linq;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Party;

@@ -1,6 +1,5 @@
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.BelvoVio.Domain;
-using Rxns;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using System;
 using System.Reactive.Linq;
 using BelvoVio.Features.Composition;
 using BelvoVio.GraphQL.Client.Models.Matter;

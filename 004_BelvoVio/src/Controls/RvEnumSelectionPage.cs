@@ -1,3 +1,4 @@
+using System;
 using MelnoMex.Core;
 using BelvoVio.Features.Navigation.Pages;
 using Xamarin.Forms;

@@ -4,8 +4,6 @@ using System.Reactive.Linq;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.BelvoVio.Domain;
 using BelvoVio.Features.Composition;
-using Rxns;
-using Rxns.Reactive;
 using Xamarin.Forms;
 
 namespace BelvoVio.Controls

@@ -3,7 +3,6 @@ using Autofac;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Features.BelvoVio_Mobile;
 using BelvoVio.GraphQL.App;
-using BelvoVio.GraphQL.Client.Input.Filters;
 using BelvoVio.GraphQL.Client.Models.Firm;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
@@ -13,7 +12,6 @@ using BelvoVio.Features.Alerts;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using Xamarin.Forms;
-using Rxns;
 
 namespace BelvoVio.Features.Connect
 {

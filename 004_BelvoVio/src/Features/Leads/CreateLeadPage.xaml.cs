@@ -1,3 +1,4 @@
+using System;
 using BelvoVio.Features.Navigation.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

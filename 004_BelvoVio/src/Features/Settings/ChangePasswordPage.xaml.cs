@@ -1,7 +1,5 @@
 using System.Reactive.Linq;
 using BelvoVio.Features.Navigation.Pages;
-using Rxns.Interfaces;
-using Rxns.Reactive;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;

@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using BelvoVio.Features.Navigation.Pages;
-using Rxns.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,3 +1,4 @@
+using System;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.Navigation;

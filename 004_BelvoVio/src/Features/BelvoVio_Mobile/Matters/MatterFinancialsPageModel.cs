@@ -18,7 +18,7 @@ using OxyPlot.Axes;
 using OxyPlot;
 using BelvoVio.Controls;
 using BelvoVio.Features.Composition;
-using BelvoVio.Features.Services.Permissions;
+using BelvoVio.Features.Navigation;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {

@@ -1,4 +1,3 @@
-using Rxns.NetStandard;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;

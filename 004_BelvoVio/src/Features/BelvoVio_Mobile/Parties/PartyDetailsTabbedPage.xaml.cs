@@ -4,7 +4,6 @@ using System.Reactive.Threading.Tasks;
 using BelvoVio.Controls;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Services;
-using Rxns.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

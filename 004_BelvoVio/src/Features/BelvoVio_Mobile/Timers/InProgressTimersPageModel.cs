@@ -5,10 +5,6 @@ using System.Windows.Input;
 using System.Reactive;
 using System.Reactive.Linq;
 using Newtonsoft.Json;
-using Rxns;
-using Rxns.Commanding;
-using Rxns.Health;
-using Rxns.Interfaces;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.BelvoVio.Domain;
@@ -19,7 +15,6 @@ using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.Controls;
-using Rxns.Interfaces.Local;
 using MelnoMex.Interfaces.Client.Events;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Timers

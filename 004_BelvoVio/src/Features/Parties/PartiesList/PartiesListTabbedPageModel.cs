@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Extensions;
 using BelvoVio.Features.Navigation;

@@ -1,6 +1,4 @@
 using System.Reactive.Linq;
-using Rxns;
-using Rxns.DDD.Commanding;
 using Splat;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;

@@ -8,10 +8,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Models.User;
-using Rxns;
 using Splat;
-using Rxns.Commanding;
-using Rxns.Interfaces;
 using DispatchingActions = BelvoVio.Features.Navigation.DispatchingActions;
 using IScheduler = MelnoMex.Common.Client.Rx.IScheduler;
 

@@ -17,7 +17,6 @@ using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Result;
-using Rxns;
 using Xamarin.Forms;
 using MelnoMex.Interfaces.Client.Events;
 using IAction = MelnoMex.Interfaces.Client.Events.IAction;

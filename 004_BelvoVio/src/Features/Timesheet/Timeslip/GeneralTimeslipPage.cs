@@ -12,7 +12,6 @@ using BelvoVio.Features.Matters.MatterList;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
-using RxnValidationFramework;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Party;
 using BelvoVio.GraphQL.Client.Query.Result;

@@ -3,7 +3,6 @@ using System.Reactive;
 using Xamarin.Forms;
 
 using BelvoVio.Features.Navigation.Pages;
-using Rxns;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {

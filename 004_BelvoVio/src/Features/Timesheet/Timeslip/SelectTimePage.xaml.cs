@@ -1,8 +1,8 @@
+using System;
 using System.Reactive.Linq;
 using MelnoMex.Common.Client;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Features.Navigation.Pages;
-using Rxns;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {

@@ -1,3 +1,4 @@
+using System;
 using BelvoVio.GraphQL.Client.Models.Party;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails.StaffList
