@@ -3,6 +3,8 @@ using BelvoVio.Features.Composition;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
+using BelvoVio.GraphQL.Settings;
 using System.Threading.Tasks;
 
 using Xamarin.Forms;
@@ -74,6 +76,28 @@ namespace BelvoVio
             MainPage = new SplashPage();
         }
 
+
+        /// <summary>
+        /// Starts the app on a host: the local database and the stored settings in the host's data
+        /// folder, the host's server URL (when it names one) as the app's server URL, then the app
+        /// with the platform's services, the host's own registrations and the app's modules.
+        /// </summary>
+        public static void Initialise(AppHost host, IModule platformModule, Func<ContainerBuilder, ContainerBuilder> configureBuilder)
+        {
+            LocalDb.Init(Path.Combine(host.DataFolder, "BelvoVio.db3"));
+            var settings = new ConfigurationProvider(Path.Combine(host.DataFolder, "settings.json"));
+            if (!string.IsNullOrEmpty(host.ServerUrl)) settings.Set("AccessUrl", host.ServerUrl);
+            new App(platformModule, new BuilderHook(cb => { cb.RegisterInstance(settings); return configureBuilder(cb); }));
+        }
+
+        class BuilderHook : Autofac.Module
+        {
+            readonly Func<ContainerBuilder, ContainerBuilder> _hook;
+
+            public BuilderHook(Func<ContainerBuilder, ContainerBuilder> hook) { _hook = hook; }
+
+            protected override void Load(ContainerBuilder cb) { _hook(cb); }
+        }
 
         private BelvoVioClientContainer BuildContainer(params Autofac.Core.IModule[] modules)
         {

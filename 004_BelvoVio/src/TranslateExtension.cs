@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using System;
 using System.Reflection;
 using System.Globalization;

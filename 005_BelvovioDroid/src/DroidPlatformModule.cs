@@ -8,6 +8,7 @@ using Android.Content;
 using Autofac;
 using Acr.UserDialogs;
 using MelnoMex.Common.Client.Reactive;
+using MelnoMex.Common.Client.Logging;
 using MelnoMex.Interfaces.Client.Logging;
 using MelnoMex.Interfaces.Client.IoC;
 using BelvoVio.Droid.Services;

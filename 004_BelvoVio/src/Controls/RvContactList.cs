@@ -23,7 +23,7 @@ namespace BelvoVio.Controls
         /// </summary>
         public static readonly BindableProperty ContactSelectedCommandProperty =
             BindableProperty.Create(
-                p => p.ContactSelectedCommand,
+                nameof(ContactSelectedCommand), typeof(ICommand), typeof(RvContactList),
                 default(ICommand),
                 BindingMode.OneWay,
                 null,

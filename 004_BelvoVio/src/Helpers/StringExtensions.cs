@@ -34,7 +34,7 @@ namespace BelvoVio.Helpers
 		/// <param name="text">the text to find</param>
 		/// <param name="comparison">string compare type, default is Ordinal ignore case</param>
 		/// <returns></returns>
-		public static IEnumerable<PropertyInfo> PropertiesThatContainText<T>(T obj, string text, StringComparison comparison = StringComparison.OrdinalIgnoreCase)
+		public static IEnumerable<PropertyInfo> PropertiesThatContainText<T>(this T obj, string text, StringComparison comparison = StringComparison.OrdinalIgnoreCase)
 		{
 			var stringProperties = obj.GetType().GetProperties()
 				.Where(p => p.PropertyType == typeof(string) && p.CanRead);

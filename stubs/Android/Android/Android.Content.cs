@@ -18,6 +18,7 @@ namespace Android.Content
         public virtual Res.AssetManager Assets => Phone.Assets;
         public virtual ContentResolver ContentResolver => Phone.ContentResolver;
         public virtual Context ApplicationContext => this;
+        public virtual Java.IO.File FilesDir => new Java.IO.File(Phone.FilesDir);
 
         public virtual Java.Lang.Object GetSystemService(string name) => Phone.GetSystemService(name);
 

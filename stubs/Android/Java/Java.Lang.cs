@@ -93,3 +93,17 @@ namespace Java.Util
         public override string ToString() => string.IsNullOrEmpty(_culture.Name) ? "en_US" : _culture.Name.Replace("-", "_");
     }
 }
+
+namespace Java.IO
+{
+    /// <summary>java.io.File: a path on the device.</summary>
+    public class File : Java.Lang.Object
+    {
+        public File(string path)
+        {
+            AbsolutePath = System.IO.Path.GetFullPath(path);
+        }
+
+        public string AbsolutePath { get; }
+    }
+}

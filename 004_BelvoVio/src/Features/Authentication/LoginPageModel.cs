@@ -333,9 +333,9 @@ namespace BelvoVio.Features.Authentication
             _serviceCfg = serviceCfg;
             Version = "Version " + info.Version;
             RememberMe = true;
-            // The session starts on the production host before Show runs, so a target is set even
-            // if Show never overrides it.
-            ServiceUrlChanged(onlineLabour);
+            // The session starts on the stored host (production when none is stored) before Show
+            // runs, so a target is set even if Show never overrides it.
+            ServiceUrlChanged(_app.User.AccessUrl);
             // This is a placeholder text. LoginCommand appends the user name once a login is
             // attempted.
             VerificationMessage = "The verification code has been sent to";

@@ -31,7 +31,7 @@ namespace BelvoVio.Features.Authentication
     /// into published events, and handles the sign-in, reset, change-password and lifecycle
     /// actions.
     /// </summary>
-    public class UserAppOrchestrator : ReportsStatus, IEventProcessor<UserLoggingOut>, IEventProcessor<UserAttemptingLogin>, IEventProcessor<ResetUserPassword>,
+    public class UserAppOrchestrator : ReportsStatus, IEventProcessor<UserLoggingOut>, IEventProcessor<UserAttemptingLogin>, IEventProcessor<UserHasLoggedIn>, IEventProcessor<ResetUserPassword>,
         IEventProcessor<ChangePasswordAttempt>, IEventProcessor<AppResumed>, IEventProcessor<AppLaunched>, IEventProcessor<DisplaySettingsPageModel.ResetAction>, IEventPublisher<IEvent>
     {
         private readonly AppController _app;

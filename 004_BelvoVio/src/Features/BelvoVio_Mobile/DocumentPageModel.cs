@@ -1,5 +1,6 @@
 using System;
 using MelnoMex.BelvoVio.Client.App.Matter.Model;
+using MelnoMex.BelvoVio.Client.App.Matter.Read;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;

@@ -1,5 +1,3 @@
-using PropertyChanged;
-
 using BelvoVio.Component;
 using BelvoVio.Controls;
 using BelvoVio.Converters;

@@ -945,7 +945,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                             {
                                 ShouldShowMatterSelection = true,
                                 Summary = selected.ActivityInfo?.DefaultMatter,
-                                DefaultVisibility = selected.ForInternalUse ? NoteVisibility.Internal : NoteVisibility.Public,
+                                DefaultVisibility = selected.ForInternalUse ? NoteVisibility.Internal_Note : NoteVisibility.Message,
                                 FromNotes = false
                             });
                     case MenuButtonType.Client_Note:

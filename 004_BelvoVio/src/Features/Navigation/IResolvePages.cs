@@ -33,7 +33,7 @@ namespace BelvoVio.Features.Navigation
         /// </summary>
         Page ResolvePageWithModel(Type pageType, IRxnPageModel pageModel, object vmcfg = null, bool boostrapPage = true, bool bootstrapModel = true);
 
-        TPage ResolvePageWithModel<TPage>(IRxnPageModel pageModel, object vmCfg, bool shouldBootstrapPage = true, bool shouldBootstrapModel = true) 
+        TPage ResolvePageWithModel<TPage>(IRxnPageModel pageModel, object vmCfg = null, bool shouldBootstrapPage = true, bool shouldBootstrapModel = true) 
             where TPage : Page;
     }
 }

@@ -207,6 +207,35 @@ namespace MelnoMex.Common.Client.Reactive
         }
 
         /// <summary>
+        /// As UpdateUIWith(action), running the action on duringScheduler instead; null means the
+        /// UI scheduler.
+        /// </summary>
+        public static IObservable<T> UpdateUIWith<T>(this IObservable<T> source, Action<T> action, IScheduler duringScheduler)
+        {
+            return duringScheduler == null ? source.UpdateUIWith(action) : source.ObserveOn(duringScheduler).Do(action);
+        }
+
+        /// <summary>
+        /// Runs then for each value that meets the condition, and passes every value on.
+        /// </summary>
+        public static IObservable<T> If<T>(this IObservable<T> source, Func<T, bool> condition, Action<T> then)
+        {
+            return source.Do(value =>
+            {
+                if (condition(value)) then(value);
+            });
+        }
+
+        /// <summary>
+        /// Feeds every value (and the end or error) of the source into the target until the
+        /// returned subscription is disposed.
+        /// </summary>
+        public static IDisposable PipeTo<T>(this IObservable<T> source, IObserver<T> target)
+        {
+            return source.Subscribe(target);
+        }
+
+        /// <summary>
         /// Starts the reaction: subscribes and keeps it alive until the returned subscription is
         /// disposed. An error ends the reaction and is handed to onError.
         /// </summary>

@@ -46,7 +46,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
             // Contact mode changes the title; any other party type keeps "Other Parties" from the
             // constructor.
-            if (PartyDisplay == PartyTypes.Contact)
+            if (PartyDisplay == PartyTypes.Staff)
             {
                 PageTitle = "Contact Us";
             }
@@ -318,7 +318,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
                     // Role filtering only applies on the Contact view and only when at least one
                     // role is configured; an empty or unset filter shows every staff individual.
-                    if (definedRoles.Count > 0 && PartyDisplay == PartyTypes.Contact)
+                    if (definedRoles.Count > 0 && PartyDisplay == PartyTypes.Staff)
                     {
                         foreach (var r in Staff)
                         {
@@ -342,7 +342,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                     // Staff are hidden on the Other view and when there are none; other parties
                     // are hidden only on the Contact view.
                     ShowStaff = Staff != null && Staff.Count > 0 && PartyDisplay != PartyTypes.Other;
-                    ShowOther = PartyDisplay != PartyTypes.Contact;
+                    ShowOther = PartyDisplay != PartyTypes.Staff;
                     IsLoading = false;
                 })
                     .Until(OnError)

@@ -18,10 +18,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 	using GraphQL.Client.Query.Generic;
 	using MelnoMex.Interfaces.Client.Reactive;
 	using Alerts;
-	using Matters.MatterList;
+	using BelvoVio.Features.Matters.MatterList;
 	using Navigation;
 	using Navigation.Pages;
-	using Parties.PartiesList;
+	using BelvoVio.Features.Parties.PartiesList;
 	using BelvoVio.Controls;
 	using MelnoMex.Interfaces.Client.Events;
 	using BelvoVio.Features.Navigation.Pages;

@@ -93,7 +93,7 @@ namespace BelvoVio.Features.Matters.MatterList
             // An explicit type in the config wins; otherwise the user setting decides between
             // Favourites and Recent.
             TypeFilter = cfg.TypeFilter ?? (_app.Settings.ShouldShowFavouriteMattersFirst
-                             ? FilterOptionsType.Favourites
+                             ? FilterOptionsType.Favourite
                              : FilterOptionsType.Recent);
             SearchingAll = TypeFilter == FilterOptionsType.All;
             SearchMatterTitle = "Search " + TypeFilter + " Matters";
@@ -175,7 +175,7 @@ namespace BelvoVio.Features.Matters.MatterList
             // The default matter is pinned at the top only when no search text is entered, so
             // searching hides it.
             if(_defaultMatter != null && SearchFilter.IsNullOrWhitespace())
-                MattersFiltered.Insert(0,new MatterListCellModel { Matter = _defaultMatter, IsInprotech = _app.Settings.SourceSystem == SourceSystem.Inprotech });
+                MattersFiltered.Insert(0,new MatterListCellModel { Matter = _defaultMatter, IsInprotech = _app.Settings.SourceSystem == (int)SourceSystem.InProtech });
         }
         
 
@@ -238,7 +238,7 @@ namespace BelvoVio.Features.Matters.MatterList
             get
             {
                 var dict = new Dictionary<object, string>();
-                if (_app.Settings.SourceSystem == SourceSystem.Inprotech)
+                if (_app.Settings.SourceSystem == (int)SourceSystem.InProtech)
                     dict.Add(FilterOptionsStatus.Complete, "Dead");
                 return dict;
             }
@@ -796,7 +796,7 @@ namespace BelvoVio.Features.Matters.MatterList
                             Matter = s.Matter.Matter,
                             IsSelected = s.Matter.Matter.FileNumber.Equals(_selectedMatter ?? "`"),
                             FavouriteCommand = FavouriteMatterCommand,
-                            IsInprotech = _app.Settings.SourceSystem == SourceSystem.Inprotech
+                            IsInprotech = _app.Settings.SourceSystem == (int)SourceSystem.InProtech
                         };
                     }
                 }
@@ -818,7 +818,7 @@ namespace BelvoVio.Features.Matters.MatterList
                 Matter = m,
                 IsSelected = m.FileNumber.Equals(_selectedMatter ?? "`"),
                 FavouriteCommand = FavouriteMatterCommand,
-                IsInprotech = _app.Settings.SourceSystem == SourceSystem.Inprotech
+                IsInprotech = _app.Settings.SourceSystem == (int)SourceSystem.InProtech
             };
         }
 

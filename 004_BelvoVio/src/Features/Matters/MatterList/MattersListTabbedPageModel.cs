@@ -11,6 +11,7 @@ namespace BelvoVio.Features.Matters.MatterList
     using MelnoMex.Common.Client;
     using MelnoMex.Common.Client.Extensions;
     using MelnoMex.Common.Client.Reactive;
+    using MelnoMex.Common.Client.Reactions.Interfaces;
     using System.Reactive;
     using System.Windows.Input;
     using Xamarin.Forms;

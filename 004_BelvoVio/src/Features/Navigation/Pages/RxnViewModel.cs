@@ -38,6 +38,7 @@ namespace BelvoVio.Features.Navigation.Pages
         private IDisposable _shown;
         private string _pageTitle;
         private bool _isLoading;
+        private string _icon;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -46,6 +47,13 @@ namespace BelvoVio.Features.Navigation.Pages
             _app = app;
             _nav = nav;
             OnHide = new CompositeDisposable();
+        }
+
+        /// <summary>
+        /// For a page model that never moves between pages: it has no _nav.
+        /// </summary>
+        public RxnViewModel(AppController app) : this(app, null)
+        {
         }
 
         /// <summary>
@@ -60,6 +68,20 @@ namespace BelvoVio.Features.Navigation.Pages
             {
                 if (_pageTitle == value) return;
                 _pageTitle = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// The image a tab shows for this page.
+        /// </summary>
+        public string Icon
+        {
+            get { return _icon; }
+            set
+            {
+                if (_icon == value) return;
+                _icon = value;
                 OnPropertyChanged();
             }
         }
@@ -94,6 +116,14 @@ namespace BelvoVio.Features.Navigation.Pages
         }
 
         /// <summary>
+        /// Every T published from now on (OnReaction&lt;IEvent&gt;() is every event).
+        /// </summary>
+        public IObservable<T> OnReaction<T>()
+        {
+            return OnReactionTo<T>();
+        }
+
+        /// <summary>
         /// Every T published from now on, observed on the scheduler when one is given.
         /// </summary>
         public IObservable<T> OnReactionTo<T>(IScheduler scheduler = null)
@@ -105,6 +135,17 @@ namespace BelvoVio.Features.Navigation.Pages
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Stores the value and raises PropertyChanged for the calling property, only when it
+        /// differs from the stored one.
+        /// </summary>
+        protected void SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (Equals(field, value)) return;
+            field = value;
+            OnPropertyChanged(propertyName);
         }
 
         public virtual void Create()

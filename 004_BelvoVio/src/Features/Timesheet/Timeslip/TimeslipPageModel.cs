@@ -276,10 +276,10 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             {
                 if (HasMadeChange)
                 {
-                    return new UserQuestion("Are you sure you want to go back without saving?", _nav.Pop(show: false), null, "");
+                    return new UserQuestion("Are you sure you want to go back without saving?", _nav.Pop(false), null, "");
                 }
 
-                return _nav.Pop(show: false);
+                return _nav.Pop(false);
             });
 
 			return onHide;
@@ -324,7 +324,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 return VerifySubmissionAndCreateTimeslipEvent(true);
             }, TimeSpan.FromSeconds(1), create => StringExtensions.ToJson(create), canPressSubmit).DisposedBy(onHide);
 
-            CancelCommand = _publish.OnExecute(a => _nav.Pop(show: false)).DisposedBy(onHide);
+            CancelCommand = _publish.OnExecute(a => _nav.Pop(false)).DisposedBy(onHide);
 
             DeleteCommand = _publish.OnExecute(a =>
             {
@@ -339,7 +339,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             }).Do(success =>
             {
                 _publish(new TimeslipCreated(success.Timeslip) { FromPhone = FromPhone });
-                _publish(_nav.Pop(show: false));
+                _publish(_nav.Pop(false));
             }).Until(OnError).DisposedBy(onHide);
 
             this.OnReactionTo<TimesheetErrorAction>().Do(success =>
