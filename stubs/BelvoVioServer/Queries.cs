@@ -121,7 +121,8 @@ public partial class Resolvers
     }
 
     Obj MatterSummary(Matter m) => O(("id", m.Id), ("fileNumber", m.FileNumber), ("title", m.Title), ("client", S.ClientOf(m)),
-        ("matterType", m.Type), ("matterCategory", m.Category), ("isVIP", U.FavMatters.Contains(m.Id)));
+        ("matterType", m.Type), ("matterCategory", m.Category), ("isVIP", U.FavMatters.Contains(m.Id)),
+        ("propertyLabel", m.Property == null ? "" : "Property type"), ("syncSystemID", m.FileNumber), ("matterTypeCategory", m.Category));
 
     static DateTime? Day(int? offset) => offset is int d ? DateTime.UtcNow.Date.AddDays(d) : null;
 
@@ -141,14 +142,16 @@ public partial class Resolvers
         ("settlementDate", Day(m.Settlement)), ("instructionDate", Day(m.Instruction)), ("exchangeDate", Day(m.Exchange)),
         ("nextActionDate", Day(m.NextAction)), ("nextDueDescription", m.NextDue), ("lastUpdate", Day(m.LastUpdate)), ("fileLocation", m.FileLocation),
         ("isVip", U.FavMatters.Contains(m.Id)), ("client", S.ClientOf(m)),
-        ("financials", F(_ => Financials(m.Fin, ("costAgreementReceived", m.CostAgreement)))),
+        ("financials", F(_ => Financials(m.Fin, ("costAgreementReceived", m.CostAgreement ? Day(m.Instruction) : null), ("billingMethod", "Time based")))),
         ("dates", F(_ => O(("dates", KeyDates(m).Select((d, i) => O(("matterId", m.Id), ("description", d.Description), ("type", d.Type),
             ("matterDate", d.Date), ("completedDate", d.Date <= DateTime.UtcNow.Date ? d.Date : null), ("dueDate", d.Date),
             ("completed", d.Date <= DateTime.UtcNow.Date), ("sortOrder", (double)i + 1))).ToList())))),
         ("relationships", F(a => O(("relationships", S.Tenant.Relationships.Select((g, i) => (g, i))
             .Where(x => a.Bool("include" + x.g[0]) == true && m.Rel.Any(r => r[0].GetString() == x.g[0]))
             .Select(x => Group(m, x.g, x.i)).ToList())))),
-        ("topics", F(_ => O(("topics", S.Tenant.Topics.Prepend(m.Type).Select((t, i) => O(("topic", t), ("sortOrder", i + 1))).ToList())))),
+        ("topics", F(_ => O(("topics", S.Tenant.Topics.Prepend(m.Type).Select((t, i) => O(("topic", t), ("description", t), ("sortOrder", i + 1),
+            ("topicData", i > 0 ? new List<Obj>() : new List<Obj> { O(("label", "Stage"), ("stringValue", m.Stage), ("dateValue", null), ("type", 0)),
+                O(("label", "Next action"), ("stringValue", m.NextDue), ("dateValue", Day(m.NextAction)), ("type", 1)) }))).ToList())))),
         ("documents", F(a => Paged(m.Documents.Where(d => (string.IsNullOrEmpty(a.Str("typeFilter")) || d.Type == a.Str("typeFilter")) && Has(a.Str("filter"), d.Title))
             .OrderByDescending(d => d.Created), a, "documents",
             d => O(("matterId", m.Id), ("documentId", d.Id), ("title", d.Title), ("type", d.Type), ("creationDate", d.Created))))),

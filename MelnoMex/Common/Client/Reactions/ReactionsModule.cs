@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using Autofac;
 using Autofac.Core;
 using Autofac.Core.Registration;
+using Autofac.Core.Resolving;
 using Autofac.Core.Resolving.Pipeline;
 using MelnoMex.Common.Client.Events;
 using MelnoMex.Common.Client.Logging;
@@ -37,7 +38,9 @@ namespace MelnoMex.Common.Client.Reactions
                     var service = registration.Services.OfType<IServiceWithType>().First(s => IsProcessor(s.ServiceType));
                     try
                     {
-                        scope.ResolveService((Service)service);
+                        // This registration's own instance: another processor of the same event
+                        // may be the service's default.
+                        scope.ResolveComponent(new ResolveRequest((Service)service, new ServiceRegistration(registration.ResolvePipeline, registration), Enumerable.Empty<Parameter>()));
                     }
                     catch (Exception e)
                     {

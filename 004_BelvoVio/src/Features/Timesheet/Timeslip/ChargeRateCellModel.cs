@@ -9,7 +9,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         public string DisplayText { get; set; }
         public string Rate { get; set; }
 
-        public ChargeRateCellModel(ChargeRate activity, bool isSelected)
+        public ChargeRateCellModel(ChargeRate activity, bool isSelected = false)
         {
             ChargeRate = activity;
             DisplayText = activity.Description;

@@ -246,7 +246,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // This overrides the ShowSubmittedStatus value set above, so the status is shown for
             // create mode too.
             CanSubmit = ShowSubmittedStatus = true;
-		    if (_app.Settings.SourceSystem == SourceSystem.Lawmaster && SelectedMatter != null)
+		    if (_app.Settings.SourceSystem == (int)SourceSystem.Lawmaster && SelectedMatter != null)
 		    {
                 LawmasterCanSelectActivity = true;    
             }

@@ -27,6 +27,14 @@ namespace MelnoMex.Common.Client.Reactions.Commanding
         }
 
         /// <summary>
+        /// For a parameter-to-event function that returns events of different types.
+        /// </summary>
+        public static IRxnCommand OnExecute(this Action<IEvent> publish, Func<object, IEvent> toEvent, IObservable<bool> canExecute = null)
+        {
+            return publish.OnExecute<IEvent>(toEvent, canExecute);
+        }
+
+        /// <summary>
         /// Publishes the same event on every execution.
         /// </summary>
         public static IRxnCommand OnExecute(this Action<IEvent> publish, IEvent @event, IObservable<bool> canExecute = null)

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 
-namespace BelvoVio.Controls
+namespace BelvoVio.Converters
 {
 	/// <summary>
 	/// A null value gives NullIsTrue, any other value the opposite.
