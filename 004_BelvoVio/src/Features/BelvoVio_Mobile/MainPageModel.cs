@@ -5,6 +5,7 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactions.Commanding;
+using MelnoMex.Common.Client.Reactions.Interfaces;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.BelvoVio.Domain;

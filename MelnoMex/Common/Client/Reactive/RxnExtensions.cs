@@ -247,6 +247,14 @@ namespace MelnoMex.Common.Client.Reactive
         }
 
         /// <summary>
+        /// As Until(onError), handing an error to the reporter's OnError.
+        /// </summary>
+        public static IDisposable Until<T>(this IObservable<T> source, MelnoMex.Interfaces.Client.Logging.IReportStatus reporter)
+        {
+            return source.Until(reporter.OnError);
+        }
+
+        /// <summary>
         /// The value of the property each time it changes (and its current value first when
         /// initial is true).
         /// </summary>
