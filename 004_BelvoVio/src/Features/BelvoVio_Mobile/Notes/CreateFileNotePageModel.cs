@@ -19,6 +19,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using Splat;
+using SourceSystem = BelvoVioApi.External.SourceSystemKeys;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 {

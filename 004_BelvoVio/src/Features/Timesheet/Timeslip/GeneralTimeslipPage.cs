@@ -18,6 +18,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using System.Windows.Input;
 using BelvoVio.Features.Composition;
+using SourceSystem = BelvoVioApi.External.SourceSystemKeys;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {

@@ -17,6 +17,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.Helpers;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
+using EnumSourceSystem = BelvoVioApi.External.SourceSystemKeys;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {

@@ -15,6 +15,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using System.Windows.Input;
 using BelvoVio.Component;
 using BelvoVio.Helpers;
+using SourceSystem = BelvoVioApi.External.SourceSystemKeys;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {
