@@ -23,7 +23,7 @@ namespace BelvoVio
                 // Unchanged values skip both the store and the extra notification.
                 if (DateTime.Equals(DateAndTime, value)) return;
                 SetValue(DateAndTimeProperty, value);
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(DateAndTime));
             }
         }
 
@@ -40,7 +40,7 @@ namespace BelvoVio
             {
                 if (DisableDatePicker == value) return;
                 SetValue(DisableDatePickerProperty, value);
-                OnPropertyChanged();
+                OnPropertyChanged(nameof(DisableDatePicker));
             }
         }
 

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using mvvm = BelvoVio.MvvmNavigation;
 using MelnoMex.Common.Client.Extensions.System;
 using BelvoVio.Features.Matters;
 using Autofac;

@@ -15,7 +15,7 @@ namespace BelvoVio.Controls
     public class RvDatesDisplay : Grid
     {
         public static readonly BindableProperty DatesProperty =
-            BindableProperty.Create(
+            BindableProperty.Create<RvDatesDisplay, MatterDate_[]>(
                 p => p.Dates,
                 default(MatterDate_[]),
                 BindingMode.OneWay,
@@ -25,7 +25,7 @@ namespace BelvoVio.Controls
                 null);
 
         public static readonly BindableProperty IsColoredProperty =
-            BindableProperty.Create(
+            BindableProperty.Create<RvDatesDisplay, bool>(
                 p => p.IsColored,
                 default(bool),
                 BindingMode.OneWay,

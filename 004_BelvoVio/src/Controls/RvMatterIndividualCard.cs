@@ -6,6 +6,7 @@ using Rg.Plugins.Popup.Services;
 using BelvoVio.GraphQL.Client.Models.Party; 
 using BelvoVio.GraphQL.Client.Models.Matter; 
 using MelnoMex.Common.Client.Reactive;
+using System.Reactive.Linq;
 using MelnoMex.BelvoVio.Domain;
 using Splat;
 using Xamarin.Forms;
@@ -136,7 +137,7 @@ namespace BelvoVio.Controls
                     var lbl = new Label
                     {
                         Text = displayName,                        
-                        VerticalTextAlignment = matterIndividual != null && !String.IsNullOrWhitespace(matterIndividual.MatterRole) ? TextAlignment.End : TextAlignment.Center
+                        VerticalTextAlignment = matterIndividual != null && !String.IsNullOrWhiteSpace(matterIndividual.MatterRole) ? TextAlignment.End : TextAlignment.Center
                     };
                     lbl.SetValue(Grid.ColumnProperty, 1);
 
@@ -152,7 +153,7 @@ namespace BelvoVio.Controls
                     var rowCounter = 1;
                     
                     // A reference row is added only when the reference has visible text.
-                    if (matterIndividual != null && !String.IsNullOrWhitespace(matterIndividual.Reference))
+                    if (matterIndividual != null && !String.IsNullOrWhiteSpace(matterIndividual.Reference))
                     {
                         RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
@@ -194,7 +195,7 @@ namespace BelvoVio.Controls
                             var emailTypeLabel = new Label
                             {
                                 Margin = new Thickness(10, 0, 0, 0),
-                                Text = String.IsNullOrWhitespace(email.Type) ? "Email" : email.Type,
+                                Text = String.IsNullOrWhiteSpace(email.Type) ? "Email" : email.Type,
                                 Style = AppConst.Light
                             };
 
@@ -237,7 +238,7 @@ namespace BelvoVio.Controls
                             var phoneTypeLabel = new Label
                             {
                                 Margin = new Thickness(10, 0, 0, 5),
-                                Text = String.IsNullOrWhitespace(number.Type) ? "Phone" : number.Type,
+                                Text = String.IsNullOrWhiteSpace(number.Type) ? "Phone" : number.Type,
                                 Style = AppConst.Light,
                             };
 
@@ -282,7 +283,7 @@ namespace BelvoVio.Controls
                             var addressTypeLabel = new Label
                             {
                                 Margin = new Thickness(10, 0, 0, 5),
-                                Text = String.IsNullOrWhitespace(address.Type) ? "Address" : address.Type,
+                                Text = String.IsNullOrWhiteSpace(address.Type) ? "Address" : address.Type,
                                 Style = AppConst.Light,
                             };
 

@@ -2,6 +2,7 @@ using BelvoVio.GraphQL.App;
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using OxyPlot.Series;
 using OxyPlot;
@@ -51,7 +52,7 @@ namespace BelvoVio.Features.GraphPages
             public GraphType GraphType;
         }
 
-        public TimesheetGraphPageModel(AppController app) : base(app)
+        public TimesheetGraphPageModel(AppController app, INavigationService<IRxnPageModel> nav) : base(app, nav)
         {
             
         }
@@ -175,7 +176,7 @@ namespace BelvoVio.Features.GraphPages
                 MinimumPadding = 0,
                 AbsoluteMinimum = 0f,
                 Maximum = max + 1,
-                AbsoluteMaximum = _app.Settings.TimeCaptureMode == TimeMode.Hours ? 24 : 24 * _app.Settings.UnitsPerHour,
+                AbsoluteMaximum = _app.Settings.TimeCaptureMode == TimeMode.Duration ? 24 : 24 * _app.Settings.UnitsPerHour,
                 MajorStep = (Math.Ceiling(max / 2))
             };
             valueAxis.IsZoomEnabled = false;

@@ -556,7 +556,7 @@ namespace BelvoVio.Features.Settings
                     CurrentActivity.DefaultMatter = CurrentMatter;
                     // Date range takes precedence over timer, and timer over a plain button, so
                     // only one type is ever saved.
-                    CurrentActivity.Type = UseDateRange ? ActivityType.DateRange : IsTimer ? ActivityType.Timer : ActivityType.Button;
+                    CurrentActivity.Type = UseDateRange ? ActivityType.DateRange : IsTimer ? ActivityType.Timer : ActivityType.Activity;
                     // NoMatter can only be true when the source system is VU_INFINITY. Elsewhere
                     // the ForClient toggle has no effect on what is saved.
                     CurrentActivity.NoMatter = ForInfinity && ForClient;

@@ -134,7 +134,7 @@ namespace BelvoVio.Features.Settings
             // MinutesPerUnit units of minutes / MinutesPerUnit. Example: 6 min/unit, 60 mins gives
             // 10; stored 12 differs by 2, which is not > 6, so the stored units are kept.
             var durationDiffers = Math.Abs(cfg.InitialDurationUnits - cfg.InitialDurationMins / MinutesPerUnit) > MinutesPerUnit;
-            if (cfg.TimeCaptureMode == TimeMode.Time)
+            if (cfg.TimeCaptureMode == TimeMode.Duration)
             {
                 Duration = TimeSpan.FromMinutes(cfg.InitialDurationMins).ToString(AppConst.TimeFormatString);
                 // The initial strings are snapshots of the formatted values. Hide compares text

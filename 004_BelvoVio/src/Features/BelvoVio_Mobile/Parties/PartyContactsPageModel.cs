@@ -12,7 +12,6 @@ using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.Client.Models.Party;
 using Xamarin.Forms;
 using BelvoVio.Controls;
-using Constants = BelvoVio.Features.Timesheet.Constants;
 using BelvoVio.Features.Timesheet.PhoneCallTimer;
 using BelvoVio.Features.Timesheet.Timeslip;
 

@@ -7,8 +7,6 @@ using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.Client.Models.Party;
 using BelvoVio.GraphQL.Client.Query.Result;
 using Xamarin.Forms;
-using Constants = BelvoVio.Features.Timesheet.Constants;
-using BindableViewCell = BelvoVio.Controls.BindableViewCell;
 using BelvoVio.Features.Composition;
 using System.Linq.Expressions;
 using BelvoVio.Features.Timesheet.Timeslip;

@@ -25,8 +25,8 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MelnoMex.Interfaces.Client.Events;
+using MelnoMex.Common.Client.Reactions.Interfaces;
 using static MelnoMex.Common.Client.Reactive.RxnExtensions;
-using static MelnoMex.Common.Client.Rxns.RxnLiteExtensions;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 {

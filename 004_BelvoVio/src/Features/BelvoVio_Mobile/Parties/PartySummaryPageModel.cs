@@ -16,6 +16,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 	using BelvoVio.GraphQL.Client.Models.Party;
 	using BelvoVio.GraphQL.Client.Query.Result;
 	using MelnoMex.Common.Client.Reactions.Commanding;
+	using MelnoMex.Common.Client.Reactive;
 
 	using Rg.Plugins.Popup.Contracts;
 

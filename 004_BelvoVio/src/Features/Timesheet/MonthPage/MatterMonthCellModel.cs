@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
-using PropertyChanged;
 using BelvoVio.Common;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using Xamarin.Forms;
@@ -90,7 +89,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage
         {
             switch (_timeCaptureMode)
             {
-                case TimeMode.Time:
+                case TimeMode.Duration:
                     {
                         // Kept when the selected duration is missing.
                         UnitsDisplay = "0:00";

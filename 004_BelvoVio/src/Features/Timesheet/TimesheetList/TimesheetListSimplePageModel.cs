@@ -9,8 +9,6 @@ using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Models.User;
 using Splat;
-using DispatchingActions = BelvoVio.Features.Navigation.DispatchingActions;
-using IScheduler = MelnoMex.Common.Client.Rx.IScheduler;
 
 // ReSharper disable once CheckNamespace
 namespace BelvoVio.Features.Timesheet.TimesheetList

@@ -822,11 +822,11 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             switch (mode)
             {
                 case TimeMode.Duration:
-                    ChargeableResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.ChargeableTime).FormatTimespanAsLongHours();
-                    NonChargeableResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NonChargeableTime).FormatTimespanAsLongHours();
-                    TotalResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.TotalTime).FormatTimespanAsLongHours();
-                    IncompleteResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.IncompleteTime).FormatTimespanAsLongHours();
-                    UnsubmittedResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NotSubmittedTime).FormatTimespanAsLongHours();
+                    ChargeableResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.ChargeableTime));
+                    NonChargeableResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NonChargeableTime));
+                    TotalResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.TotalTime));
+                    IncompleteResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.IncompleteTime));
+                    UnsubmittedResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NotSubmittedTime));
                     // With no time recorded, 0% is shown directly rather than computing a ratio.
                     if (stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.TotalTime).TotalMinutes != 0)
                     {
@@ -867,11 +867,11 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             switch (mode)
             {
                 case TimeMode.Duration:
-                    ChargeableResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.ChargeableTime).FormatTimespanAsLongHours();
-                    NonChargeableResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NonChargeableTime).FormatTimespanAsLongHours();
-                    TotalResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.TotalTime).FormatTimespanAsLongHours();
-                    IncompleteResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.IncompleteTime).FormatTimespanAsLongHours();
-                    UnsubmittedResult = stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NotSubmittedTime).FormatTimespanAsLongHours();
+                    ChargeableResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.ChargeableTime));
+                    NonChargeableResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NonChargeableTime));
+                    TotalResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.TotalTime));
+                    IncompleteResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.IncompleteTime));
+                    UnsubmittedResult = AppConst.FormatTimespanAsLongHours(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.NotSubmittedTime));
                     if (stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.TotalTime).TotalMinutes != 0)
                     {
                         ChargeabilityResult = "{0}%".FormatWith(Math.Round((decimal)(stats.Aggregate(TimeSpan.Zero, (sumSoFar, s) => sumSoFar + s.ChargeableTime).TotalHours / (double)_hoursPerMonth) * 100));

@@ -72,7 +72,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             {
                 CreateTimesheetListCategory(listModel, LookupTimeslips.FilterOptions.All, "All", "All"),
                 CreateTimesheetListCategory(listModel, LookupTimeslips.FilterOptions.Incomplete, "Incomplete", "TimeSheetIncomplete"),
-                CreateTimesheetListCategory(listModel, LookupTimeslips.FilterOptions.Draft, "Not Submitted", "TimeSheetNotSubmitted")
+                CreateTimesheetListCategory(listModel, LookupTimeslips.FilterOptions.NotSynced, "Not Submitted", "TimeSheetNotSubmitted")
             };
 
             // Nothing here needs disposing when the page hides, so an empty disposable is

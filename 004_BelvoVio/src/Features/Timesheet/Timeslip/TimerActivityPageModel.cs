@@ -9,6 +9,7 @@ using MelnoMex.Interfaces.Client.Events;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.BelvoVio.Domain;
+using MelnoMex;
 
 using BelvoVio.Common;
 using BelvoVio.Features.Navigation;
