@@ -547,7 +547,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
                 CurrentActivity.Color = Color;
                 CurrentActivity.Icon = ActivityIcon;
                 CurrentActivity.DefaultMatter = CurrentMatter;
-                CurrentActivity.Type = IsTimer ? ActivityType.Timer : ActivityType.Default;
+                CurrentActivity.Type = IsTimer ? ActivityType.Timer : ActivityType.Activity;
                 // The duration is written only when it differs from the settings default and is
                 // non-zero. Otherwise the activity keeps whatever it already had. The (int) cast
                 // drops any fraction, so 30.5 minutes compares equal to a default of 30.
@@ -566,12 +566,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
 
                 // The list that receives the new button depends on the app type. For any other
                 // type, Save changes CurrentActivity but adds nothing to either list.
-                if (AppConst.AppVersion == AppType.REDapp)
+                if (AppConst.AppVersion == AppType.Mobile)
                 {
                     // The array is copied to a list, extended, and assigned back, so the settings
                     // property receives a new array rather than a changed one.
                     var buttons = _app.Settings.MenuButtons.ToList();
-                    buttons.Add(new MenuButton(CurrentActivity) { Type = IsTimer ? MenuButtonType.Timer : MenuButtonType.Activity });
+                    buttons.Add(new MenuButton(CurrentActivity) { Type = IsTimer ? MenuButtonType.Timer : MenuButtonType.Timeslip });
                     // Each save appends a button, so saving the same configuration twice gives two
                     // buttons.
                     _app.Settings.MenuButtons = buttons.ToArray();
