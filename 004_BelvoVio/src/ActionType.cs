@@ -10,5 +10,9 @@ namespace BelvoVio
         /// The trailing comma is allowed, and TimeslipRange has the value 4.
         /// </summary>
         TimeslipRange,
+        /// <summary>
+        /// An action recorded without a type; added last so the values above stay as stored.
+        /// </summary>
+        None,
     }
 }

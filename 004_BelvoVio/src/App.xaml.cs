@@ -87,7 +87,7 @@ namespace BelvoVio
             LocalDb.Init(Path.Combine(host.DataFolder, "BelvoVio.db3"));
             var settings = new ConfigurationProvider(Path.Combine(host.DataFolder, "settings.json"));
             if (!string.IsNullOrEmpty(host.ServerUrl)) settings.Set("AccessUrl", host.ServerUrl);
-            new App(platformModule, new BuilderHook(cb => { cb.RegisterInstance(settings); return configureBuilder(cb); }));
+            new App(platformModule, new BelvoVioConnectModule(), new BuilderHook(cb => { cb.RegisterInstance(settings); return configureBuilder(cb); }));
         }
 
         class BuilderHook : Autofac.Module

@@ -10,6 +10,7 @@ builder.Logging.ClearProviders();
 if (builder.Configuration["urls"] == null) builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
 var app = builder.Build();
 var store = Store.Load(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+store.KeepTokensIn(Environment.GetEnvironmentVariable("BELVOVIO_SERVER_DATA") ?? AppContext.BaseDirectory);
 
 app.Use(async (context, next) =>
 {
@@ -40,6 +41,7 @@ app.MapPost("/api/graphql", async context =>
             var result = Executor.Run(op, op.Operation == GraphQLParser.AST.OperationType.Mutation ? resolvers.MutationRoot() : resolvers.QueryRoot());
             reply["data"] = result.Data;
             if (result.Errors.Count > 0) reply["errors"] = result.Errors.Select(e => new { message = e }).ToList();
+            store.SaveTokens();
         }
     }
     catch (Exception e)

@@ -207,6 +207,17 @@ public class Store
         return value;
     }
 
+    // Tokens outlive a restart: they are kept in a file (BELVOVIO_SERVER_DATA, else beside the program).
+    string _tokenFile;
+
+    public void KeepTokensIn(string folder)
+    {
+        _tokenFile = Path.Combine(folder, "tokens.json");
+        if (File.Exists(_tokenFile)) Tokens = JsonSerializer.Deserialize<Dictionary<string, Token>>(File.ReadAllText(_tokenFile), Options);
+    }
+
+    public void SaveTokens() => File.WriteAllText(_tokenFile, JsonSerializer.Serialize(Tokens, Options));
+
     public User UserFor(string value, string kind) =>
         value != null && Tokens.TryGetValue(value, out var t) && t.Kind == kind && t.Expires > DateTime.UtcNow ? Users.First(u => u.UserId == t.UserId) : null;
 }

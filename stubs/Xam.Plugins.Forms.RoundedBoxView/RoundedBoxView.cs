@@ -1,6 +1,6 @@
 // Stand-in for Xam.Plugins.Forms.RoundedBoxView (not served by any registry): only the members
 // the app calls. The corner radius is handed to Xamarin.Forms' own BoxView.CornerRadius, which
-// BoxView renderers draw.
+// BoxView renderers draw; the border thickness and colour are kept for the platform renderers.
 using Xamarin.Forms;
 
 namespace RoundedBoxView.Forms.Plugin.Abstractions
@@ -16,6 +16,24 @@ namespace RoundedBoxView.Forms.Plugin.Abstractions
         {
             get { return (double)GetValue(CornerRadiusProperty); }
             set { SetValue(CornerRadiusProperty, value); }
+        }
+
+        public static readonly BindableProperty BorderThicknessProperty =
+            BindableProperty.Create(nameof(BorderThickness), typeof(int), typeof(RoundedBoxView), 0);
+
+        public int BorderThickness
+        {
+            get { return (int)GetValue(BorderThicknessProperty); }
+            set { SetValue(BorderThicknessProperty, value); }
+        }
+
+        public static readonly BindableProperty BorderColorProperty =
+            BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(RoundedBoxView), Color.Transparent);
+
+        public Color BorderColor
+        {
+            get { return (Color)GetValue(BorderColorProperty); }
+            set { SetValue(BorderColorProperty, value); }
         }
     }
 }

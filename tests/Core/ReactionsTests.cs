@@ -65,6 +65,8 @@ namespace BelvoVio.Tests.Core
         {
             // The device stand-in's start-up, which the settings and pages need.
             Forms.Init(null, null);
+            // Reactions run on the test's thread (other tests leave the app's background scheduler set).
+            MelnoMex.Common.Client.Reactive.RxnExtensions.OnReactionScheduler = System.Reactive.Concurrency.Scheduler.Immediate;
 
             var cb = new ContainerBuilder();
             // As the client's core dependencies register it: one event manager for the app.

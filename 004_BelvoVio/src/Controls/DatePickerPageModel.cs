@@ -17,7 +17,6 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
-using BelvoVio.GraphQL.Client.Query.Solution;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.GraphQL.Settings;
 

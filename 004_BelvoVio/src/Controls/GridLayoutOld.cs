@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactive;
 using Xamarin.Forms;

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 
 namespace BelvoVio.Controls
 {
-    public class ImageButtonWithIcon : ImageButton 
+    public class ImageButtonWithIcon : ContentView 
     {
            
         public static readonly BindableProperty IconProperty = BindableProperty.Create<ImageButtonWithIcon, String>(p => p.Icon, null, propertyChanged: (bindable, value, newValue) => 
@@ -42,14 +42,13 @@ namespace BelvoVio.Controls
             {
                 Width = new GridLength(1, GridUnitType.Star)
             });
-            // The existing content is read before the grid replaces it below, and it spans all
-            // four cells.
-            var imageButton = Content;
+            // The image button spans all four cells; the grid holding it becomes the content below.
+            var imageButton = new ImageButton();
             imageButton.SetValue(Grid.ColumnSpanProperty, 2);
             imageButton.SetValue(Grid.RowSpanProperty, 2);
 
 
-            grid.Children.Add(Content, 0, 0);
+            grid.Children.Add(imageButton, 0, 0);
             var textButton = new RvTextButton { Text = "X", BackgroundColor = Color.Red, TextColor = Color.White};
 
             // Added after the image so it is drawn above it.

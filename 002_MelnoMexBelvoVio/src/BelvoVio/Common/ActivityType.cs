@@ -9,6 +9,9 @@ namespace BelvoVio.Common
         /// <summary>
         /// Only DateRange maps to its own MenuButton type; all others become Timeslip.
         /// </summary>
-        DateRange
+        DateRange,
+        Draft,
+        Timeslip,
+        Dictation
     }
 }

@@ -20,6 +20,7 @@ namespace BelvoVio.Common
         Client_Note,
         Watch_Timeslips,
         New_Lead,
-        NewButton
+        NewButton,
+        Dictation
     }
 }

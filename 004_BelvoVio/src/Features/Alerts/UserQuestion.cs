@@ -15,7 +15,7 @@ namespace BelvoVio.Features.Alerts
         /// <summary>
         /// This overload leaves OkText and CancelText null; the default title is "Confirm".
         /// </summary>
-        public UserQuestion(string content, IEvent onOk, IEvent onCancel, string title = "Confirm")
+        public UserQuestion(string content, IEvent onOk, IEvent onCancel = null, string title = "Confirm")
         {
             Title = title;
             Content = content;

@@ -66,7 +66,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
             public DateTime CurrentDate { get; set; }
             /// <summary>
             /// Weekdays that get an error mark when they are in the past and have no time logged.
-            /// The week grid reads this with Contains, so it must be set before the grid is built.
+            /// Without a cfg the page opens on today with no weekday marked.
             /// </summary>
             public System.DayOfWeek[] PastDaysAsError { get; set; }
         }
@@ -78,12 +78,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
         private int draftsCount;
         private MenuButton[] menuItems;
         private int menuHash;
-        private DateTime currentDate;
+        private DateTime currentDate = DateTime.Now.Date;
         private string currentDay;
         private DateTime? currentStartOfWeek;
         private bool lookingUpSummary;
         private BrowseWeekPageModel.TimeslipForDayInfo[] hoursForDaysInWeek;
-        private System.DayOfWeek[] pastErrorDays;
+        private System.DayOfWeek[] pastErrorDays = new System.DayOfWeek[0];
         private ICommand nextWeekCommand;
         private ICommand previousWeekCommand;
         private ICommand changeToDateCommand;
@@ -467,7 +467,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                         {
                             IsRVMobile = true,
                             CurrentDate = CurrentDate
-                        }, forward: true))
+                        }, true))
                     .DisposedBy(onHide);
                 
                 // Fires the draft query. Its result comes back through the TimesheetSubscription

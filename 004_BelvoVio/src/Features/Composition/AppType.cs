@@ -9,6 +9,8 @@ namespace BelvoVio.Features.Composition
         Time,
         Orbit,
         LOD,
-        Connect
+        Connect,
+        VALRONO,
+        Docs
     }
 }

@@ -7,7 +7,7 @@ namespace BelvoVio.Features.Navigation
     /// A request to move between pages, made by INavigationService and published: which way,
     /// to which page model (and page, when named) with which cfg.
     /// </summary>
-    public class NavigationAction : IEvent
+    public class NavigationAction : IAction
     {
         public NavigationActionType Type { get; set; }
         public Type PageModel { get; set; }

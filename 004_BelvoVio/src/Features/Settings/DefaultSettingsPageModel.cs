@@ -426,7 +426,7 @@ namespace BelvoVio.Features.Settings
             _publish.OnExecute(a => _nav.Push<SelectActivityPageModel, SelectActivityPageModel.Cfg>(
                               new SelectActivityPageModel.Cfg()
                               {
-                                 SelectedActivity = _app.Settings.PhoneCallDefaultActivity,
+                                 SelectedActivity = _app.Settings.PhoneCallDefaultActivity?.StringValue,
                                  OnSelected = s =>
                                  {
                                     OnVerbose("Got new activity {0}", s.Activity.StringValue);
@@ -442,7 +442,7 @@ namespace BelvoVio.Features.Settings
             _publish.OnExecute(a => _nav.Push<SelectActivityPageModel, SelectActivityPageModel.Cfg>(
                               new SelectActivityPageModel.Cfg()
                               {
-                                 SelectedActivity = _app.Settings.EmailDefaultActivity,
+                                 SelectedActivity = _app.Settings.EmailDefaultActivity?.StringValue,
                                  OnSelected = s =>
                                  {
                                     OnVerbose("Got new activity {0}", s.Activity.StringValue);

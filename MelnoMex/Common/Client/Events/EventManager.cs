@@ -6,6 +6,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reflection;
 using MelnoMex.Common.Client.Logging;
+using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
 
 namespace MelnoMex.Common.Client.Events
@@ -96,7 +97,10 @@ namespace MelnoMex.Common.Client.Events
                     var reaction = processor.Process(e);
                     if (reaction == null) return;
 
-                    reaction.Subscribe(
+                    // The reaction runs off the publisher's thread when a reaction scheduler is set,
+                    // so a reaction that waits on the screen's thread does not hold it.
+                    var scheduler = RxnExtensions.OnReactionScheduler;
+                    (scheduler == null ? reaction : reaction.SubscribeOn(scheduler)).Subscribe(
                         result => { if (result is T next) Publish(next); },
                         error => OnError(error, "{0} failed to process {1}", processor.GetType().Name, e.GetType().Name));
                 }

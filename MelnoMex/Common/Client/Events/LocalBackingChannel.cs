@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
 using MelnoMex.Interfaces;
 
@@ -10,6 +11,19 @@ namespace MelnoMex.Common.Client.Events
     public class LocalBackingChannel<T> : IEventBackingChannel<T>
     {
         private readonly Subject<T> _local = new Subject<T>();
+        private readonly IScheduler _publishOn;
+
+        public LocalBackingChannel() : this(null)
+        {
+        }
+
+        /// <summary>
+        /// Events are published on publishOn; null publishes them on the caller's thread.
+        /// </summary>
+        public LocalBackingChannel(IScheduler publishOn)
+        {
+            _publishOn = publishOn;
+        }
 
         public virtual IObservable<T> Setup(IDeliveryScheme<T> postman)
         {
@@ -18,7 +32,10 @@ namespace MelnoMex.Common.Client.Events
 
         public virtual void Publish(T @event)
         {
-            _local.OnNext(@event);
+            if (_publishOn == null)
+                _local.OnNext(@event);
+            else
+                _publishOn.Schedule(() => _local.OnNext(@event));
         }
     }
 }

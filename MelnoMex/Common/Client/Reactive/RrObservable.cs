@@ -38,9 +38,13 @@ namespace MelnoMex.Common.Client.Reactive
             });
         }
 
+        /// <summary>
+        /// Runs the action, then gives one Unit (so callers can Select what the action set up)
+        /// and completes.
+        /// </summary>
         public static IObservable<Unit> Create(Action action)
         {
-            return Create<Unit>(action);
+            return Create<Unit>(action).Concat(Observable.Return(Unit.Default));
         }
 
         /// <summary>

@@ -326,6 +326,26 @@ namespace MelnoMex.Common.Client.Reactive
             return source.OnReaction(property, initial, scheduler);
         }
 
+        /// <summary>
+        /// The selector's value now and again after every property change of the source, until
+        /// the lifetime is disposed (then it completes). The selector may read anything, so even
+        /// a field with no change event of its own is re-read whenever the source changes.
+        /// </summary>
+        public static IObservable<TProp> Observe<T, TProp>(this T source, Func<T, TProp> selector, ICollection<IDisposable> lifetime)
+            where T : INotifyPropertyChanged
+        {
+            var ended = new AsyncSubject<Unit>();
+            lifetime.Add(Disposable.Create(() =>
+            {
+                ended.OnNext(Unit.Default);
+                ended.OnCompleted();
+            }));
+
+            return Observable.Defer(() => Observable.Return(selector(source)))
+                .Concat(Changes(source).Select(_ => selector(source)))
+                .TakeUntil(ended);
+        }
+
         private static IObservable<string> Changes(INotifyPropertyChanged source)
         {
             return Observable.FromEventPattern<PropertyChangedEventHandler, PropertyChangedEventArgs>(

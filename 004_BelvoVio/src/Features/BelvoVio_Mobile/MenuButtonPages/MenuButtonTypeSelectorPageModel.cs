@@ -108,13 +108,13 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
 
             // A button saved without activity details gets them built from its own icon, title and
             // colour, so the activity builder opened for Timeslip or Timer always receives a
-            // non-null Activity.
+            // non-null Activity; a new button's is marked NewActivity, so that builder starts blank.
             if (CurrentButton.ActivityInfo == null)
             {
                 CurrentButton.ActivityInfo = new ActivityInfo
                 {
                     Icon = CurrentButton.Icon, Title = CurrentButton.Title, Color = CurrentButton.Color,
-                    Type = CurrentButton.Type == MenuButtonType.NewButton ? ActivityType.New_Button : ActivityType.Default_Button
+                    Type = CurrentButton.Type == MenuButtonType.NewButton ? ActivityType.NewActivity : ActivityType.Activity
                 };
             }
 

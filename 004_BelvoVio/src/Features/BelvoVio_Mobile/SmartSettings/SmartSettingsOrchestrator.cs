@@ -10,7 +10,6 @@ using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
 using BelvoVio.Controls;
-using BelvoVio.GraphQL.Client.Models.Blob;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.Features.Composition;
@@ -104,7 +103,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
 
                 if (sameActivity.Count() >= _minimumTimeslipsForSmartSetting && (float) sameActivity.Count()/think >= 0.5f)
                 {
-                    _app.Timesheet.FavouriteActivity(activity.StringValue);
+                    _app.Timesheet.FavouriteActivity(activity.StringValue, true);
                 }
             }
 

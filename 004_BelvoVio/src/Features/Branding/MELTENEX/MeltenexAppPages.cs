@@ -74,7 +74,7 @@ namespace BelvoVio.Features.Branding.MELTENEX
                     LaunchEvent = new UserQuestion(
                         "This will clear all your settings, returning to the tenant defaults, are you sure you wish to continue?",
                         new DisplaySettingsPageModel.ResetAction(),
-                        confirmationText: "Confirm"
+                        title: "Confirm"
                     )
                 },
                 new MenuItemSeperator(),

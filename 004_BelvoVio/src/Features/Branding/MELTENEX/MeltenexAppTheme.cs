@@ -1,6 +1,7 @@
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.Settings;
 using Xamarin.Forms;
+using static BelvoVio.Features.Timesheet.WeekBrowser.WeekSummary;
 
 namespace BelvoVio.Features.Branding.MELTENEX
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
 using MelnoMex.Common.Client.Logging;
 using MelnoMex.Common.Client.Reactions.Interfaces;
@@ -35,6 +36,11 @@ namespace BelvoVio.Features.Navigation.Pages
         protected readonly RxnSource me = new RxnSource();
 
         private IObservable<IEvent> _events = Observable.Never<IEvent>();
+
+        /// <summary>
+        /// Events handed to this page model alone: its reactions see them as if published.
+        /// </summary>
+        protected readonly ISubject<IEvent> Input = new Subject<IEvent>();
         private IDisposable _shown;
         private string _pageTitle;
         private bool _isLoading;
@@ -112,7 +118,7 @@ namespace BelvoVio.Features.Navigation.Pages
         /// </summary>
         public IObservable<IEvent> OnReaction()
         {
-            return _events;
+            return _events.Merge(Input);
         }
 
         /// <summary>
@@ -128,7 +134,7 @@ namespace BelvoVio.Features.Navigation.Pages
         /// </summary>
         public IObservable<T> OnReactionTo<T>(IScheduler scheduler = null)
         {
-            var events = _events.OfType<T>();
+            var events = OnReaction().OfType<T>();
             return scheduler == null ? events : events.ObserveOn(scheduler);
         }
 

@@ -61,10 +61,10 @@ namespace BelvoVio.Features.Timesheet.MonthPage
                 CornerRadius = 20,
             };
 
-            icon.SetBinding(VisualElement.BackgroundColorProperty, nameof(TimeslipCellModel.IconColor));
+            icon.SetBinding(VisualElement.BackgroundColorProperty, nameof(MatterMonthCellModel.IconColor));
             // Both background and fill colour are bound so the circle shows the same colour
             // whichever property the platform renderer draws.
-            icon.SetBinding(BoxView.ColorProperty, nameof(TimeslipCellModel.IconColor));
+            icon.SetBinding(BoxView.ColorProperty, nameof(MatterMonthCellModel.IconColor));
 
             var barText = new Label
             {
@@ -74,7 +74,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage
                 TextColor = Color.White
             };
 
-            barText.SetBinding(Label.TextProperty, nameof(TimeslipCellModel.TypeInitial));
+            barText.SetBinding(Label.TextProperty, nameof(MatterMonthCellModel.TypeInitial));
 
             innerContent.Children.Add(icon);
             innerContent.Children.Add(barText);
@@ -117,7 +117,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage
                 LineBreakMode = LineBreakMode.TailTruncation,
                 TextColor = AppConst.BackgroundGrey,
             };
-            truncatedLabel.SetBinding(Label.TextProperty, nameof(TimeslipCellModel.CategoryAndTitle));
+            truncatedLabel.SetBinding(Label.TextProperty, nameof(MatterMonthCellModel.CategoryAndTitle));
 
             var actions = new StackLayout
             {
@@ -137,15 +137,15 @@ namespace BelvoVio.Features.Timesheet.MonthPage
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 TextColor = headingColor,
             };
-            units.SetBinding(Label.TextProperty, nameof(TimeslipCellModel.UnitsDisplay));
+            units.SetBinding(Label.TextProperty, nameof(MatterMonthCellModel.UnitsDisplay));
             var fees = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Center,
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
             };
-            fees.SetBinding(Label.TextProperty, nameof(TimeslipCellModel.FeesDisplay));
-            fees.SetBinding(Label.IsVisibleProperty, nameof(TimeslipCellModel.ShowFees));
+            fees.SetBinding(Label.TextProperty, nameof(MatterMonthCellModel.FeesDisplay));
+            fees.SetBinding(Label.IsVisibleProperty, nameof(MatterMonthCellModel.ShowFees));
             actions.Children.Add(units);
             // IsVisible is read at construction, before any binding context exists, so this
             // reflects the label's default state rather than the bound ShowFees value.

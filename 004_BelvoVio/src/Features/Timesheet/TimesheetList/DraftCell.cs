@@ -1,5 +1,5 @@
 using BelvoVio.Controls;
-using BelvoVio.Features.Expense;
+using BelvoVio.Features.Timesheet.Drafts;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -78,7 +78,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             header.SetValue(Grid.ColumnProperty, 1);
             // Binds through Timeslip to its FileNumber, so the cell's context must expose a
             // Timeslip.
-            header.SetBinding(Label.TextProperty, $"{nameof(TimesheetListSimpleCellModel.Timeslip)}.{nameof(TimesheetListSimpleCellModel.Timeslip.FileNumber)}");
+            header.SetBinding(Label.TextProperty, $"{nameof(DraftCellModel.Timeslip)}.{nameof(DraftCellModel.Timeslip.FileNumber)}");
             var description = new Label
             {
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
@@ -88,7 +88,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 LineBreakMode = LineBreakMode.TailTruncation
             };
             description.SetValue(Grid.ColumnProperty, 1);
-            description.SetBinding(Label.TextProperty, nameof(TimesheetListSimpleCellModel.TimeslipTitle));
+            description.SetBinding(Label.TextProperty, nameof(DraftCellModel.TimeslipTitle));
 
             var subtext = new Label
             {
@@ -100,7 +100,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 LineBreakMode = LineBreakMode.TailTruncation,
                 TextColor = AppConst.BackgroundGrey
             };
-            subtext.SetBinding(Label.TextProperty, nameof(DraftTimesheetCellModel.ActivityAndTitle));
+            subtext.SetBinding(Label.TextProperty, nameof(DraftCellModel.ActivityAndTitle));
             subtext.SetValue(Grid.ColumnProperty, 1);
 
             var billGrid = new Grid();
@@ -116,16 +116,15 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 TextColor = redText,
                 Margin=new Thickness(0,0,0,5)
             };
-            billLabel.SetBinding(Label.TextProperty, nameof(DraftTimesheetCellModel.UnitsDisplay));
+            billLabel.SetBinding(Label.TextProperty, nameof(DraftCellModel.UnitsDisplay));
             billLabel.SetValue(Grid.ColumnProperty, 0);
             var checkMark = new Image
             {
                 Aspect = Aspect.AspectFit,
                 Source = ImageSource.FromResource("BelvoVio.Resources.icon-red-alert@2x.png")
             };
-            // The path uses the HasError name from the expense cell model; it resolves here only
-            // if the draft timesheet model has a property of the same name.
-            checkMark.SetBinding(IsVisibleProperty, $"{nameof(DraftExpenseCellModel.HasError)}");
+            // Shown only for drafts whose sync failed.
+            checkMark.SetBinding(IsVisibleProperty, $"{nameof(DraftCellModel.HasError)}");
 
             // The padding keeps the alert image 7 units in from top and bottom so it scales with
             // the row rather than filling it.

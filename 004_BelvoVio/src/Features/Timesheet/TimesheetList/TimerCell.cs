@@ -1,4 +1,5 @@
 using BelvoVio.Controls;
+using BelvoVio.Features.BelvoVio_Mobile.Timers;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -38,7 +39,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 LineBreakMode = LineBreakMode.TailTruncation,
                 FontAttributes = FontAttributes.Bold
             };
-            header.SetBinding(Label.TextProperty, $"{nameof(TimesheetListSimpleCellModel.Timeslip)}.{nameof(TimesheetListSimpleCellModel.Timeslip.FileNumber)}");
+            header.SetBinding(Label.TextProperty, $"{nameof(TimerCellModel.Timeslip)}.{nameof(TimerCellModel.Timeslip.FileNumber)}");
             // Header, description and subtext all sit in column 0; their Start, Center and End
             // vertical options stack them in the one row.
             header.SetValue(Grid.ColumnProperty, 0);
@@ -65,7 +66,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 LineBreakMode = LineBreakMode.TailTruncation,
                 TextColor = AppConst.BackgroundGrey
             };
-            subtext.SetBinding(Label.TextProperty, nameof(RunningTimerCellModel.ActivityAndTitle));
+            subtext.SetBinding(Label.TextProperty, nameof(TimerCellModel.ActivityAndTitle));
             subtext.SetValue(Grid.ColumnProperty, 0);
 
 
@@ -79,9 +80,8 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 TextColor = redText,
                 Margin = new Thickness(0,3,0,5)
             };
-            // The path uses the name from the draft model; it resolves only if the running timer
-            // model has a property of the same name.
-            billLabel.SetBinding(Label.TextProperty, nameof(DraftTimesheetCellModel.UnitsDisplay));
+            // The running duration as h:mm.
+            billLabel.SetBinding(Label.TextProperty, nameof(TimerCellModel.UnitsDisplay));
             billLabel.SetValue(Grid.ColumnProperty, 1);
 
             this.Children.Add(header);

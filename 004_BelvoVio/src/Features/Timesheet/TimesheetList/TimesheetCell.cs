@@ -6,10 +6,6 @@ using BelvoVio.GraphQL.App;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BelvoVio.Helpers;
-using static BelvoVio.Features.Customers.CustomerList.CustomerListPageModel;
-using BelvoVio.Features.Customers.CustomerList;
-using BelvoVio.Features.Timesheet.TimesheetDetails.HourBreakdown;
-using static BelvoVio.ObjectExtensions;
 using static BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel;
 using BelvoVio.Features.Timesheet.Timeslip;
 
@@ -69,10 +65,10 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             {
                 CornerRadius = 40 / 2
             };
-            iconView.SetBinding(VisualElement.BackgroundColorProperty, nameof(TimeslipTypeVm.IconColor));
+            iconView.SetBinding(VisualElement.BackgroundColorProperty, nameof(TimesheetCellModel.IconColor));
             // Both background and fill are bound to the type colour so the circle looks the same
             // whichever one the renderer draws.
-            iconView.SetBinding(BoxView.ColorProperty, nameof(TimeslipTypeVm.IconColor));
+            iconView.SetBinding(BoxView.ColorProperty, nameof(TimesheetCellModel.IconColor));
 
             var label = new Label
             {
@@ -82,7 +78,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 TextColor = Color.White
             };
 
-            label.SetBinding(Label.TextProperty, nameof(TimeslipTypeVm.TypeInitial));
+            label.SetBinding(Label.TextProperty, nameof(TimesheetCellModel.TypeInitial));
 
             column1.Children.Add(iconView);
             column1.Children.Add(label);
@@ -101,7 +97,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             fileNumberLabel.SetValue(Grid.ColumnProperty, 1);
             // Path binding through the row's Timeslip object, so the file number updates only when
             // that nested property notifies.
-            fileNumberLabel.SetBinding(Label.TextProperty, $"{nameof(TimesheetDetailsListVm.Timeslip)}.{nameof(TimesheetDetailsListVm.Timeslip.FileNumber)}");
+            fileNumberLabel.SetBinding(Label.TextProperty, $"{nameof(TimesheetCellModel.Timeslip)}.{nameof(TimesheetCellModel.Timeslip.FileNumber)}");
 
             var titleLabel = new Label
             {
@@ -114,7 +110,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             titleLabel.SetValue(Grid.ColumnProperty, 1);
             // Vertically centred between the file number pinned to the top and the activity line
             // pinned to the bottom of the same column.
-            titleLabel.SetBinding(Label.TextProperty, nameof(TimeslipsVm.TimeslipTitle));
+            titleLabel.SetBinding(Label.TextProperty, nameof(TimesheetCellModel.TimeslipTitle));
 
             var activityAndTitleLabel = new Label
             {
@@ -126,7 +122,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 LineBreakMode = LineBreakMode.TailTruncation,
                 TextColor = AppConst.BackgroundGrey
             };
-            activityAndTitleLabel.SetBinding(Label.TextProperty, nameof(TimeslipsVm.ActivityAndTitle));
+            activityAndTitleLabel.SetBinding(Label.TextProperty, nameof(TimesheetCellModel.ActivityAndTitle));
             activityAndTitleLabel.SetValue(Grid.ColumnProperty, 1);
 
             var column3 = new Grid
@@ -158,7 +154,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
 				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label))
 
 			};
-            unitsLabel.SetBinding(Label.TextProperty, nameof(TimeslipsVm.UnitsDisplay));
+            unitsLabel.SetBinding(Label.TextProperty, nameof(TimesheetCellModel.UnitsDisplay));
 
             var draftLabel = new Label
             {

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using MelnoMex.Common.Client.Reactions;
+using BelvoVio.Common;
 using BelvoVio.Component;
 using BelvoVio.Controls;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.BelvoVio_Mobile;
+using BelvoVio.Features.Composition;
 using BelvoVio.Features.Settings;
 using BelvoVio.Features.Support;
 using BelvoVio.Features.Timesheet.PhoneCallTimer;
@@ -507,7 +509,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                     // A summary with no Units counts as zero, so a day with only null units totals
                     // "0".
                     var units = query.TimeslipSummary.TimeslipSummaries.Sum(t => t.Units ?? 0);
-                    if (_app.Settings.TimeCaptureMode == MelnoMex.BelvoVio.Domain.Client.Timesheet.TimeCaptureModeEnum.Hourly)
+                    if (_app.Settings.TimeCaptureMode == TimeMode.Duration)
                     {
                         // Hours use TotalHours only from 24 hours up, because TimeSpan.Hours wraps
                         // at 24. For example, 26 h 15 m shows as " 26.25:15" (fractional
@@ -549,7 +551,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                     {
                         StartDate = SelectedDate,
                         ShouldToastValidationWarning =
-                            _app.Settings.TimeCaptureMode == TimeCaptureModeEnum.Hourly
+                            _app.Settings.TimeCaptureMode == TimeMode.Duration
                         ? _app.Settings.ShowWarningOnExceedingHours && (decimal)TimeSpan.Parse(TotalForDay ?? "0:00").TotalHours >= _app.Settings.StandardHoursPerDay
                         : _app.Settings.ShowWarningOnExceedingHours && (decimal)(int.Parse(TotalForDay.Split(' ')[0]) / _app.Settings.UnitsPerHour) >= _app.Settings.StandardHoursPerDay
                     }, false),
@@ -613,7 +615,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 {
                         // Only the Mobile app version goes to the home page. The other versions
                         // swap in the week browser that matches the current mode.
-                        if(AppConst.AppVersion != AppVersionEnum.Mobile)
+                        if(AppConst.AppVersion != AppType.Mobile)
                         return IsFullMode
                             ? _nav.Swap<BrowseWeekPage, BrowseWeekFullPageModel, BrowseWeekPageModel.Cfg>(new BrowseWeekPageModel.Cfg
                             {

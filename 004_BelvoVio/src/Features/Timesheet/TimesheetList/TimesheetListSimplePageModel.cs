@@ -33,7 +33,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 .OnExecute(selected => _nav.Push<TimeslipPageModel, TimeslipPageModel.Cfg>(new TimeslipPageModel.Cfg
                 {
                     IsCreateMode = false,
-                    Timeslip = selected.Timeslip
+                    Timeslip = ((TimesheetCellModel)selected).Timeslip
                 }));
 
             return disp;

@@ -1,3 +1,4 @@
+using BelvoVio.Features.Leads.CreateLead;
 using Xamarin.Forms;
 
 namespace BelvoVio.Features.Timesheet.TimesheetList
@@ -20,7 +21,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             };
 
             var nameLabel = new Label();
-            nameLabel.SetBinding(Label.TextProperty, nameof(UserVm.FriendlyName));
+            nameLabel.SetBinding(Label.TextProperty, nameof(StaffDisplay.FriendlyName));
             nameLabel.SetValue(Grid.ColumnProperty, 0);
 
             var image = new Image()
@@ -29,7 +30,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             };
             // The star is shown only while the bound user is selected, so exactly as many stars
             // appear as users flagged selected.
-            image.SetBinding(VisualElement.IsVisibleProperty, nameof(UserVm.IsSelected));
+            image.SetBinding(VisualElement.IsVisibleProperty, nameof(StaffDisplay.IsSelected));
             image.SetValue(Grid.ColumnProperty, 1);
 
             layout.Children.Add(nameLabel);

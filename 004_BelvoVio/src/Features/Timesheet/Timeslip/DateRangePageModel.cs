@@ -46,6 +46,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // A timeslip with a nonzero Id is being edited, and its duration counts as already
             // changed.
             ExistingTimeslip = (cfg.Timeslip?.Id ?? 0) != 0;
+            _current = cfg.Timeslip ?? new TimeslipSummary();
             if(ExistingTimeslip)
             {
                 HasChangedDuration = true;
@@ -161,6 +162,29 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             var items = RrObservable.Create(Setup);
 
             return items.Select(o => onHide);
+        }
+
+        /// <summary>
+        /// Keeps the submit state, the time display and the working-day count in step with the
+        /// fields they read, until the page hides.
+        /// </summary>
+        private void Setup()
+        {
+            this.OnReaction(true, RxRvApp.UIScheduler, p => p.IsSubmitted, p => p.SelectedActivity, p => p.SelectedMatter, p => p.RequireMatter,
+                    p => p.RequireNotes, p => p.Notes, p => p.TimeWorked, p => p.ShowSubmittedStatus)
+                .Do(UpdateCanSubmit)
+                .Until(OnError)
+                .DisposedBy(OnHide);
+
+            this.OnReaction(true, RxRvApp.UIScheduler, p => p.TimeWorked, p => p.StartTime, p => p.ItemDate, p => p.SelectedMatter, p => p.SelectedActivity)
+                .Do(UpdateTimeDisplay)
+                .Until(OnError)
+                .DisposedBy(OnHide);
+
+            this.OnReaction(true, RxRvApp.UIScheduler, p => p.StartDate, p => p.EndDate)
+                .Do(UpdateTotalDays)
+                .Until(OnError)
+                .DisposedBy(OnHide);
         }
 
         private void SetupEmailErrorNotifcation(string toEmail)
@@ -338,8 +362,8 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 
         private void UpdateTimeDisplay(Dictionary<string, object> changes)
         {
-            // In hours mode the display shows a duration; otherwise it shows units.
-            if (_app.Settings.TimeCaptureMode == TimeMode.Hours)
+            // In duration mode the display shows a duration; otherwise it shows units.
+            if (_app.Settings.TimeCaptureMode == TimeMode.Duration)
             {
                 UpdateDuration();
             }

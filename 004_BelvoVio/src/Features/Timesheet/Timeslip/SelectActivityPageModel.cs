@@ -44,12 +44,24 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			public bool ClientActivities { get; set; }
 			public int MatterId { get; set; }
 			public TimesheetActivity DefaultActivity { get; set; }
+			/// <summary>
+			/// Called with the pick before ActivitySelected is published. A picker given this is
+			/// choosing a setting, so it also offers the Default entry (unless DefaultActivity is
+			/// set), which the caller takes as "no activity". A callback cannot go in a URL.
+			/// </summary>
+			[Newtonsoft.Json.JsonIgnore]
+			public Action<ActivitySelected> OnSelected { get; set; }
 
 			public Cfg()
 			{
 				MatterActivities = ClientActivities = true;
 			}
 		}
+
+		/// <summary>
+		/// The placeholder entry a setting picker offers first; callers match it by StringValue.
+		/// </summary>
+		public static readonly TimesheetActivity Default = new TimesheetActivity { StringValue = "Default" };
 
 		public class ActivitySelected : IUserAction
 		{
@@ -208,6 +220,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 		private string _selectedActivity;
 		private string[] _selectedActivities;
 		private TimesheetActivity _defaultActivity;
+		private Action<ActivitySelected> _onSelected;
 
 		ActivityFilter statusFilter;
 		public ActivityFilter StatusFilter
@@ -295,6 +308,9 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			// The copy gets Id -1 so FavouriteCommand can recognise the default entry and leave
 			// its favourite state alone.
 			_defaultActivity = cfg.DefaultActivity == null ? null : new TimesheetActivity {StringValue = cfg.DefaultActivity.StringValue, Id = -1};
+			_onSelected = cfg.OnSelected;
+			if (_defaultActivity == null && _onSelected != null)
+				_defaultActivity = new TimesheetActivity {StringValue = Default.StringValue, Id = -1};
 			_selectedActivities = cfg.SelectedActivities;
 			MatterActivities = cfg.MatterActivities;
 			ClientActivities = cfg.ClientActivities;
@@ -358,7 +374,11 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			{
 			    var cell = (SelectActivityCellModel) activity;
 			    if (!BulkSelection)
-			        return new ActivitySelected(cell.Activity);
+			    {
+			        var selected = new ActivitySelected(cell.Activity);
+			        _onSelected?.Invoke(selected);
+			        return selected;
+			    }
 				if (!cell.IsSelected)
 				{
 					// Assumes _selectedActivities is non-null in bulk mode; Cfg.SelectedActivities

@@ -20,6 +20,7 @@ using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.BelvoVio.Domain;
 using MelnoMex.Interfaces.Client;
 using MelnoMex.Interfaces.Client.Events;
+using static MelnoMex.RxExtensions;
 using BelvoVio.Features.Matters.MatterList;
 using TimeslipPageModel = BelvoVio.Features.Timesheet.Timeslip.TimeslipPageModel;
 using BelvoVio.Features.Navigation;
@@ -186,13 +187,14 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // A fresh stopwatch is made first. A stored timer with saved timeslip JSON replaces it
             // below, while a stored timer without JSON is ignored.
             _timer = new InProgressTimer();
+            _current = new TimeslipSummary();
             if (cfg.TimerInProgress?.TimeslipString != null)
             {
                 CurrentTimer = cfg.TimerInProgress;
                 _timer = CurrentTimer;
                 // If the JSON is the literal "null", deserialising gives null. The fallback keeps
                 // the timeslip non-null and dates it now.
-                var timeslip = JsonConvert.DeserializeObject<TimeslipSummary>(cfg.TimerInProgress.TimeslipString)
+                var timeslip = _current = JsonConvert.DeserializeObject<TimeslipSummary>(cfg.TimerInProgress.TimeslipString)
                                ?? new TimeslipSummary { ItemDate = DateTime.Now };
                 Notes = timeslip.Note;
                 SelectedActivity = new TimesheetActivity

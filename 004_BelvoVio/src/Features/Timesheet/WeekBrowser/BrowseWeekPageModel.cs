@@ -9,6 +9,8 @@ using MelnoMex.BelvoVio.Domain;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using MelnoMex.Common.Client.Reactive;
+using MelnoMex.Common.Client.Reactions.Interfaces;
+using MelnoMex.Interfaces.Client.Events;
 
 using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.GraphQL.Client.Models.Matter;
@@ -193,7 +195,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                 .Where(e => eventsThatPopPages.Contains(e.GetType())) // Is this an event we should be listening to?
                 .Do(_ =>
                 {
-                    _publish.Invoke(_nav.PopTo(GetType(), modal: false));
+                    _publish.Invoke(_nav.PopTo(GetType(), model: false));
                     _app.Timesheet.LookupTimeslipDrafts();
                 })
                 .Until(OnError).DisposedBy(onHide);
@@ -218,7 +220,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                 return _nav.Swap<TimesheetListPage, TimesheetListSimplePageModel, TimesheetListPageModel.Cfg >
                 (
                     new TimesheetListPageModel.Cfg { IsRVMobile = false, CurrentDate = CurrentDate, IsFullMode = IsFullMode}, 
-                    modal: true
+                    true
                 );
             });
         }
@@ -665,7 +667,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
             IsLookingUpSummary = true;
             // The start passes through .Date but the end does not. The time of day on the end date
             // is therefore whatever the caller's value carried.
-            _app.Timesheet.LookupTimesheetSummaries(day.Date.GetDayInWeekFor("mon"), endDate: day.GetDayInWeekFor("sun"), timesheetOwner: null);
+            _app.Timesheet.LookupTimesheetSummaries(day.Date.GetDayInWeekFor("mon"), endDate: day.GetDayInWeekFor("sun"), id: null);
         }
 
         #endregion
