@@ -15,17 +15,22 @@ namespace BelvoVio.Tests.App
         private readonly Process _process;
         private readonly List<string> _output = new List<string>();
 
-        public ServerStandIn()
+        public ServerStandIn(string dataFolder, int port = 0)
         {
             var root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "BelvoVio.sln"))) root = Path.GetDirectoryName(root);
             var server = Directory.GetFiles(Path.Combine(root, "stubs", "BelvoVioServer", "bin"), "BelvoVioServer.dll", SearchOption.AllDirectories).First();
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            if (port == 0)
+            {
+                var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+            }
             Url = "http://127.0.0.1:" + port;
-            _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" {port}") { RedirectStandardOutput = true, UseShellExecute = false });
+            var start = new ProcessStartInfo("dotnet", $"\"{server}\" {port}") { RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["BELVOVIO_SERVER_DATA"] = dataFolder;
+            _process = Process.Start(start);
             _process.OutputDataReceived += (s, e) => { lock (_output) if (e.Data != null) _output.Add(e.Data); };
             _process.BeginOutputReadLine();
             for (var tries = 0; ; tries++)
@@ -42,6 +47,7 @@ namespace BelvoVio.Tests.App
         public void Dispose()
         {
             if (!_process.HasExited) _process.Kill();
+            _process.WaitForExit();
             _process.Dispose();
         }
     }

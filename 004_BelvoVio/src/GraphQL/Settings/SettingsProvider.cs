@@ -823,10 +823,10 @@ namespace BelvoVio.GraphQL.Settings
                     SettingsHaveChanged = true;
                     LocalSettings.SetProperty(name, value);
                 }
-                // Raised inside the lock, so subscribers run while it is held. If a subscriber
-                // calls back into this provider on another thread, it will wait.
-                Stream.OnNext(this);
             }
+            // Raised after the lock is released, so a subscriber may read this provider from any
+            // thread.
+            Stream.OnNext(this);
         }
 
     }
