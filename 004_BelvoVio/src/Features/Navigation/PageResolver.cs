@@ -84,8 +84,21 @@ namespace BelvoVio.Features.Navigation
                 model.WillAppear();
                 model.Appear();
             };
-            page.Disappearing += (sender, args) => pageModel.Hide();
+            // A page only covered (by a page pushed on top, or another tab) keeps its model showing,
+            // so it still hears what the pages above it report; a page taken off the screen (popped,
+            // or its whole stack replaced) hides it.
+            page.Disappearing += (sender, args) => Device.BeginInvokeOnMainThread(() =>
+            {
+                if (!OnScreen(page)) pageModel.Hide();
+            });
             return page;
+        }
+
+        private static bool OnScreen(Element page)
+        {
+            for (var e = page; e != null; e = e.Parent)
+                if (e is Application) return true;
+            return false;
         }
 
         public TPage ResolvePageWithModel<TPage>(IRxnPageModel pageModel, object vmCfg, bool shouldBootstrapPage = true, bool shouldBootstrapModel = true) where TPage : Page
