@@ -33,6 +33,13 @@ namespace BelvoVio.Tests.App
             return Screen = ReadScreen();
         }
 
+        // Waits, a second at a time, until the screen shows the text (or ten seconds pass).
+        public string WaitFor(string text)
+        {
+            for (var i = 0; i < 10 && !Screen.Contains(text); i++) Send("wait 1");
+            return Screen;
+        }
+
         // The number the screen gives the first element whose line holds the text; 0 when none does.
         public int NumberOf(string text)
         {

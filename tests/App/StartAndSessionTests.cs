@@ -22,12 +22,12 @@ namespace BelvoVio.Tests.App
             return new Device(_phoneData, _server.Url);
         }
 
-        private static string LogIn(Device device, string user, string password)
+        private static void LogIn(Device device, string user, string password)
         {
             device.Send($"type {device.NumberOf("firm ID:")} acme");
             device.Send($"type {device.NumberOf("user ID:")} {user}");
             device.Send($"type {device.NumberOf("password:")} {password}");
-            return device.Send($"tap {device.NumberOf("[ Register ]")}");
+            device.Send($"tap {device.NumberOf("[ Register ]")}");
         }
 
         [Fact]
@@ -37,7 +37,8 @@ namespace BelvoVio.Tests.App
             {
                 Assert.Contains("Enter your firm ID", device.Screen);
 
-                var screen = LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                var screen = device.WaitFor("Show Timesheet");
 
                 Assert.Contains("Show Timesheet", screen);
                 Assert.DoesNotContain("Enter your password", screen);
@@ -49,7 +50,8 @@ namespace BelvoVio.Tests.App
         {
             using (var device = Launch())
             {
-                var screen = LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                var screen = device.WaitFor("1:18");
 
                 Assert.Contains("tap area Matters", screen);
                 Assert.Contains("tap area Drafts | 9", screen);
@@ -67,7 +69,8 @@ namespace BelvoVio.Tests.App
                 var screen = device.Send($"type {device.NumberOf("password:")} Staff#2024");
                 Assert.Contains("[ Register ] (disabled)", screen);
 
-                screen = LogIn(device, "anne@acmelegal.example", "wrong");
+                LogIn(device, "anne@acmelegal.example", "wrong");
+                screen = device.WaitFor("We didn't recognise");
 
                 Assert.Contains("We didn't recognise that email or password.", screen);
                 Assert.DoesNotContain("Show Timesheet", screen);
@@ -79,14 +82,14 @@ namespace BelvoVio.Tests.App
         {
             using (var device = Launch())
             {
-                var screen = LogIn(device, "admin@acmelegal.example", "Admin#2024");
-                Assert.Contains("Verification Code", screen);
+                LogIn(device, "admin@acmelegal.example", "Admin#2024");
+                Assert.Contains("Verification Code", device.WaitFor("Verification Code"));
 
                 var code = _server.Output.Select(l => l.Split("one-time code for admin@acmelegal.example: ")).Last(p => p.Length == 2)[1];
                 device.Send($"type {device.NumberOf("Verification Code")} {code}");
-                screen = device.Send($"tap {device.NumberOf("[ Submit ]")}");
+                device.Send($"tap {device.NumberOf("[ Submit ]")}");
 
-                Assert.Contains("Show Timesheet", screen);
+                Assert.Contains("Show Timesheet", device.WaitFor("Show Timesheet"));
             }
         }
 
@@ -96,11 +99,12 @@ namespace BelvoVio.Tests.App
             using (var device = Launch())
             {
                 LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                device.WaitFor("Show Timesheet");
             }
 
             using (var device = Launch())
             {
-                Assert.Contains("Show Timesheet", device.Send("wait 1"));
+                Assert.Contains("Show Timesheet", device.WaitFor("Show Timesheet"));
             }
         }
 
@@ -110,6 +114,7 @@ namespace BelvoVio.Tests.App
             using (var device = Launch())
             {
                 LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                device.WaitFor("Show Timesheet");
                 device.Send($"tap {device.NumberOf("[  ]")}");
 
                 Assert.Contains("Enter your password", device.Send($"tap {device.NumberOf("Logout")}"));
@@ -117,7 +122,7 @@ namespace BelvoVio.Tests.App
 
             using (var device = Launch())
             {
-                Assert.Contains("Enter your password", device.Send("wait 1"));
+                Assert.Contains("Enter your password", device.WaitFor("Enter your password"));
             }
         }
 
@@ -127,12 +132,13 @@ namespace BelvoVio.Tests.App
             using (var device = Launch())
             {
                 LogIn(device, "anne@acmelegal.example", "Staff#2024");
+                device.WaitFor("Show Timesheet");
                 // The server starts again on the same port with none of its tokens.
                 _server.Dispose();
                 _server = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName, new Uri(_server.Url).Port);
 
                 device.Send($"tap {device.NumberOf(" > ")}");
-                var screen = device.Send("wait 2");
+                var screen = device.WaitFor("Enter your password");
 
                 Assert.Contains("The refresh token is unknown or expired.", screen);
                 Assert.Contains("Enter your password", screen);
