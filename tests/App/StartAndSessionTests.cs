@@ -57,6 +57,11 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("tap area Drafts | 9", screen);
                 // Today's seeded timeslips come to 78 minutes.
                 Assert.Contains($"{DateTime.Now:ddd} | {DateTime.Now.Day} | 1:18", screen);
+
+                // The strip moves to the next week.
+                var nextWeek = DateTime.Now.AddDays(7);
+                device.Send($"tap {device.NumberOf(" > ")}");
+                Assert.Contains($"{nextWeek:ddd} | {nextWeek.Day} | 0:00", device.WaitFor($"{nextWeek:ddd} | {nextWeek.Day} | 0:00"));
             }
         }
 

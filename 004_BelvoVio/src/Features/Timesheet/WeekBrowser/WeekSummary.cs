@@ -69,8 +69,11 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                     BackgroundColor = date.Date == CurrentDay.Date ? Theme.CurrentDay?.Color ?? Color.Transparent : Theme.OtherDays?.Color ?? Color.Transparent
                 };
 
-                var name = new Label { Text = date.ToString("ddd"), HorizontalTextAlignment = TextAlignment.Center };
-                var number = new Label { Text = date.Day.ToString(), HorizontalTextAlignment = TextAlignment.Center };
+                // The day's date is bound, as the week page moves the same slots to another week.
+                var name = new Label { HorizontalTextAlignment = TextAlignment.Center };
+                name.SetBinding(Label.TextProperty, "DayDate", stringFormat: "{0:ddd}");
+                var number = new Label { HorizontalTextAlignment = TextAlignment.Center };
+                number.SetBinding(Label.TextProperty, "DayDate.Day");
                 var hours = new Label { HorizontalTextAlignment = TextAlignment.Center };
                 hours.SetBinding(Label.TextProperty, "TotalHours");
                 hours.SetBinding(Label.TextColorProperty, "TextColor");
@@ -82,7 +85,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                 cell.Children.Add(name);
                 cell.Children.Add(number);
                 cell.Children.Add(hours);
-                cell.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => DaySelectedCommand?.Execute(date)) });
+                cell.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => DaySelectedCommand?.Execute(day.GetType().GetProperty("DayDate").GetValue(day))) });
 
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
                 Grid.SetColumn(cell, column++);
