@@ -179,10 +179,9 @@ public partial class Resolvers
         })),
         ("updateLocalSettings", F(a =>
         {
-            var appType = a.Str("appType") ?? "";
-            var merged = U.Local.TryGetValue(appType, out var old) ? JsonNode.Parse(old).AsObject() : new JsonObject();
-            foreach (var kv in JsonNode.Parse(a.Str("settingsJson") ?? "{}").AsObject().ToList()) merged[kv.Key] = kv.Value?.DeepClone();
-            U.Local[appType] = merged.ToJsonString(Program.Json);
+            // The app sends its whole local settings each time (unset ones left out), so they replace
+            // the stored copy; an empty one (reset all settings) clears it.
+            U.Local[a.Str("appType") ?? ""] = JsonNode.Parse(a.Str("settingsJson") ?? "{}").AsObject().ToJsonString(Program.Json);
             return true;
         })),
         ("updateTimeMenuButtons", F(a => SetOverride("activityButtons", a.Str("activityButtonsJson")))),
@@ -198,7 +197,8 @@ public partial class Resolvers
         ("addTimeslipRange", F(a =>
         {
             var slips = new List<Slip>();
-            foreach (var day in Days(a))
+            // One slip per working day, as the app's date-range page counts them.
+            foreach (var day in Days(a).Where(d => d.DayOfWeek is not (DayOfWeek.Saturday or DayOfWeek.Sunday)))
             {
                 var s = NewSlip();
                 s.Id += slips.Count;

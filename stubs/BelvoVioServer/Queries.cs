@@ -77,7 +77,7 @@ public partial class Resolvers
         ("firm", F(_ => O(
             ("offices", O(("office", S.Tenant.Offices.Select(g => O(("guidID", g[0]), ("description", g[1]))).ToList()))),
             ("firmContact", O(S.Tenant.Firm.Select(kv => (kv.Key, (object)kv.Value)).ToArray())),
-            ("generalMaterials", O(("generalMaterial", S.Tenant.Materials.Select(g => O(("fileName", g[0]), ("title", g[1]), ("url", $"{Base}/files/material/{g[0]}"))).ToList()))),
+            ("generalMaterials", O(("generalMaterial", S.Tenant.Materials.Select(g => O(("fileName", g[0]), ("title", g[1]), ("url", g.Length > 3 ? g[3] : null))).ToList()))),
             ("materialDocument", F(a => S.Tenant.Materials.Any(g => g[0] == a.Str("fileName"))
                 ? O(("url", $"{Base}/files/material/{a.Str("fileName")}")) : throw new Exception("Document not found")))))),
         ("tenant", F(_ => O(("logo", $"{Base}/files/logo"), ("mobileLogo", $"{Base}/files/logo?mobile=true")))));

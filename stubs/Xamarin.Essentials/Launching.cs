@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -59,6 +60,13 @@ namespace Xamarin.Essentials
         public static Task ComposeAsync(EmailMessage message)
         {
             var fields = new List<string>();
+            // The first recipient is the address; the others go in a "to" field (a comma list
+            // after "mailto:" is no valid System.Uri).
+            var to = message.To ?? new List<string>();
+            if (to.Count > 1)
+            {
+                fields.Add("to=" + string.Join(",", to.Skip(1)));
+            }
             if (!string.IsNullOrEmpty(message.Subject))
             {
                 fields.Add("subject=" + Uri.EscapeDataString(message.Subject));
@@ -67,8 +75,7 @@ namespace Xamarin.Essentials
             {
                 fields.Add("body=" + Uri.EscapeDataString(message.Body));
             }
-            var to = string.Join(",", message.To ?? new List<string>());
-            Device.OpenUri(new Uri("mailto:" + to + (fields.Count > 0 ? "?" + string.Join("&", fields) : "")));
+            Device.OpenUri(new Uri("mailto:" + to.FirstOrDefault() + (fields.Count > 0 ? "?" + string.Join("&", fields) : "")));
             return Task.CompletedTask;
         }
     }

@@ -5,6 +5,8 @@ namespace BelvoVio.Component
     /// <summary>
     /// A toolbar item that can be hidden. Toolbar items have no visibility of their own, so a
     /// hidden item is taken off its page's toolbar and put back at the end when shown again.
+    /// The toolbar is changed after the current change ends, since a binding context change
+    /// sets IsVisible while the page walks its toolbar items.
     /// </summary>
     public class RvToolbarItem : ToolbarItem
     {
@@ -35,7 +37,8 @@ namespace BelvoVio.Component
 
         private static void OnIsVisibleChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((RvToolbarItem)bindable).Show((bool)newValue);
+            var item = (RvToolbarItem)bindable;
+            Device.BeginInvokeOnMainThread(() => item.Show(item.IsVisible));
         }
 
         private void Show(bool visible)

@@ -107,8 +107,9 @@ namespace BelvoVio.Controls
 			ColumnSpacing = 5;
 
 			// The layout is built inside a reaction to Individual and scheduled on the UI
-			// scheduler, because it adds rows and children to the visual tree.
-			this.OnReaction(p => p.Individual, true, RxRvApp.UIScheduler)
+			// scheduler, because it adds rows and children to the visual tree. The setter notifies
+			// twice (SetValue and OnPropertyChanged), so a repeat of the same individual is skipped.
+			this.OnReaction(p => p.Individual, true, RxRvApp.UIScheduler).DistinctUntilChanged()
 				.Do(current =>
 				{
 

@@ -91,7 +91,9 @@ namespace BelvoVio.Controls
             RowSpacing = 0;
             ColumnSpacing = 5;            
             // This runs on the UI scheduler because it builds views and adds them to this grid.
-            this.OnReaction(p => p.Individual, true, RxRvApp.UIScheduler)
+            // The setter notifies twice (SetValue and OnPropertyChanged), so a repeat of the same
+            // individual is skipped rather than built again.
+            this.OnReaction(p => p.Individual, true, RxRvApp.UIScheduler).DistinctUntilChanged()
                 .Do(current =>
                 {
                     // With no individual, nothing is added: no header, no detail rows and no

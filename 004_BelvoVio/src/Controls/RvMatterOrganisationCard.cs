@@ -118,8 +118,9 @@ namespace BelvoVio.Controls
 
             // The handler only appends to Children and RowDefinitions and never clears them. Each
             // new non-null Organisation therefore stacks rows under the earlier ones, and a null
-            // one leaves the card unchanged.
-            this.OnReaction(p => p.Organisation, true, RxRvApp.UIScheduler)
+            // one leaves the card unchanged. The setter notifies twice (SetValue and
+            // OnPropertyChanged), so a repeat of the same organisation is skipped.
+            this.OnReaction(p => p.Organisation, true, RxRvApp.UIScheduler).DistinctUntilChanged()
             .Do(oss => {
 
             if (oss == null)

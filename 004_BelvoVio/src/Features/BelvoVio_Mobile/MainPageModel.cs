@@ -458,8 +458,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile
             {
                 var onHide = new System.Reactive.Disposables.CompositeDisposable();
 
-                SetupDayToggle(onHide);
                 SetupWeekBrowser(onHide);
+                SetupDayToggle(onHide);
 
                 ShowTimesheetCommand = _publish.OnExecute(atDate =>
                         _nav.Swap<TimesheetListPage, TimesheetListSimplePageModel,
@@ -565,6 +565,35 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                 typeof(BelvoVio.Features.Timesheet.Timeslip.GeneralTimeslipPage.TimeslipClosed)
             };
 
+            // Summaries are listened for before any lookup below is sent, so no reply is missed.
+            _app.Timesheet.TimesheetSubscription.Where(s => s is TimesheetSummaryQuery)
+                .UpdateUIWith((s) =>
+                {
+                    IsLookingUpSummary = false;
+                    (s as TimesheetSummaryQuery).TimesheetSummary.Summaries
+                        .ForEach(d =>
+                        {
+                            // Summaries are matched to grid slots by exact DateTime equality. A
+                            // summary whose date, time part included, matches no slot is skipped.
+                            var day = HoursForDaysInWeek.FirstOrDefault(d1 => d1.DayDate == d.Date);
+                            if (day == null) return;
+                            day.DayDate = d.Date;
+                            // An error comes from the server flag, or from a past day listed in
+                            // PastErrorDays that has a zero total.
+                            day.HasError = (d.HasError || ((d.Date.Date < DateTime.Now.Date) && PastErrorDays.Contains(d.Date.DayOfWeek) &&
+                                                           d.TotalForDay == TimeSpan.Zero));
+                            // Only hours and minutes are shown, for example 7.5 hours shows as
+                            // "7:30". A total of 24 hours or more loses its whole days in this
+                            // format.
+                            day.TotalHours = d.TotalForDay.ToString("h\\:mm");
+                            // A warning is shown when the day total is below the expected hours,
+                            // for example 6.5 against 7.5.
+                            day.HasWarning = (decimal) d.TotalForDay.TotalHours < _app.Settings.ExpectedHoursPerDay;
+                        });
+                })
+                .Until(this)
+                .DisposedBy(onHide);
+
             // The grid is first built from this week's Monday, Monday to Sunday. Slot order stays
             // Monday-first afterwards, and only DayDate and the marks are rewritten.
             HoursForDaysInWeek = Enumerable.Range(0, 7).Select(offset => new BrowseWeekPageModel.TimeslipForDayInfo
@@ -626,34 +655,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                     _app.Timesheet.LookupTimesheetSummaries(
                         day.GetDayInWeekFor("mon"), 
                         day.GetDayInWeekFor("sun"));
-                })
-                .Until(this)
-                .DisposedBy(onHide);
-
-            _app.Timesheet.TimesheetSubscription.Where(s => s is TimesheetSummaryQuery)
-                .UpdateUIWith((s) =>
-                {
-                    IsLookingUpSummary = false;
-                    (s as TimesheetSummaryQuery).TimesheetSummary.Summaries
-                        .ForEach(d =>
-                        {
-                            // Summaries are matched to grid slots by exact DateTime equality. A
-                            // summary whose date, time part included, matches no slot is skipped.
-                            var day = HoursForDaysInWeek.FirstOrDefault(d1 => d1.DayDate == d.Date);
-                            if (day == null) return;
-                            day.DayDate = d.Date;
-                            // An error comes from the server flag, or from a past day listed in
-                            // PastErrorDays that has a zero total.
-                            day.HasError = (d.HasError || ((d.Date.Date < DateTime.Now.Date) && PastErrorDays.Contains(d.Date.DayOfWeek) &&
-                                                           d.TotalForDay == TimeSpan.Zero));
-                            // Only hours and minutes are shown, for example 7.5 hours shows as
-                            // "7:30". A total of 24 hours or more loses its whole days in this
-                            // format.
-                            day.TotalHours = d.TotalForDay.ToString("h\\:mm");
-                            // A warning is shown when the day total is below the expected hours,
-                            // for example 6.5 against 7.5.
-                            day.HasWarning = (decimal) d.TotalForDay.TotalHours < _app.Settings.ExpectedHoursPerDay;
-                        });
                 })
                 .Until(this)
                 .DisposedBy(onHide);

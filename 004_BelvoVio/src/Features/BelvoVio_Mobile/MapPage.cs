@@ -12,6 +12,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
             var directions = new ToolbarItem { Text = "Directions" };
             directions.SetBinding(MenuItem.CommandProperty, nameof(MapPageModel.GetDirectionsCommand));
             ToolbarItems.Add(directions);
+            this.SetBinding(TitleProperty, nameof(MapPageModel.PageTitle));
 
             var map = new WebView { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
             map.SetBinding(WebView.SourceProperty, nameof(MapPageModel.MapURL));

@@ -345,6 +345,18 @@ namespace BelvoVio.Features.Connect
 					MatterTabs.Timeline, MatterTabs.Data, MatterTabs.Contact_Us, MatterTabs.Useful_Links, MatterTabs.Useful_Info
 				};
 
+			// A layout saved while this page was covered (Personalise Home Page) shows on return:
+			// the loaded matter's tiles are chosen again from the saved buttons.
+			PossibleMenuItems.Clear();
+			_app.Settings.ConnectMenuButtons.ForEach(s => PossibleMenuItems.AddReplace(s.Type, s));
+			if (_queryResult?.Options?.MatterOptions != null)
+			{
+				MenuItems = tabsToShow
+					.Where(tab => ShowBySecurity(tab, _queryResult.Options.MatterOptions) && PossibleMenuItems.ContainsKey(tab) && PossibleMenuItems[tab].ShouldHide == false)
+					.Select(tab => PossibleMenuItems[tab])
+					.ToArray();
+			}
+
 			// The subscription carries results for any matter, so results for other matters are
 			// dropped by id.
 			_app.Matter.MatterSubscription.Where(s => s is MatterMasterQuery).Subscribe(s =>

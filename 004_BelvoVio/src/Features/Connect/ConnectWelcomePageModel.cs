@@ -6,6 +6,7 @@ using System.Reactive.Disposables;
 using MelnoMex.Common.Client;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
+using BelvoVio.Features.Matters.MatterList;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Matter;
 
@@ -100,6 +101,15 @@ namespace BelvoVio.Features.Connect
             ContinueCommand = _publish.OnExecute(s => new ConnectStart());
             ContactUsCommand = _publish.OnExecute(x => _nav.Push<FirmContactPageModel>(false));
 
+            // Continuing leaves the welcome page for the start page it stood in front of: the user's
+            // one matter, or the matter list, shown like it without a navigation bar.
+            this.OnReactionTo<ConnectStart>()
+                .UpdateUIWith(s => _publish(_app.User.ConnectMatter != null
+                    ? _nav.Swap<ConnectMainPageModel, ConnectMainPageModel.Cfg>(new ConnectMainPageModel.Cfg { Matter = _app.User.ConnectMatter })
+                    : _nav.Swap<MattersListPageModel, MattersListPageModel.Cfg>(new MattersListPageModel.Cfg { TypeFilter = FilterOptionsType.All })))
+                .Until(OnError)
+                .DisposedBy(disposable);
+
             // Ticking the box saves the choice straight to app settings, which decides whether
             // this screen is shown next time.
             this.OnReactionTo(s => s.HideWelcomePage)
@@ -156,7 +166,7 @@ namespace BelvoVio.Features.Connect
         #region Events
 
         /// <summary>
-        /// Published by ContinueCommand for handlers elsewhere to react to.
+        /// Published by ContinueCommand; Show reacts to it by leaving the welcome page.
         /// </summary>
         public class ConnectStart : IUserAction { }
         #endregion

@@ -7,9 +7,8 @@ namespace BelvoVio.Features.InfiniteScroll
 {
     /// <summary>
     /// A list that asks for its next page when the user scrolls to its end. LoadMoreAsync runs
-    /// OnBeforeLoadMore, then adds the page OnLoadMore gives; without OnLoadMore it adds the next
-    /// page that arrives on the load subscription. Pages that arrive while no page was asked for
-    /// are left to the page model.
+    /// OnBeforeLoadMore, then adds the page OnLoadMore gives; without OnLoadMore every page that
+    /// arrives on the load subscription is added (the first page of a query as well as the next).
     /// </summary>
     public class InfiniteScrollCollection<T> : ObservableCollectionFast<T>, IInfiniteScrollLoader, IInfiniteScrollLoading
     {
@@ -48,7 +47,7 @@ namespace BelvoVio.Features.InfiniteScroll
             _loadSubscription?.Dispose();
             _loadSubscription = pages.Subscribe(page =>
             {
-                if (!IsLoadingMore || OnLoadMore != null) return;
+                if (OnLoadMore != null) return;
 
                 AddRange(page);
                 IsLoadingMore = false;

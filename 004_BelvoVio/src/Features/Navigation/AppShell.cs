@@ -27,8 +27,11 @@ namespace BelvoVio.Features.Navigation
         {
             Show(() =>
             {
+                // Always inside a navigation page, so the main page can push pages (as Swap does);
+                // without MainPageHasNav its bar is hidden unless the page itself asks for one.
                 var main = _pages.MainPage();
-                return _pages.MainPageHasNav ? new NavigationPage(main) : main;
+                if (!_pages.MainPageHasNav && !main.IsSet(NavigationPage.HasNavigationBarProperty)) NavigationPage.SetHasNavigationBar(main, false);
+                return new NavigationPage(main);
             });
             return null;
         }

@@ -12,7 +12,7 @@ namespace BelvoVio.Features.Navigation
     /// Carries out published navigation requests on the app's main page, on the UI scheduler:
     /// Push and Pop on its navigation stack (or the modal one), PopTo pops until the page showing
     /// the named page model is on top, and Swap makes the page the new main page (inside a
-    /// navigation page when the nav bar is wanted).
+    /// navigation page, its bar hidden when not wanted).
     /// </summary>
     public class NavigationActionProcessor : IEventProcessor<NavigationAction>
     {
@@ -52,7 +52,10 @@ namespace BelvoVio.Features.Navigation
                     break;
                 case NavigationActionType.Swap:
                     var next = PageFor(action);
-                    app.MainPage = action.ShowNavBar ? new NavigationPage(next) : next;
+                    // Always inside a navigation page, so the swapped-in page can still push pages;
+                    // without the nav bar wanted, its bar is hidden unless the page itself asks for one.
+                    if (!action.ShowNavBar && !next.IsSet(NavigationPage.HasNavigationBarProperty)) NavigationPage.SetHasNavigationBar(next, false);
+                    app.MainPage = new NavigationPage(next);
                     break;
             }
         }

@@ -181,14 +181,6 @@ namespace BelvoVio.Features.Settings
                 Server = "Unknown Server";
             }
 
-            // Consent is saved as true on every execution; the returned alert is what confirms
-            // receipt to the user.
-            TelemetryCommand = _publish.OnExecute(s =>
-            {
-                _app.User.SaveTelemetry(true);
-                return new DialogAlert("Thanks, we have received your information", null, null);
-            });
-            
             // The lambda defers the pop until the command runs.
             DoneCommand = _publish.OnExecute(s => _nav.Pop());
         }
@@ -198,6 +190,13 @@ namespace BelvoVio.Features.Settings
             // This replaces the command built in the constructor each time the page is shown, and
             // passes the result of calling _nav.Pop() here rather than a deferred call.
             DoneCommand = _publish.OnExecute(_nav.Pop());
+            // Built here rather than in the constructor, where _publish is not yet set. Consent is
+            // saved as true on every execution; the returned alert confirms receipt to the user.
+            TelemetryCommand = _publish.OnExecute(s =>
+            {
+                _app.User.SaveTelemetry(true);
+                return new DialogAlert("Thanks, we have received your information", null, null);
+            });
             // Show holds no subscriptions, so there is nothing to release when the page is hidden.
             return Disposable.Empty;
         }

@@ -115,6 +115,7 @@ namespace BelvoVio.Features.Settings
 
             this.OnReactionTo<RvEnumSelectionPageModel.EnumSelected>()
                 .Where(s => s.Selection.EnumType == typeof(SubmissionType))
+                .Do(_ => _publish(_nav.Pop()))
                 .UpdateUIWith(s =>
                 {
                     SubmissionType = (SubmissionType)s.Selection.Result;

@@ -1,5 +1,6 @@
 using Autofac;
 using BelvoVio.Controls;
+using BelvoVio.Features.Support;
 using BelvoVio.Features.Navigation.Pages;
 
 namespace BelvoVio.Features.Settings
@@ -40,6 +41,8 @@ namespace BelvoVio.Features.Settings
 
             cb.RegisterType<DisplaySettingsPage>().AsSelf().InstancePerDependency();
             cb.RegisterType<DisplaySettingsPageModel>().AsSelf().InstancePerDependency();
+            cb.RegisterType<SupportEmailPage>().AsSelf().InstancePerDependency();
+            cb.RegisterType<SupportEmailPageModel>().AsSelf().InstancePerDependency();
             // Calls the base Load after the registrations, keeping any behaviour the Autofac
             // Module base class adds.
             base.Load(cb);

@@ -217,11 +217,11 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
             AllButtons = _app.Settings.ConnectMenuButtons
                 ?? JsonConvert.DeserializeObject<Common.ConnectMenuButton[]>(DefaultButtons);
 
-            // Reorders the buttons to follow the matterTabs list, not the stored order. Each tab
-            // must have a button with a matching Type. Otherwise FirstOrDefault puts a null in
-            // that slot, and the ShouldHide filter below reads from it.
+            // Reorders the buttons to follow the matterTabs list, not the stored order. A tab with
+            // no stored button (a firm layout saved with only the shown buttons) is left out.
             AllButtons = matterTabs
                 .Select(tab => AllButtons.FirstOrDefault(s => s.Type == tab))
+                .Where(s => s != null)
                 .ToArray();
 
             CurrentButtons = AllButtons

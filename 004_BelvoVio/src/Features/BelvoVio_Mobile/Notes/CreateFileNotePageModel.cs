@@ -387,9 +387,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
                 .DisposedBy(subs);
 
             // ForInternalUse is derived from the chosen visibility. Only Internal_Note gives true,
-            // while Message and Task give false. Setting ForInternalUse directly is overwritten on
-            // the next visibility change.
-            this.OnReaction(fgPage => fgPage.NoteVisibility)
+            // while Message and Task give false. The visibility Configure chose applies from the
+            // start; setting ForInternalUse directly is overwritten on the next visibility change.
+            this.OnReaction(fgPage => fgPage.NoteVisibility, true)
                 .Do(result =>
                     {
                         if (result == NoteVisibility.Internal_Note)
@@ -412,7 +412,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
             // so later edits do not change a note already sent.
             SaveCommand = _publish.OnExecute(_ => new CreateNote
             {
-                Subject =  EditorSubject, 
+                Subject =  EditorSubject ?? CurrentSubject, 
                 Body = EditorBody, 
                 ForInternalUse = ForInternalUse, 
                 Key = Key

@@ -244,21 +244,21 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
             if (organisation == null)
                 return;
 
-            // A new list instance is assigned so the setter's equality check passes and change
-            // notifications fire.
-            Contacts = new List<Individual>();
-            Contacts.Clear();
+            // A new list instance is filled, then assigned, so the setter's equality check passes
+            // and change notifications fire with the contacts in it.
+            var contacts = new List<Individual>();
 
             // Caps the list at 20 entries; GetRange(0, 20) is valid only because the count was
             // checked to be at least 20.
             if (IEnumerableExtensions.Count(organisation.RelatedIndividuals) >= 20)
             {
-                Contacts.AddRange(organisation.RelatedIndividuals.ToList().GetRange(0, 20));
+                contacts.AddRange(organisation.RelatedIndividuals.ToList().GetRange(0, 20));
             }
             else
             {
-                Contacts.AddRange(organisation.RelatedIndividuals.ToList());
+                contacts.AddRange(organisation.RelatedIndividuals.ToList());
             }
+            Contacts = contacts;
 
             // Loading is cleared only on an organisation update, so a non-organisation party
             // leaves the indicator as it was.

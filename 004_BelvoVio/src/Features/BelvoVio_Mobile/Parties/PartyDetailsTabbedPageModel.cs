@@ -292,6 +292,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
                 })
                 .Until(OnError)
                 .DisposedBy(disposables);
+
+            // Asked for again while no tabs are built, now that they are listened for: an answer
+            // to the request made before this page was shown may have come back before the page was.
+            if (Tabs == null) _app.Party.GetPartyById(_nameId);
             return disposables;
         }
 

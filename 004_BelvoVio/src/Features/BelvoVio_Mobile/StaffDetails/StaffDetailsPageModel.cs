@@ -233,6 +233,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
                 // The Where filter guarantees the cast succeeds, but a null Staff or
                 // StaffExperience here would throw inside the UI update.
                 var staffQuery = s as StaffMasterQuery;
+                // The details may be asked for twice (see below); the card adds its rows for each
+                // staff set, so only the first answer is shown.
+                if (StaffDetail != null) return;
                 StaffDetail = staffQuery.Staff;
                 // Copied into a new List, so every update is a different instance and the Equals
                 // check in the setter always raises a change.
@@ -241,6 +244,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
                 .Until(OnError)
                 .DisposedBy(disposables);
 
+            // Asked for again while no details are shown, now that this page listens: an answer to
+            // the request made before it was shown may have come back before the page was.
+            if (StaffDetail == null) _app.Party.GetStaffById(StaffSummary.Id);
 
             return disposables;
         }

@@ -385,15 +385,18 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
             }
 
             // Holds the current query. BehaviorSubject seeds it with an unfiltered query, so the
-            // first page is requested as soon as the subscription below attaches.
+            // first page is requested as soon as the subscription below attaches; each Show starts
+            // again from an empty list, so a page shown again is not added twice.
+            ClearStaff();
             var staffQuery = new BehaviorSubject<LookupStaffList>(GetStaffQuery())
                 .DisposedBy(disposables);
 
             // Typing is throttled by half a second, so only the last value in a burst builds a
             // query. Each new filter resets the continuation and empties the list before the query
-            // is pushed, so pages from the old filter never mix with the new one.
+            // is pushed, so pages from the old filter never mix with the new one. The throttle
+            // runs on the UI scheduler, as the list it empties is bound to the view.
             this.OnReaction(RxRvApp.UIScheduler, p => p.SearchFilter)
-                .Throttle(TimeSpan.FromSeconds(0.5))
+                .Throttle(TimeSpan.FromSeconds(0.5), RxRvApp.UIScheduler)
                    .Select(qry => 
                    { 
                        NewFilterLoad = true;
@@ -413,13 +416,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
                 .Select(_ => false)
                 .UpdateUIWith(o => FinishedLoading = o)
                 .Until(OnError)
-                .DisposedBy(disposables);
-
-
-            // Every query pushed into staffQuery, whether a new filter, a refresh or a next page,
-            // goes to GetStaffList with the shared continuation. Results come back through
-            // PartySubscription, not from this call.
-            staffQuery.Subscribe(s => _app.Party.GetStaffList(s, _continuation))
                 .DisposedBy(disposables);
 
 
@@ -466,10 +462,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
                 {
                     // A result whose QueryId is not the current token's TokenID belongs to an
                     // earlier query, for example one sent before the filter changed. It is
-                    // dropped, and the list and token are reset.
+                    // dropped, leaving the list and the current query's token alone.
                     if (s.QueryId != _continuation.TokenID) 
                     {
-                        ClearStaff();
                         return;
                     }
 
@@ -513,6 +508,13 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
                 })
 			.Until(OnError)
             .DisposedBy(disposables);
+
+            // Every query pushed into staffQuery, whether a new filter, a refresh or a next page,
+            // goes to GetStaffList with the shared continuation. Results come back through
+            // PartySubscription, not from this call, so this is subscribed
+            // after the result handler above.
+            staffQuery.Subscribe(s => _app.Party.GetStaffList(s, _continuation))
+                .DisposedBy(disposables);
 
             return disposables;
         }

@@ -447,7 +447,7 @@ namespace BelvoVio.Features.Branding.BelvoVio.Connect {
             // with every type shown.
             if (!_app.Settings.HideWelcomePage)
             {
-                return _resolver.ResolvePageWithModel(typeof(global::BelvoVio.Features.Connect.ConnectWelcomePageModel), null);
+                return _resolver.ResolvePageWithModel(typeof(global::BelvoVio.Features.Connect.ConnectWelcomePageModel));
             }
 
             // A user tied to one matter opens straight onto that matter's page, and the page

@@ -44,8 +44,9 @@ namespace BelvoVio.Features.Matters.MatterList
 
         /// <summary>
         /// The favourite button binds this as its command parameter, so the command receives the
-        /// whole row model.
+        /// whole row model. Left out of JSON, where it would loop back to the row.
         /// </summary>
+        [JsonIgnore]
         public MatterListCellModel Self => this;
 
         /// <summary>

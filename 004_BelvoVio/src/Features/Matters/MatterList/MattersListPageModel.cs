@@ -760,9 +760,7 @@ namespace BelvoVio.Features.Matters.MatterList
                 _continuation.TotalCount = data.Partydetails.Matters.RecordCount;
                 HasMoreMatters = _continuation.HasMore;
            
-                // Party results are only pushed when the list already holds items; a reply that
-                // arrives while the list is empty adds nothing.
-                if(MattersFiltered.Count != 0)
+                // Party results are pushed whether the list is empty (first page) or not (next page).
                 {
                     var newM = data.Partydetails.Matters.Matter.Select(CreateMatterItemFrom);
                     NextItems.OnNext(newM);

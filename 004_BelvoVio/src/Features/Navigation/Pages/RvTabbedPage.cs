@@ -128,6 +128,7 @@ namespace BelvoVio.Features.Navigation.Pages
             if (rvTabbedPage._firstChange && rvTabbedPage._loadPage != null)
             {
                 rvTabbedPage.Children.Remove(rvTabbedPage._loadPage); // don't need this placeholder page any longer
+                rvTabbedPage._firstChange = false;
             }
             else if (oldValue != null)
             {

@@ -377,9 +377,10 @@ namespace BelvoVio.Features.Parties.PartiesList
                 .PipeTo(partyQuery)
                 .DisposedBy(disp);
             
-            //When the search filter changes, refresh the list with a throttle. 
+            //When the search filter changes, refresh the list with a throttle (on the UI scheduler,
+            //as the query clears the bound list). 
             this.OnReaction(RxRvApp.UIScheduler, p => p.SearchFilter)
-                .Throttle(TimeSpan.FromSeconds(0.5))
+                .Throttle(TimeSpan.FromSeconds(0.5), RxRvApp.UIScheduler)
                 .Select(qry =>
                 {
                     if (SearchFilter.IsNullOrWhitespace() && TypeFilter == FilterOptionsType.Recent)
@@ -408,20 +409,6 @@ namespace BelvoVio.Features.Parties.PartiesList
                 .UpdateUIWith(o => FinishedLoading = o)
                 .Until(this.OnError).DisposedBy(disp);
 
-            // When the lookup changes run the lookup query
-            partyQuery.Subscribe(s =>
-            {
-                // With Recent selected and no search text, no request is sent at all; the list
-                // simply stays as it is.
-                if (ShouldShowResults)
-                {
-                    // The shared continuation token travels with every query, so a filter change
-                    // that replaces it also changes which result ids are accepted by the
-                    // subscription further down.
-                    _app.Party.GetPartyList(s, _continuation);
-                }
-            }).DisposedBy(disp);
-            
             //Show more parties is a command that publishes a request for the next page
             MorePartiesCommand = _publish.OnExecute(new ShowNextPage());
             
@@ -479,11 +466,10 @@ namespace BelvoVio.Features.Parties.PartiesList
                 .UpdateUIWith(s =>
                 {
                     // A result whose QueryId differs from the current continuation token belongs
-                    // to a superseded query; it is never appended, and the list is cleared instead
-                    // so stale rows from an older filter cannot mix with the new one.
+                    // to a superseded query; it is dropped, leaving the list and the token of the
+                    // current query alone.
                     if (s.QueryId != _continuation.TokenID)
                     {
-                        ClearParties();
                         return;
                     }
 
@@ -505,8 +491,23 @@ namespace BelvoVio.Features.Parties.PartiesList
                     // recent-entries message.
                     ShowRecentMessage = TypeFilter == FilterOptionsType.Recent && SearchFilter.IsNullOrWhitespace();
                 })
-                .Until(this.OnError);
+                .Until(this.OnError).DisposedBy(disp);
             
+            // When the lookup changes run the lookup query; subscribed last, so the result handler
+            // above is listening before the first query goes out.
+            partyQuery.Subscribe(s =>
+            {
+                // With Recent selected and no search text, no request is sent at all; the list
+                // simply stays as it is.
+                if (ShouldShowResults)
+                {
+                    // The shared continuation token travels with every query, so a filter change
+                    // that replaces it also changes which result ids are accepted by the
+                    // subscription above.
+                    _app.Party.GetPartyList(s, _continuation);
+                }
+            }).DisposedBy(disp);
+
             return disp;
         }
 

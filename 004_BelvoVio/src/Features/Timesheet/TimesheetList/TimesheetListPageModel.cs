@@ -481,11 +481,13 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
 
                     SetupNavigationBarCommands(onHide);
                     SetupTimesheetStatistics(onHide);
+                    // The display is subscribed before the list's first lookup is issued, so a
+                    // quick reply is not missed.
+                    SetupTimesheetDisplay(onHide);
                     SetupTimesheetListAndSearch(onHide);
                     SetupCurrentDayToggles(onHide);
                     SetupSettingsAndShowFavsToggle();
                     SetupPopNavigationReactions(onHide);
-                    SetupTimesheetDisplay(onHide);
 
                     return onHide;
                 });

@@ -50,6 +50,8 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
         /// </summary>
         public class Done : IAction, IEvent, IUserAction { }
 
+        private Action _lookup;
+
         /// <summary>
         /// The page starts in the loading state with Week selected, matching the week figures the
         /// first result fills in.
@@ -80,8 +82,8 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             var endOfQuery = cfg.Date.GetLastDayOfMonth().GetDayInWeekFor("sun");
 
             // Results come back through TimesheetSubscription, which Show listens to. They are not
-            // returned here.
-            _app.Timesheet.LookupTimesheetStatistics(startOfQuery,endOfQuery,QueryID);
+            // returned here, and the lookup waits for Show so a quick reply is not missed.
+            _lookup = () => _app.Timesheet.LookupTimesheetStatistics(startOfQuery,endOfQuery,QueryID);
 
             SelectedDate = cfg.Date;
             // The default view is Week, so the title spans Monday to Sunday of the selected date's
@@ -661,7 +663,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                 .Until(OnError)
                 .DisposedBy(disp);
 
-
+            _lookup?.Invoke();
 
             return disp;
         }

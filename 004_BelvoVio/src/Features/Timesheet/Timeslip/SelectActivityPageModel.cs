@@ -477,6 +477,20 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 				.Until(OnError)
 				.DisposedBy(cd);
 			
+			// Listens before the lookups below are issued, so a quick reply is not missed; results
+			// are rendered one at a time on the UI thread.
+			_app.Timesheet.TimesheetSubscription
+				.Where(s => s is TimesheetActivitiesQuery)
+				.UpdateUIWith(s =>
+				{
+					var activitiesQuery = s as TimesheetActivitiesQuery;
+					// Each query result is merged into the cache via RenderActivities rather than
+					// replacing the list.
+					RenderActivities(activitiesQuery.TimesheetActivities.Activities.ToList());
+				})
+				.Until(OnError)
+				.DisposedBy(cd);
+
 			// Initial population
 			if(!Activities.AnyItems())
 			{
@@ -500,17 +514,6 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 				
 			}	
 			
-			_app.Timesheet.TimesheetSubscription
-				.Where(s => s is TimesheetActivitiesQuery)
-				.Subscribe(s =>
-				{
-					var activitiesQuery = s as TimesheetActivitiesQuery;
-					// Each query result is merged into the cache via RenderActivities rather than
-					// replacing the list.
-					RenderActivities(activitiesQuery.TimesheetActivities.Activities.ToList());
-				})
-
-				.DisposedBy(cd);
 
 			return cd;
 		}

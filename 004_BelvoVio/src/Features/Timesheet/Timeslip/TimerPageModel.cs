@@ -470,7 +470,30 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 .Do(_ => {
                     _publish(_nav.Pop());
                     })
-                .UpdateUIWith(a => {})
+                .UpdateUIWith(a => {
+                    HasMadeChange = true;
+                    SelectedActivity = a.Activity;
+                    HasChangedActivity = true;
+                    // As on the timeslip page, a firm activity drops the matter and stops
+                    // requiring one.
+                    if (SelectedActivity.IsFirmActivity)
+                    {
+                        SelectedMatter = null;
+                        RequireMatter = false;
+                    }
+                    else
+                    {
+                        RequireMatter = true;
+                    }
+
+                    if (CurrentTimer != null)
+                    {
+                        var currentTimeslip = PopulateAndGetCurrentTimeslip();
+                        CurrentTimer.TimeslipString = currentTimeslip.ToJson();
+                        CurrentTimer.SetDuration(_timer.GetDuration());
+                        LocalDb.AddAndNotify(CurrentTimer);
+                    }
+                })
                 .Until(this.OnError)
                 .DisposedBy(onHide);           
             ChargeRateCommand = _publish.OnExecute(_ => _nav.Push<SelectChargeRatePageModel, SelectChargeRatePageModel.Cfg>(new SelectChargeRatePageModel.Cfg() {

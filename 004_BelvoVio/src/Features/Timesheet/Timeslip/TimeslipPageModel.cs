@@ -165,6 +165,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // An Id of 0, or no timeslip at all, means a new slip. For an existing slip the
             // duration counts as already set, which skips the default-time warning.
             ExistingTimeslip = (cfg.Timeslip?.Id ?? 0) != 0;
+            _current = cfg.Timeslip ?? new TimeslipSummary();
             if (ExistingTimeslip)
             {
                 HasChangedDuration = true;
@@ -289,7 +290,35 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 		{
 		    var onHide = new CompositeDisposable();
 
-            return RrObservable.Create(() => { }).Select(x => onHide);
+            // Keeps the submit state and the time display in step with the fields they read.
+            return RrObservable.Create(() =>
+            {
+                this.OnReaction(true, RxRvApp.UIScheduler, p => p.IsSubmitted, p => p.SelectedActivity, p => p.SelectedMatter, p => p.RequireMatter,
+                        p => p.RequireNotes, p => p.Notes, p => p.TimeWorked, p => p.ShowSubmittedStatus)
+                    .Do(_ =>
+                    {
+                        SaveText = _current.IsSynced ? "Done" : "Save";
+                        var hasRequiredMatter = _app.Settings.SubmissionType != SubmissionType.Draft || !RequireMatter || (SelectedMatter != null && SelectedMatter.Id != -1);
+                        CanSubmit = !IsSubmitted
+                            && SelectedActivity != null && SelectedActivity.StringValue != null
+                            && hasRequiredMatter
+                            && (!RequireNotes || !Notes.IsNullOrWhitespace())
+                            && !(TimeWorked.TotalMinutes < 1D);
+                        CanPressSubmit = CanSubmit || Xamarin.Forms.Device.OS == Xamarin.Forms.TargetPlatform.Android;
+                        CanDelete = CanSubmit && ShowSubmittedStatus;
+                    })
+                    .Until(OnError)
+                    .DisposedBy(onHide);
+
+                this.OnReaction(true, RxRvApp.UIScheduler, p => p.TimeWorked, p => p.StartTime, p => p.ItemDate, p => p.SelectedMatter, p => p.SelectedActivity)
+                    .Do(_ =>
+                    {
+                        if (_app.Settings.TimeCaptureMode == TimeMode.Duration) UpdateDuration();
+                        else UpdateUnits();
+                    })
+                    .Until(OnError)
+                    .DisposedBy(onHide);
+            }).Select(x => onHide);
 		}
 
 	    /*
