@@ -64,7 +64,7 @@ namespace BelvoVio.Tests.Core
         private static IContainer Build()
         {
             // The device stand-in's start-up, which the settings and pages need.
-            Forms.Init(null, null);
+            Forms.Init(Forms.Context, null); // keeps the context an app started earlier in this run still reads
             // Reactions run on the test's thread (other tests leave the app's background scheduler set).
             MelnoMex.Common.Client.Reactive.RxnExtensions.OnReactionScheduler = System.Reactive.Concurrency.Scheduler.Immediate;
 

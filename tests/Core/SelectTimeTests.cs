@@ -16,7 +16,7 @@ namespace BelvoVio.Tests.Core
         [Fact]
         public void A_quick_minute_goes_round_the_event_manager_and_shows_in_minutes_and_units()
         {
-            Forms.Init(null, null);
+            Forms.Init(Forms.Context, null); // keeps the context an app started earlier in this run still reads
             var cb = new ContainerBuilder();
             cb.RegisterType<EventManager<IEvent>>().AsSelf().AsImplementedInterfaces().SingleInstance();
             cb.RegisterModule<ReactionsModule>();
