@@ -84,6 +84,8 @@ namespace BelvoVio
         /// </summary>
         public static void Initialise(AppHost host, IModule platformModule, Func<ContainerBuilder, ContainerBuilder> configureBuilder)
         {
+            var edition = host.EditionModule();
+            if (edition != null) Features.Branding.AppBrand.Module = edition;
             LocalDb.Init(Path.Combine(host.DataFolder, "BelvoVio.db3"));
             var settings = new ConfigurationProvider(Path.Combine(host.DataFolder, "settings.json"));
             if (!string.IsNullOrEmpty(host.ServerUrl)) settings.Set("AccessUrl", host.ServerUrl);

@@ -2,7 +2,7 @@
 // activity), starts it, and plays its screen as text from standard input (typed or piped).
 // Arguments, as "am start" takes them: --es KEY TEXT and --ei KEY NUMBER put extras on the launch intent (as a
 // notification's tap would); --clear-data wipes the app's data first (as "pm clear" does); --server URL is
-// left for the app, which reads it as the server to talk to.
+// left for the app, which reads it as the server to talk to, and --edition NAME as the edition to start.
 using System;
 using System.IO;
 using Android.Emulation;
@@ -27,7 +27,7 @@ namespace Android.Launcher
                     i += 2;
                 }
                 else if (args[i] == "--clear-data") clear = true;
-                else if (args[i] == "--server" && i + 1 < args.Length) i++; // the app reads it (AppHost)
+                else if ((args[i] == "--server" || args[i] == "--edition") && i + 1 < args.Length) i++; // the app reads it (AppHost)
                 else return Usage("unknown argument " + args[i]);
             }
             var app = Emulator.FindApp(AppContext.BaseDirectory);
@@ -46,7 +46,7 @@ namespace Android.Launcher
         static int Usage(string problem)
         {
             Console.Error.WriteLine(problem);
-            Console.Error.WriteLine("usage: [--es KEY TEXT] [--ei KEY NUMBER] [--clear-data] [--server URL]");
+            Console.Error.WriteLine("usage: [--es KEY TEXT] [--ei KEY NUMBER] [--clear-data] [--server URL] [--edition NAME]");
             return 2;
         }
     }
