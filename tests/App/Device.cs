@@ -13,12 +13,13 @@ namespace BelvoVio.Tests.App
     {
         private readonly Process _process;
 
-        public Device(string dataFolder, string serverUrl)
+        // The arguments go to the launcher, as ./start hands them on (e.g. --edition Time).
+        public Device(string dataFolder, string serverUrl, params string[] args)
         {
             var root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "BelvoVio.sln"))) root = Path.GetDirectoryName(root);
             var launcher = Directory.GetFiles(Path.Combine(root, "stubs", "Android", "Launcher", "bin"), "Android.Launcher.dll", SearchOption.AllDirectories).First();
-            var start = new ProcessStartInfo("dotnet", $"\"{launcher}\"") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+            var start = new ProcessStartInfo("dotnet", $"\"{launcher}\" {string.Join(" ", args)}") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
             start.Environment["ANDROID_DEVICE_DATA"] = dataFolder;
             start.Environment["BELVOVIO_SERVER_URL"] = serverUrl;
             _process = Process.Start(start);
