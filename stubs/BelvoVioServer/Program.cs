@@ -1,4 +1,5 @@
-// Stand-in for the app's server: an ASP.NET Core host answering the app's GraphQL, telemetry and file requests
+// Stand-in for the app's server: an ASP.NET Core host answering the app's GraphQL, telemetry and file requests, and the older
+// token, tenant configuration and command services part 003 calls (Services.cs),
 // from an in-memory store. Start: dotnet run --project stubs/BelvoVioServer -- 5080   (or -- --urls http://127.0.0.1:5080)
 using System.Diagnostics;
 using System.Text.Json;
@@ -72,6 +73,7 @@ app.MapGet("/files/material/{name}", (string name) =>
     var material = store.Tenant.Materials.FirstOrDefault(m => m[0] == name);
     return material == null ? Results.NotFound() : Results.Text($"{material[1]}\n{material[2]}\n");
 });
+Services.Map(app, store);
 app.MapGet("/files/logo", () => Results.Bytes(Convert.FromBase64String(store.Tenant.Logo), "image/png"));
 
 Console.WriteLine($"BelvoVioServer (stand-in) for tenant {store.Tenant.Id}: {store.Users.Count} users, {store.Parties.Count} parties, " +
