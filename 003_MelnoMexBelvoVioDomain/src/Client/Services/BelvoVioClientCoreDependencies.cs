@@ -59,6 +59,10 @@ namespace MelnoMex.BelvoVio.Domain.Client.Services
                     .AsImplementedInterfaces()
                     .SingleInstance();
 
+            cb.RegisterType<JsonSerialisationService>()
+                    .AsImplementedInterfaces()
+                    .SingleInstance();
+
             cb
                     .RegisterType( typeof( TenantConfigurationServiceClient ) )
                     .AsSelf()

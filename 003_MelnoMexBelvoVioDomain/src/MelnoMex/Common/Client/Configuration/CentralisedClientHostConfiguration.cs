@@ -49,7 +49,10 @@ namespace MelnoMex.Common.Client.Configuration
                 .SelectMany(r => r.EnsureSuccessStatusCode().Content.ReadAsStringAsync())
                 .Select(json => (TenantServicesConfiguration)json.FromJson(typeof(TenantServicesConfiguration)))
                 .Do(Apply)
-                .SelectMany(_ => _local.MonitorConfiguration(tenant));
+                // The local value is read, not subscribed to: a subject hands its value to a new
+                // subscriber under its lock, and a caller that looks up again from there (login
+                // does) would wait on that lock for ever.
+                .Select(_ => _local.MonitorConfiguration(tenant).Value());
         }
 
         public void SetConfiguration(IBelvoVioServicesConfiguration cfg)
