@@ -235,6 +235,7 @@ public class Handlers :
     string Fill(Slip s, RvTimeslip t, bool submit)
     {
         var minutes = (int)t.TimeWorked.TotalMinutes;
+        if (!U.IsStaff) return "Only staff record time";
         if (minutes <= 0 || minutes > 24 * 60) return "Time worked must be between 1 minute and 24 hours";
         if (t.MatterID is int mid && !S.VisibleMatters(U).Any(m => m.Id == mid && m.Status == "Current")) return "Matter is not open for time entry";
         if (t.ActivityID is int aid && !S.Activities.Any(x => x.Id == aid)) return "Unknown activity";
