@@ -15,7 +15,9 @@ using MelnoMex.BelvoVio.Domain.Client;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Commands;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Model;
 using MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries;
+using MelnoMex.BelvoVio.Domain.Client.User.Commands;
 using MelnoMex.BelvoVio.Domain.Client.User.Queries;
+using MelnoMex.BelvoVio.Client.App.User.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
 using MelnoMex.BelvoVio.Domain.Events;
@@ -55,7 +57,9 @@ public class Handlers :
     IDomainCommandHandler<FavouritePartyCmd, bool>,
     IDomainCommandHandler<AttachMatterMessageCmd, long>,
     IDomainCommandHandler<AttachPartyMessageCmd, long>,
-    IDomainCommandHandler<GetTemporaryLinkToDocumentCmd, string>
+    IDomainCommandHandler<GetTemporaryLinkToDocumentCmd, string>,
+    IDomainCommandHandler<ResetPassword, bool>,
+    IDomainCommandHandler<RecordAppEvents, bool>
 {
     readonly Store S;
     readonly User U;
@@ -333,5 +337,21 @@ public class Handlers :
     {
         var doc = S.VisibleMatters(U).SelectMany(m => m.Documents).Concat(S.VisibleParties(U).SelectMany(p => p.Documents)).FirstOrDefault(d => DocumentName(d) == c.DocumentName);
         return Done(doc == null ? null : $"{Base}/files/doc/{doc.Id}", doc == null ? $"Document {c.DocumentName} not found" : null);
+    }
+
+    // Anonymous: a reset mail for a known user of the tenant (the answer does not tell whether one was sent).
+    public IObservable<DomainCommandResult<bool>> Handle(ResetPassword c)
+    {
+        var u = string.Equals(c.Tenant, S.Tenant.Id, StringComparison.OrdinalIgnoreCase)
+            ? S.Users.FirstOrDefault(x => string.Equals(x.Email, c.Email ?? c.UserName, StringComparison.OrdinalIgnoreCase)) : null;
+        if (u != null) Console.WriteLine($"password reset mail for {u.Email}");
+        return Done(true);
+    }
+
+    public IObservable<DomainCommandResult<bool>> Handle(RecordAppEvents c)
+    {
+        foreach (var e in c.Events ?? new Tuple<string, string, DateTime>[0])
+            S.Telemetry.Add($"{e.Item3:o} {c.AppName} {c.AppVersion} {c.DeviceOS} {c.DeviceName} {U.Email} {e.Item1} {e.Item2}");
+        return Done(true);
     }
 }

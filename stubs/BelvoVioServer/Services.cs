@@ -1,9 +1,11 @@
 // Stand-in for the firm's older services that part 003's client calls, from the same store and users as
 // the GraphQL side: the token service (/token), the tenant configuration service (/configuration/...) and
 // the command service (/command, /query: a message as JSON with its type, handed by 003's own mediators to
-// the handlers in Handlers.cs). Everything but the token and a tenant's service hosts needs a valid token.
+// the handlers in Handlers.cs), events and support reports. Everything but the token, a tenant's service hosts and
+// anonymous messages (a password reset) needs a valid token.
 using System.Reactive.Linq;
 using MelnoMex.BelvoVio.Domain.Client;
+using MelnoMex.BelvoVio.Domain.Commanding;
 using MelnoMex.Common.Client.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
@@ -24,8 +26,8 @@ public static class Services
         bool Known(string tenant) => string.Equals(tenant, store.Tenant.Id, StringComparison.OrdinalIgnoreCase) || Provisioned.Contains(tenant);
         string Base(HttpContext c) => $"{c.Request.Scheme}://{c.Request.Host}";
 
-        // Answers with the user of the request's bearer token, or 401 when there is none.
-        RequestDelegate Secured(Func<HttpContext, User, string, IResult> answer) => async context =>
+        // Answers with the user of the request's bearer token, or 401 when there is none (unless the body is open to all).
+        RequestDelegate Secured(Func<HttpContext, User, string, IResult> answer, Func<string, bool> open = null) => async context =>
         {
             var body = await new StreamReader(context.Request.Body).ReadToEndAsync();
             var header = context.Request.Headers.Authorization.ToString();
@@ -34,7 +36,7 @@ public static class Services
             {
                 var user = header.StartsWith("Bearer ") ? store.UserFor(header[7..].Trim(), "access") : null;
                 context.Items["info"] = $"user={user?.Email ?? "-"}";
-                result = user == null ? Results.Text("Not Authenticated", statusCode: 401) : answer(context, user, body);
+                result = user == null && open?.Invoke(body) != true ? Results.Text("Not Authenticated", statusCode: 401) : answer(context, user, body);
             }
             await result.ExecuteAsync(context);
         };
@@ -86,7 +88,7 @@ public static class Services
             app.MapPost("/" + path, Secured((c, u, body) =>
             {
                 var json = JObject.Parse(body);
-                var type = new[] { typeof(TenantCmd<>).Assembly, typeof(BelvoVioCommandMediator).Assembly }.Select(a => a.GetType((string)json["Type"])).FirstOrDefault(t => t != null);
+                var type = MessageType(json);
                 if (type == null) return Results.BadRequest($"Unknown message {json["Type"]}");
                 var handlers = new Handlers(store, u, Base(c));
                 SingleInstanceFactory factory = t => t.IsInstanceOfType(handlers) ? handlers : null;
@@ -104,6 +106,14 @@ public static class Services
                     c.Items["info"] += $" error={e.Message}";
                     return Results.BadRequest(e.Message);
                 }
+            }, body => MessageType(JObject.Parse(body)) is Type t && (Closes(t, typeof(AnonymousCmd<>)) || Closes(t, typeof(AnonymousQry<>)))));
+
+        foreach (var path in new[] { "events", "errors", "status" })
+            app.MapPost("/" + path, Secured((c, u, body) =>
+            {
+                store.Telemetry.Add($"{DateTime.UtcNow:o} /{path} {u.Email} {body}");
+                c.Items["info"] += $" {body.Length} bytes stored";
+                return Results.Ok();
             }));
     }
 
@@ -117,6 +127,15 @@ public static class Services
 
     /// <summary>A body sent as a JSON string, as its text.</summary>
     static string Text(string body) => body.StartsWith('"') ? JsonConvert.DeserializeObject<string>(body) : body;
+
+    static Type MessageType(JObject json) =>
+        new[] { typeof(TenantCmd<>).Assembly, typeof(BelvoVioCommandMediator).Assembly }.Select(a => a.GetType((string)json["Type"])).FirstOrDefault(t => t != null);
+
+    static bool Closes(Type type, Type open)
+    {
+        for (; type != null; type = type.BaseType) if (type.IsGenericType && type.GetGenericTypeDefinition() == open) return true;
+        return false;
+    }
 
     /// <summary>The T of the TenantCmd&lt;T&gt; or TenantQry&lt;T&gt; the message's type derives from.</summary>
     static Type ResultOf(Type type, Type open)
