@@ -18,6 +18,10 @@ using MelnoMex.BelvoVio.Domain.Client.Timesheet.Queries;
 using MelnoMex.BelvoVio.Domain.Client.User.Commands;
 using MelnoMex.BelvoVio.Domain.Client.User.Queries;
 using MelnoMex.BelvoVio.Client.App.User.Commands;
+using MelnoMex.BelvoVio.Client.App.Timesheet.Commands;
+using MelnoMex.BelvoVio.Client.App.Timesheet.Queries;
+using MelnoMex.BelvoVio.Domain.Client.App.Firm.Model;
+using MelnoMex.BelvoVio.Domain.Client.App.Firm.Queries;
 using MelnoMex.BelvoVio.Domain.Data.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
 using MelnoMex.BelvoVio.Domain.Events;
@@ -59,7 +63,13 @@ public class Handlers :
     IDomainCommandHandler<AttachPartyMessageCmd, long>,
     IDomainCommandHandler<GetTemporaryLinkToDocumentCmd, string>,
     IDomainCommandHandler<ResetPassword, bool>,
-    IDomainCommandHandler<RecordAppEvents, bool>
+    IDomainCommandHandler<RecordAppEvents, bool>,
+    IDomainQueryHandler<LookupStaffSummaries, Continuation<RvStaffSummary[]>>,
+    IDomainCommandHandler<ChangePassword, bool>,
+    IDomainQueryHandler<LookupTimeslipActivitiesForUser, RvActvityForUser[]>,
+    IDomainCommandHandler<UpdateActivityAsFavourite, bool>,
+    IDomainQueryHandler<CalculateTimesheetStatistics, RvTimesheetStatistic[]>,
+    IDomainQueryHandler<CalculateMatterTimesheetStatistics, RvMatterTimeslip[]>
 {
     readonly Store S;
     readonly User U;
@@ -354,4 +364,39 @@ public class Handlers :
             S.Telemetry.Add($"{e.Item3:o} {c.AppName} {c.AppVersion} {c.DeviceOS} {c.DeviceName} {U.Email} {e.Item1} {e.Item2}");
         return Done(true);
     }
+
+    public IObservable<Continuation<RvStaffSummary[]>> Handle(LookupStaffSummaries q) => Answer(Page(S.Parties
+        .Where(p => p.Kind == "Staff" && new[] { p.FirstName, p.LastName, p.StaffCode }.Any(v => string.IsNullOrEmpty(q.Filter) || v?.Contains(q.Filter, StringComparison.OrdinalIgnoreCase) == true))
+        .OrderBy(p => p.LastName).Select(p => As<RvStaffSummary>(new { ID = p.Id, Name = p.DisplayName, p.FirstName, p.MiddleName, p.LastName })), q.Continuation));
+
+    /// <summary>The rules the GraphQL side keeps: the current password, and at least 6 characters.</summary>
+    public IObservable<DomainCommandResult<bool>> Handle(ChangePassword c)
+    {
+        var error = U.PasswordHash != Store.Hash(c.OldPassword) ? "The current password is incorrect."
+            : (c.NewPassword ?? "").Length < 6 ? "The new password must have at least 6 characters." : null;
+        if (error == null) { U.PasswordHash = Store.Hash(c.NewPassword); U.ChangePassword = false; }
+        return Done(error == null, error);
+    }
+
+    public IObservable<RvActvityForUser[]> Handle(LookupTimeslipActivitiesForUser q) => Answer(S.Activities
+        .Select(a => new RvActvityForUser { ID = a.Id, StringValue = a.Description, IsVIP = U.FavActivities.Contains(a.Id) }).ToArray());
+
+    public IObservable<DomainCommandResult<bool>> Handle(UpdateActivityAsFavourite c) => S.Activities.Any(a => a.Id == c.ActivityID)
+        ? Done(Toggle(U.FavActivities, c.ActivityID, c.ShouldFavourite)) : Done(false, "Unknown activity");
+
+    /// <summary>One statistic a day of the range (today when none), counted as the GraphQL side counts them.</summary>
+    public IObservable<RvTimesheetStatistic[]> Handle(CalculateTimesheetStatistics q)
+    {
+        var from = (q.From ?? DateTime.UtcNow).Date;
+        var days = Enumerable.Range(0, Math.Min(366, (int)((q.To ?? from).Date - from).TotalDays + 1)).Select(i => from.AddDays(i));
+        return Answer(days.Select(d =>
+        {
+            var day = Resolvers.DayStatistic(d, MySlips().Where(s => s.ItemDate == d).ToList());
+            day["date"] = d;
+            return As<RvTimesheetStatistic>(day);
+        }).ToArray());
+    }
+
+    public IObservable<RvMatterTimeslip[]> Handle(CalculateMatterTimesheetStatistics q) => Answer(Filtered(q.From, q.To, LookupTimeslips.FilterOptions.All)
+        .GroupBy(s => s.Matter).OrderBy(g => g.Key).Select(g => As<RvMatterTimeslip>(new Resolvers(S, U, Base).MatterStatistic(g))).ToArray());
 }

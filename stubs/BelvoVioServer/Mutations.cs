@@ -39,7 +39,7 @@ public partial class Resolvers
     }
 
     /// <summary>Each slip counts in one bucket: incomplete, else not submitted, else chargeable or non-chargeable.</summary>
-    static Obj DayStatistic(DateTime day, List<Slip> slips)
+    internal static Obj DayStatistic(DateTime day, List<Slip> slips)
     {
         var incomplete = slips.Where(s => s.Incomplete).ToList();
         var draft = slips.Where(s => !s.Incomplete && !s.Submitted).ToList();
@@ -53,7 +53,7 @@ public partial class Resolvers
             ("incompleteTimeMins", incomplete.Sum(s => s.Minutes)), ("notSubmittedTimeMins", draft.Sum(s => s.Minutes)));
     }
 
-    Obj MatterStatistic(IGrouping<int?, Slip> g)
+    internal Obj MatterStatistic(IGrouping<int?, Slip> g)
     {
         var m = S.Matter(g.Key);
         var charge = g.Where(s => !s.IsFirm).ToList();
