@@ -26,6 +26,7 @@ using MelnoMex.BelvoVio.Domain.Data.Commands;
 using MelnoMex.BelvoVio.Domain.Data.Querys;
 using MelnoMex.BelvoVio.Domain.Events;
 using MelnoMex.BelvoVio.Domain.Timesheet.Queries;
+using MelnoMex.Interfaces.Client.Configuration;
 using MelnoMex.Interfaces.Client.Reactive;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -69,7 +70,8 @@ public class Handlers :
     IDomainQueryHandler<LookupTimeslipActivitiesForUser, RvActvityForUser[]>,
     IDomainCommandHandler<UpdateActivityAsFavourite, bool>,
     IDomainQueryHandler<CalculateTimesheetStatistics, RvTimesheetStatistic[]>,
-    IDomainQueryHandler<CalculateMatterTimesheetStatistics, RvMatterTimeslip[]>
+    IDomainQueryHandler<CalculateMatterTimesheetStatistics, RvMatterTimeslip[]>,
+    IDomainQueryHandler<LookupServiceConfiguration, TenantServicesConfiguration>
 {
     readonly Store S;
     readonly User U;
@@ -399,4 +401,8 @@ public class Handlers :
 
     public IObservable<RvMatterTimeslip[]> Handle(CalculateMatterTimesheetStatistics q) => Answer(Filtered(q.From, q.To, LookupTimeslips.FilterOptions.All)
         .GroupBy(s => s.Matter).OrderBy(g => g.Key).Select(g => As<RvMatterTimeslip>(new Resolvers(S, U, Base).MatterStatistic(g))).ToArray());
+
+    // Anonymous: where the tenant's services live.
+    public IObservable<TenantServicesConfiguration> Handle(LookupServiceConfiguration q) => string.Equals(q.Tenant, S.Tenant.Id, StringComparison.OrdinalIgnoreCase)
+        ? Answer(As<TenantServicesConfiguration>(Services.HostsOf(q.Tenant, Base))) : throw new Exception($"Tenant {q.Tenant} not found");
 }

@@ -64,11 +64,7 @@ public static class Services
             await result.ExecuteAsync(context);
         });
 
-        app.MapGet("/configuration/services/{tenant}", (HttpContext c, string tenant) => !Known(tenant) ? Results.NotFound() : Results.Json(new Dictionary<string, string>
-        {
-            ["Tenant"] = tenant, ["BelvoVioServicesBaseUrl"] = Redirection.TryGetValue(tenant, out var host) ? $"{c.Request.Scheme}://{host}" : Base(c),
-            ["SupportServicesBaseUrl"] = Base(c), ["BelvoVioAuthenticationServiceBaseUrl"] = Base(c)
-        }));
+        app.MapGet("/configuration/services/{tenant}", (HttpContext c, string tenant) => !Known(tenant) ? Results.NotFound() : Results.Json(HostsOf(tenant, Base(c))));
         app.MapGet("/configuration/services/{tenant}/sourceSystem", Secured((c, u, body) => Known(Tenant(c)) ? Results.Text(store.Tenant.Settings["sourceSystem"]) : Results.NotFound()));
         app.MapPost("/configuration/services/{tenant}/sourceSystem", Secured((c, u, body) =>
         {
@@ -116,6 +112,13 @@ public static class Services
                 return Results.Ok();
             }));
     }
+
+    /// <summary>Where a tenant's services live: here, unless its app was redirected to another host.</summary>
+    public static Dictionary<string, string> HostsOf(string tenant, string baseUrl) => new()
+    {
+        ["Tenant"] = tenant, ["BelvoVioServicesBaseUrl"] = Redirection.TryGetValue(tenant, out var host) ? $"{new Uri(baseUrl).Scheme}://{host}" : baseUrl,
+        ["SupportServicesBaseUrl"] = baseUrl, ["BelvoVioAuthenticationServiceBaseUrl"] = baseUrl
+    };
 
     static string Tenant(HttpContext c) => (string)c.Request.RouteValues["tenant"];
 
