@@ -237,10 +237,10 @@ namespace Android.Emulation
                     if (!inRow || tapGestures != null) Add(depth, "label    " + TextOf(l), tapGestures, null, en, l);
                     return;
                 case Button b:
-                    Add(depth, "button   [ " + b.Text + " ]", b.SendClicked, null, en, b);
+                    Add(depth, "button   [ " + b.Text + " ]", () => { b.SendPressed(); b.SendReleased(); b.SendClicked(); }, null, en, b);
                     return;
                 case ImageButton ib:
-                    Add(depth, "button   [ " + ImageName(ib.Source) + " ]", ib.SendClicked, null, en, ib);
+                    Add(depth, "button   [ " + ImageName(ib.Source) + " ]", () => { ib.SendPressed(); ib.SendReleased(); ib.SendClicked(); }, null, en, ib);
                     return;
                 case Entry entry:
                     Add(depth, "entry    " + Field(entry.Placeholder, entry.Text, entry.IsPassword), entry.SendCompleted, entry.IsReadOnly ? null : (Action<string>)(v => entry.Text = v), en, entry);
