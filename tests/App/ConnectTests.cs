@@ -1,58 +1,21 @@
 using System;
 using System.IO;
-using Android.Emulation;
-using BelvoVio.Features.Branding;
-using BelvoVio.Features.Branding.BelvoVio.Connect;
-using MelnoMex.Common.Client.Reactive;
 using Xunit;
 
 namespace BelvoVio.Tests.App
 {
-    // The Connect pages belong to the Connect edition, which the app's brand (the Mobile edition)
-    // does not load: these tests start the app in this process with the Connect branding module,
-    // as a Connect build's AppBrand would, and walk it as the seeded client, against the server
-    // stand-in.
-    public class ConnectTests : IDisposable, IClassFixture<ConnectTests.Server>
+    // The Connect edition, started as the README says (--edition Connect) on the device stand-in in a
+    // process of its own, walked as the seeded client against the server stand-in.
+    public class ConnectTests : IDisposable
     {
-        // One server for the class: the app keeps the server it first talked to for the process.
-        public class Server : IDisposable
-        {
-            public readonly ServerStandIn StandIn = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName);
-
-            public void Dispose()
-            {
-                StandIn.Dispose();
-            }
-        }
-
-        // What the app sets for the whole process as it starts, put back for the other tests.
-        private readonly Autofac.Core.IModule _brand = AppBrand.Module;
-        private readonly System.Reactive.Concurrency.IScheduler _onReaction = RxnExtensions.OnReactionScheduler, _ui = RxnExtensions.UIScheduler, _until = RxnExtensions.UntilScheduler;
-        private readonly System.Reactive.Concurrency.IScheduler _appUi = MelnoMex.BelvoVio.Domain.RxRvApp.UIScheduler, _appBackground = MelnoMex.BelvoVio.Domain.RxRvApp.BackgroundScheduler;
-        private readonly BelvoVio.Features.Composition.AppType _version = AppConst.AppVersion;
-        private readonly string _deviceData = Environment.GetEnvironmentVariable("ANDROID_DEVICE_DATA");
-        private readonly Emulator _device;
-
-        public ConnectTests(Server server)
-        {
-            Environment.SetEnvironmentVariable("ANDROID_DEVICE_DATA", Directory.CreateTempSubdirectory("belvovio-device").FullName);
-            BelvoVio.AppHost.Instance.ServerUrl = server.StandIn.Url;
-            AppBrand.Module = new BelvoVioConnectBrandingModule();
-            _device = Emulator.Launch(typeof(BelvoVio.Droid.MainActivity).Assembly);
-        }
+        private readonly ServerStandIn _server = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName);
+        private readonly string _data = Directory.CreateTempSubdirectory("belvovio-device").FullName;
+        private Device _device;
 
         public void Dispose()
         {
-            _device.Quit();
-            Phone.Reset();
-            AppBrand.Module = _brand;
-            RxnExtensions.OnReactionScheduler = _onReaction;
-            RxnExtensions.UIScheduler = _ui;
-            RxnExtensions.UntilScheduler = _until;
-            MelnoMex.BelvoVio.Domain.RxRvApp.UIScheduler = _appUi;
-            MelnoMex.BelvoVio.Domain.RxRvApp.BackgroundScheduler = _appBackground;
-            AppConst.AppVersion = _version;
-            Environment.SetEnvironmentVariable("ANDROID_DEVICE_DATA", _deviceData);
+            _device?.Dispose();
+            _server.Dispose();
         }
 
         private string Tap(string text)
@@ -60,35 +23,37 @@ namespace BelvoVio.Tests.App
             return _device.Send($"tap {_device.NumberOf(text)}");
         }
 
-        // Logs in as the client, who must first change the password, and leaves that page.
+        // Starts the edition and logs in as the client, who must first change the password, and leaves
+        // that page.
         private string LogIn()
         {
+            _device = new Device(_data, _server.Url, "--edition", "Connect");
             _device.Send($"type {_device.NumberOf("firm ID:")} acme");
             _device.Send($"type {_device.NumberOf("user ID:")} anna.smith@mail.example");
             _device.Send($"type {_device.NumberOf("password:")} Client#2024");
             Tap("[ Register ]");
-            var screen = _device.Send("wait 2");
-            Assert.Contains("Change Password", screen);
+            Assert.Contains("Change Password", _device.WaitFor("Change Password"));
             return _device.Send("back");
         }
 
         private string OpenMatter()
         {
             LogIn();
+            _device.WaitFor("Proceed to Matters");
             Tap("Proceed to Matters");
-            _device.Send("wait 2");
+            _device.WaitFor("Smith - Share sale");
             Tap("Smith - Share sale");
-            return _device.Send("wait 2");
+            return _device.WaitFor("tap area Messages");
         }
 
         [Fact]
         public void A_client_is_welcomed_with_the_firms_text_and_proceeds_to_their_matters()
         {
-            var screen = LogIn();
-            Assert.Contains("Welcome to Acme Legal", screen);
+            LogIn();
+            Assert.Contains("Welcome to Acme Legal", _device.WaitFor("Welcome to"));
 
             Tap("Proceed to Matters");
-            screen = _device.Send("wait 2");
+            var screen = _device.WaitFor("Smith - Share sale");
 
             Assert.Contains("Smith - Share sale", screen);
         }
@@ -138,6 +103,25 @@ namespace BelvoVio.Tests.App
 
             Assert.Contains("tap area Messages", screen);
             Assert.DoesNotContain("Documents", screen);
+        }
+
+        // A notification's tap launches the app with the matter in its extras: the client, logged in
+        // before, lands on that matter's messages and answers there.
+        [Fact]
+        public void A_message_notification_opens_the_matters_messages_where_the_client_replies()
+        {
+            LogIn();
+            _device.WaitFor("Welcome to");
+            _device.Dispose();
+            _device = new Device(_data, _server.Url, "--edition", "Connect", "--ei", "matterId", "21", "--es", "type", "Message");
+            var screen = _device.WaitFor("Next step: Settlement.");
+            Assert.Contains("<- Messages", screen);
+
+            _device.Send($"type {_device.NumberOf("New message:")} Is settlement still on Friday?");
+            screen = Tap("[ Send ]");
+
+            Assert.Contains("Anna Smith", screen);
+            Assert.Contains(_server.Output, l => l.Contains("mutation createPendingComment user=anna.smith@mail.example"));
         }
     }
 }
