@@ -134,14 +134,16 @@ namespace BelvoVio.Controls
                     if (current.Organisations != null)
                         foreach (var org in current.Organisations)
                         {
+                            // The commands go in ahead of Organisation, whose reaction builds the
+                            // contact cards at once with the commands as they are then.
                             var card = new RvMatterOrganisationCard
                             {
                                 SortOrder = org.SortOrder,
-                                Organisation = org,
-                                Contacts = org.RelatedIndividuals.ToList(),
                                 AddressCommand = AddressCommand,
                                 PhoneCommand = PhoneCommand,
-                                EmailCommand = EmailCommand
+                                EmailCommand = EmailCommand,
+                                Organisation = org,
+                                Contacts = org.RelatedIndividuals.ToList()
                             };
 
                             cards.Add(card);
