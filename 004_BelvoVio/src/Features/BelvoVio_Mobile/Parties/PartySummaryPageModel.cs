@@ -355,7 +355,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 					var startDate = DateTime.Now;
 					email.SendEmail("", () =>
 						{
-							var ts = new TimeslipSummary() { TimeWorked = DateTime.Now - startDate };
+							var ts = new TimeslipSummary() { ItemDate = DateTime.Today, TimeWorked = DateTime.Now - startDate };
 
 							this._publish(this._nav.Push<TimeslipPageModel, TimeslipPageModel.Cfg>(new TimeslipPageModel.Cfg()
 							{
