@@ -186,7 +186,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters {
             // persists the change, so the star follows the published action rather than the tap.
             FavouriteCommand = _publish.OnExecute(_ => new FavouriteMatterAction(!IsVIP)).DisposedBy(disposeBag);
 
-            _app.Matter.MatterSubscription.Where(s => s is MatterMasterQuery).Subscribe(s => {
+            _app.Matter.MatterSubscription.Where(s => s is MatterMasterQuery).UpdateUIWith(s => {
                 MatterMasterQuery result = s as MatterMasterQuery;
 
                 // The subscription carries queries for any matter. Only results whose matter Id
@@ -251,7 +251,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters {
                         }
                     }
                 }
-            }).DisposedBy(disposeBag);
+            }).Until(OnError).DisposedBy(disposeBag);
 
             // The icon flips first, then the new state is sent to the matter service.
             // OnPropertyChanged for VIPIcon fires through the IsVIP setter.

@@ -218,7 +218,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
             var disposables = new CompositeDisposable();
             _app.Party.PartySubscription
                 .Where(s => s is PartyMasterQuery)
-                .Subscribe(s =>
+                .UpdateUIWith(s =>
                 {
                     var masterQuery = s as PartyMasterQuery;
                     // The subscription is shared across parties, so results for any other party
@@ -263,6 +263,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
                         Tabs = Tabs.OrderBy(t => Enum.Parse(typeof(PartyTabs), t.Title,true)).ToArray();
                     }
                 })
+                .Until(OnError)
                 .DisposedBy(disposables);
 
             this.OnReactionTo<MattersListPageModel.MatterSelected>()
