@@ -317,6 +317,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 					})
 					.Until(OnError)
 					.DisposedBy(viewAttachedDisposables);
+
+				// Asked for now that it is listened for: the Matters tab's answer may have come
+				// before this tab was shown.
+				_app.Party.GetMatterList(new GraphQL.Client.Commands.LookupMatterList(nameId: NameId), new ContinuationToken());
 			}
 			return base.Show();
 		}
