@@ -94,6 +94,14 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void A_contact_under_a_client_organisation_is_emailed_from_the_parties_tab()
+        {
+            OpenTab("02401", "Parties");
+
+            Assert.Contains("new email to anna.smith@mail.example", Tap("anna.smith@mail.example"));
+        }
+
+        [Fact]
         public void Opening_a_document_browses_its_address_and_then_offers_a_timeslip()
         {
             OpenTab("02401", "Documents");

@@ -74,6 +74,29 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void An_organisation_opened_at_its_stats_counts_its_matters_from_the_server()
+        {
+            OpenParty("Harbour", "Harbour Holdings");
+            _device.Send("tab 4");
+
+            Assert.Matches(@"Current Matters\s*\n\s*\[\d+\] label\s+6\s*\n", _device.Send("wait 1"));
+        }
+
+        [Fact]
+        public void A_partys_contact_and_the_party_are_emailed_and_a_timeslip_dated_today_is_offered()
+        {
+            OpenParty("Harbour", "Harbour Holdings");
+            _device.Send("tab 2");
+            Assert.Contains("new email to anna.smith@mail.example", Tap("anna.smith@mail.example"));
+            _device.Send("back");
+            _device.Send("back");
+
+            _device.Send("tab 1");
+            Tap("info@harbour.example");
+            Assert.Contains("Starts | " + DateTime.Today.ToShortDateString(), _device.Send("back"));
+        }
+
+        [Fact]
         public void A_client_note_is_sent_and_shown_first_in_the_partys_notes()
         {
             OpenParty("Anna", "Smith, Anna");
