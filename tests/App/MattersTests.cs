@@ -82,6 +82,17 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void A_party_card_opens_and_closes_as_tapped()
+        {
+            OpenTab("02401", "Parties");
+
+            Assert.Contains("Our Firm | –", Tap("Our Firm"));
+            var screen = Tap("Our Firm");
+            Assert.Contains("Our Firm | +", screen);
+            Assert.DoesNotContain("anne.carter@acmelegal.example", screen);
+        }
+
+        [Fact]
         public void Emailing_a_party_composes_the_email_and_then_offers_a_timeslip()
         {
             OpenTab("02401", "Parties");
@@ -91,6 +102,14 @@ namespace BelvoVio.Tests.App
             var screen = _device.Send("back");
             Assert.Contains("Activity | Email", screen);
             Assert.Contains("Notes | Email to anne.carter@acmelegal.example", screen);
+        }
+
+        [Fact]
+        public void A_contact_under_a_client_organisation_is_emailed_from_the_parties_tab()
+        {
+            OpenTab("02401", "Parties");
+
+            Assert.Contains("new email to anna.smith@mail.example", Tap("anna.smith@mail.example"));
         }
 
         [Fact]
