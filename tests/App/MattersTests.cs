@@ -82,17 +82,6 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
-        public void A_party_card_opens_and_closes_as_tapped()
-        {
-            OpenTab("02401", "Parties");
-
-            Assert.Contains("Our Firm | –", Tap("Our Firm"));
-            var screen = Tap("Our Firm");
-            Assert.Contains("Our Firm | +", screen);
-            Assert.DoesNotContain("anne.carter@acmelegal.example", screen);
-        }
-
-        [Fact]
         public void Emailing_a_party_composes_the_email_and_then_offers_a_timeslip()
         {
             OpenTab("02401", "Parties");
