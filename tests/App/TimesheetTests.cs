@@ -181,7 +181,12 @@ namespace BelvoVio.Tests.App
                 Assert.Contains($"{DateTime.Today:MMMM yyyy}", screen);
                 Assert.Contains("Chargeable Hours", screen);
 
-                Assert.Contains("Monthly Statistics", Tap(device, "Chargeable Hours"));
+                Tap(device, "Chargeable Hours");
+                // The chargeable list holds the matters and adds up to its total, without the firm's own time.
+                screen = device.WaitFor("02412");
+                Assert.Contains("Total: 17:24", screen);
+                Assert.Contains("02401 | Harbour Holdings", screen);
+                Assert.DoesNotContain("Firm activities", screen);
                 device.Send("back");
                 Tap(device, "[ 15 ]");
 

@@ -229,10 +229,6 @@ namespace BelvoVio.Features.Timesheet.MonthPage {
 
 		    _matterTimeslips = cfg.MatterTimeslips;
 		    StatType = cfg.StatType;
-
-            // The request for the month is made here, from the first day of StartDate through its
-            // last day. SetupStats reads the reply through the subscription it creates.
-            _app.Timesheet.LookupMatterStatistics (cfg.StartDate, cfg.StartDate.GetLastDayOfMonth());
 	    }
 
         public override IDisposable Show ()
@@ -408,6 +404,10 @@ namespace BelvoVio.Features.Timesheet.MonthPage {
                             IsLookingUpMatters = false;
                         })
 		                .Until (this.OnError).DisposedBy (onHide);
+
+            // The month is asked for once the reply's subscription is in place, so the reply
+            // cannot arrive before it and leave the list empty.
+            _app.Timesheet.LookupMatterStatistics (StartDate, StartDate.GetLastDayOfMonth());
         }
 
 		/// <summary>
