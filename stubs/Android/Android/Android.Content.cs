@@ -54,6 +54,7 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ActionPick = "android.intent.action.PICK";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraCc = "android.intent.extra.CC";
@@ -181,9 +182,10 @@ namespace Android.Content
         public abstract void OnReceive(Context context, Intent intent);
     }
 
-    /// <summary>Content provider access; the device has no providers the app queries, so it holds none.</summary>
+    /// <summary>Content provider access; the device's one provider is its contacts' phone numbers.</summary>
     public class ContentResolver : Java.Lang.Object
     {
+        public Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => Contacts.Query(uri, projection);
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -12,6 +12,8 @@ namespace Android.Emulation
         {
             public string Name;
             public string Summary;
+            /// <summary>What the user can pick on the app's screen, and the result each returns to the caller.</summary>
+            public System.Collections.Generic.List<(string Text, Intent Result)> Choices;
         }
 
         static Target T(string name, string summary) => new Target { Name = name, Summary = summary };
@@ -34,6 +36,8 @@ namespace Android.Emulation
                     return scheme == "mailto" ? Email(intent, intent.Data.SchemeSpecificPart) : scheme == "sms" || scheme == "smsto" ? T("Messages", "new message to " + intent.Data.SchemeSpecificPart) : null;
                 case Intent.ActionSend:
                     return Email(intent, null);
+                case Intent.ActionPick:
+                    return Contacts.Picker(intent);
                 case Intent.ActionMain:
                     return intent.Package != null && Phone.PackageManager.GetLaunchIntentForPackage(intent.Package) != null ? T(intent.Package, "opened") : null;
                 case Intent.ActionView:

@@ -168,7 +168,15 @@ namespace Android.Emulation
             if (wasTop) ReturnToTop(null);
         }
 
-        static void ReturnToTop(OtherAppScreen from)
+        /// <summary>The user picks on another app's screen: it closes and hands the pick back to the activity that asked.</summary>
+        internal static void Pick(OtherAppScreen other, string text, Intent result)
+        {
+            lock (Gate) Stack.Remove(other);
+            Event(other.App.Name + ": picked " + text);
+            ReturnToTop(other, result);
+        }
+
+        static void ReturnToTop(OtherAppScreen from, Intent result = null)
         {
             if (!(Top is Activity top))
             {
@@ -179,7 +187,7 @@ namespace Android.Emulation
                 }
                 return;
             }
-            if (from != null && from.RequestCode >= 0 && from.Caller == top) top.SendActivityResult(from.RequestCode, Result.Canceled, null);
+            if (from != null && from.RequestCode >= 0 && from.Caller == top) top.SendActivityResult(from.RequestCode, result == null ? Result.Canceled : Result.Ok, result);
             top.SendRestart();
             top.SendStart();
             top.SendResume();

@@ -110,6 +110,9 @@ namespace Android.Emulation
             if (Phone.Top is OtherAppScreen other)
             {
                 sb.AppendLine("(" + other.App.Name + " is open: " + other.App.Summary + ")");
+                foreach (var choice in other.App.Choices ?? new List<(string Text, Content.Intent Result)>())
+                    Interactive.Add(new Line { Text = "row      " + choice.Text, Tap = () => Phone.Pick(other, choice.Text, choice.Result) });
+                Write(sb, Interactive, true, 0);
                 sb.AppendLine("back returns to " + label);
                 return sb.AppendLine(Rule("=", "")).ToString();
             }
@@ -186,7 +189,12 @@ namespace Android.Emulation
             foreach (var page in chain)
             {
                 Renderer(page);
-                if (page is TabbedPage t) Tabs = t;
+                if (page is TabbedPage t)
+                {
+                    Tabs = t;
+                    // As Android's tab pager, every tab's page is built while the tabs are shown, not only the current one.
+                    foreach (var tab in t.Children.OfType<ContentPage>().Where(c => c != t.CurrentPage && c.Content != null)) Prepare(tab.Content);
+                }
                 if (write)
                 {
                     foreach (var item in page.ToolbarItems.Where(ti => !Toolbar.Any(l => l.Text == ti.Text)))
@@ -202,6 +210,12 @@ namespace Android.Emulation
         }
 
         bool _write;
+
+        void Prepare(Element e)
+        {
+            if (e is VisualElement ve) Renderer(ve);
+            foreach (var child in ((IElementController)e).LogicalChildren) Prepare(child);
+        }
 
         void Add(int depth, string text, Action tap = null, Action<string> type = null, bool enabled = true, VisualElement element = null)
         {
