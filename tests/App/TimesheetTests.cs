@@ -154,6 +154,22 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void A_contact_picked_on_the_contacts_tab_is_called_and_the_call_opens_a_timeslip()
+        {
+            using (var device = LaunchAsStaff())
+            {
+                OpenTimesheet(device);
+                device.Send("tap 1");
+                Assert.Contains("Contacts is open", device.Send("tab 2"));
+
+                Assert.Contains("Phone is open: dialling 0412 555 010", Tap(device, "Chris Walker"));
+                device.Send("wait 15");
+
+                Assert.Contains("Notes | Call to 0412 555 010", device.Send("back"));
+            }
+        }
+
+        [Fact]
         public void Submitting_a_draft_after_confirming_takes_it_off_the_drafts()
         {
             using (var device = LaunchAsStaff())
