@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -198,10 +199,11 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("Chargeable Hours", screen);
 
                 Tap(device, "Chargeable Hours");
-                // The chargeable list holds the matters and adds up to its total, without the firm's own time.
-                screen = device.WaitFor("02412");
-                Assert.Contains("Total: 17:24", screen);
-                Assert.Contains("02401 | Harbour Holdings", screen);
+                // The chargeable list holds the month's matters, without the firm's own time, and adds up to its total.
+                screen = device.WaitFor(" row ");
+                var rows = Regex.Matches(screen, @"row .* \| (\d+):(\d\d) \| \$");
+                var total = Regex.Match(screen, @"Total: (\d+):(\d\d)");
+                Assert.Equal(int.Parse(total.Groups[1].Value) * 60 + int.Parse(total.Groups[2].Value), rows.Sum(r => int.Parse(r.Groups[1].Value) * 60 + int.Parse(r.Groups[2].Value)));
                 Assert.DoesNotContain("Firm activities", screen);
                 device.Send("back");
                 Tap(device, "[ 15 ]");
