@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -154,6 +155,22 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void A_contact_picked_on_the_contacts_tab_is_called_and_the_call_opens_a_timeslip()
+        {
+            using (var device = LaunchAsStaff())
+            {
+                OpenTimesheet(device);
+                device.Send("tap 1");
+                Assert.Contains("Contacts is open", device.Send("tab 2"));
+
+                Assert.Contains("Phone is open: dialling 0412 555 010", Tap(device, "Chris Walker"));
+                device.Send("wait 15");
+
+                Assert.Contains("Notes | Call to 0412 555 010", device.Send("back"));
+            }
+        }
+
+        [Fact]
         public void Submitting_a_draft_after_confirming_takes_it_off_the_drafts()
         {
             using (var device = LaunchAsStaff())
@@ -181,7 +198,13 @@ namespace BelvoVio.Tests.App
                 Assert.Contains($"{DateTime.Today:MMMM yyyy}", screen);
                 Assert.Contains("Chargeable Hours", screen);
 
-                Assert.Contains("Monthly Statistics", Tap(device, "Chargeable Hours"));
+                Tap(device, "Chargeable Hours");
+                // The chargeable list holds the month's matters, without the firm's own time, and adds up to its total.
+                screen = device.WaitFor(" row ");
+                var rows = Regex.Matches(screen, @"row .* \| (\d+):(\d\d) \| \$");
+                var total = Regex.Match(screen, @"Total: (\d+):(\d\d)");
+                Assert.Equal(int.Parse(total.Groups[1].Value) * 60 + int.Parse(total.Groups[2].Value), rows.Sum(r => int.Parse(r.Groups[1].Value) * 60 + int.Parse(r.Groups[2].Value)));
+                Assert.DoesNotContain("Firm activities", screen);
                 device.Send("back");
                 Tap(device, "[ 15 ]");
 
