@@ -3,6 +3,7 @@ using BelvoVio.Features.BelvoVio_Mobile.Matters;
 using BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages;
 using BelvoVio.Features.BelvoVio_Mobile.Notes;
 using BelvoVio.Features.BelvoVio_Mobile.Parties;
+using BelvoVio.Features.BelvoVio_Mobile.SmartSettings;
 using BelvoVio.Features.BelvoVio_Mobile.StaffDetails;
 using BelvoVio.Features.BelvoVio_Mobile.Timers;
 using BelvoVio.Features.Settings;
@@ -40,6 +41,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
             cb.RegisterType<MainPage>().AsSelf().InstancePerDependency();
             cb.RegisterType<MainPageModel>().AsSelf().InstancePerDependency();
+
+            cb.RegisterType<SmartSettingsOrchestrator>().AsImplementedInterfaces().SingleInstance();
 
             cb.RegisterType<InProgressTimersPage>().AsSelf().InstancePerDependency();
             cb.RegisterType<InProgressTimersPageModel>().AsSelf().InstancePerDependency();

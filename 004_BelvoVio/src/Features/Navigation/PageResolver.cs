@@ -12,7 +12,8 @@ namespace BelvoVio.Features.Navigation
     /// page XxxPage beside it; a model with no page of its own uses its base class's page
     /// (SaveOnSelectTimePageModel on SelectTimePage). Callers may name the page instead.
     /// A model is configured with the cfg and created; a page gets the model as its binding
-    /// context, and shows the model while it appears and hides it when it goes.
+    /// context, and shows the model while it appears (waking it when it appears again) and hides
+    /// it when it goes.
     /// </summary>
     public class PageResolver : IResolvePages
     {
@@ -77,8 +78,12 @@ namespace BelvoVio.Features.Navigation
             // A LoadOnAppearPage shows and hides its model itself.
             if (page is LoadOnAppearPage) return page;
 
+            // A page appearing again (back on top, or its tab chosen again) wakes its model first.
+            var appeared = false;
             page.Appearing += (sender, args) =>
             {
+                if (appeared) pageModel.Wake();
+                appeared = true;
                 var model = pageModel as RxnViewModel;
                 if (model == null) { pageModel.Show(); return; }
                 model.WillAppear();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using MelnoMex.Interfaces.Client.Commands;
 using MelnoMex.Interfaces.Client.Events;
 using Newtonsoft.Json;
 
@@ -11,7 +12,7 @@ namespace MelnoMex.Common.Client.Events
     /// Recreates events by type name from the registered event assemblies (this framework's own
     /// always included).
     /// </summary>
-    public class EventFactory : ICreateEvents
+    public class EventFactory : ICreateEvents, IServiceCommandFactory
     {
         private readonly Type[] _eventTypes;
 

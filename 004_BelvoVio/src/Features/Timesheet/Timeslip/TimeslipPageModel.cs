@@ -10,6 +10,7 @@ using MelnoMex.BelvoVio.Domain;
 using BelvoVio.Common;
 using BelvoVio.Controls;
 using BelvoVio.Features.Alerts;
+using BelvoVio.Features.BelvoVio_Mobile.SmartSettings;
 using BelvoVio.Features.Email;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
@@ -401,6 +402,8 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                     _publish(new TimesheetErrorAction(result.Error));
                     return;
                 }
+
+                _publish(new UserActionRecorded { ActionInfo = new UserActionInfo { MatterJson = SelectedMatter.ToJson(), ActivityJson = SelectedActivity.ToJson(), Duration = _current.TimeWorked, Action = ActionType.Timeslip } });
 
                 // The success action carries no timeslip, so TimeslipCreated is published with a
                 // null Timeslip.
