@@ -202,7 +202,7 @@ namespace BelvoVio.Droid
                 };
 
                 // Builds the container with this activity as IActivityContext and adds the brand
-                // module to the builder.
+                // and crash-logging modules to the builder.
                 App.Initialise(
                     AppHost.Instance,
                     new DroidPlatformModule(
@@ -212,6 +212,7 @@ namespace BelvoVio.Droid
                     cb =>
                     {
                         cb.RegisterModule(AppBrand.Module);
+                        cb.RegisterModule(Services.AppInsights.Create(this));
                         return cb;
                     }
                 );

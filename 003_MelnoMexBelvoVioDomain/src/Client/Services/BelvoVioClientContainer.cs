@@ -14,7 +14,8 @@ namespace MelnoMex.BelvoVio.Domain.Client.Services
     /// <summary>
     /// The client's container, built from the modules it is given. It is also the app's
     /// IApplicationContainer (registered in itself): it reports as the app, hands out the HTTP
-    /// errors reported anywhere in the app, and lets a logger follow every message.
+    /// errors reported anywhere in the app, and lets a logger follow every message. Once built,
+    /// it runs each IContainerPostBuildService.
     /// </summary>
     public class BelvoVioClientContainer : ReportsStatus, IApplicationContainer
     {
@@ -26,6 +27,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.Services
             cb.RegisterInstance(this).As<IApplicationContainer>().ExternallyOwned();
             foreach (var module in modules) cb.RegisterModule(module);
             Container = cb.Build();
+            foreach (var service in Container.Resolve<System.Collections.Generic.IEnumerable<IContainerPostBuildService>>()) service.Run(this, Container);
         }
 
         /// <summary>
