@@ -60,7 +60,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
                 return null;
 
             // Stored before counting, so the new action counts toward its own thresholds.
-            LocalDb.InsertAndNotify(@event.ActionInfo);
+            LocalDb.Db.InsertAsync(@event.ActionInfo).WaitR();
 
             // Only the last two months are considered, so old habits fade out.
             var allActions = LocalDb.SelectAll<UserActionInfo>().Where(s => s.CreatedDate >= DateTime.Now.AddMonths(-2)).ToList();
