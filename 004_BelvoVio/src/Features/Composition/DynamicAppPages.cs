@@ -18,12 +18,14 @@ namespace BelvoVio.Features.Composition
         where TMainPageModel : IRxnPageModel
     {
         readonly IResolvePages _resolver;
+        readonly object _mainPageCfg;
 
         public bool MainPageHasNav { get; set; }
 
-        public DynamicAppPages(IResolvePages resolver)
+        public DynamicAppPages(IResolvePages resolver, object mainPageCfg = null)
         {
             _resolver = resolver;
+            _mainPageCfg = mainPageCfg;
         }
 
         public Page LoginPage()
@@ -33,7 +35,7 @@ namespace BelvoVio.Features.Composition
 
         public Page MainPage()
         {
-            var viewModel = _resolver.ResolvePageModel(typeof(TMainPageModel));
+            var viewModel = _resolver.ResolvePageModel(typeof(TMainPageModel), _mainPageCfg);
             // The main page model is resolved first and then handed to the resolved page.
             return _resolver.ResolvePageWithModel(typeof(TMainPage), viewModel);
         }

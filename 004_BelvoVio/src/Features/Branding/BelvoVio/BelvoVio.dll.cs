@@ -60,7 +60,7 @@ namespace BelvoVio.Features.Branding.BelvoVio {
             if (_app.Settings.DefaultHomePage == "Timesheet")
             {
                 MainPageHasNav = true;
-                return _resolver.ResolvePageWithModel<global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel>();
+                return _resolver.ResolvePageWithModel<global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel, global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel.Cfg>(new global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel.Cfg());
             }
 
             MainPageHasNav = true;
@@ -233,14 +233,14 @@ namespace BelvoVio.Features.Branding.BelvoVio {
             if (_app.Settings.DefaultHomePage == "Timesheet")
             {
                 MainPageHasNav = true;
-                return _resolver.ResolvePageWithModel<global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel>();
+                return _resolver.ResolvePageWithModel<global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel, global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel.Cfg>(new global::BelvoVio.Features.Timesheet.TimesheetList.TimesheetListPageModel.Cfg());
             }
 
             MainPageHasNav = false;
             // The week page and its model are resolved separately, and the model is passed in
             // directly, because BrowseWeekPage is paired with BrowseWeekFullPageModel rather than
             // with its usual model.
-            return _resolver.ResolvePageWithModel(typeof(global::BelvoVio.Features.Timesheet.WeekBrowser.BrowseWeekPage), _resolver.ResolvePageModel(typeof(global::BelvoVio.Features.Timesheet.WeekBrowser.BrowseWeekFullPageModel), null), null, true, false);
+            return _resolver.ResolvePageWithModel(typeof(global::BelvoVio.Features.Timesheet.WeekBrowser.BrowseWeekPage), _resolver.ResolvePageModel(typeof(global::BelvoVio.Features.Timesheet.WeekBrowser.BrowseWeekFullPageModel), new global::BelvoVio.Features.Timesheet.WeekBrowser.BrowseWeekPageModel.Cfg()), null, true, false);
         }
 
         #endregion
@@ -580,7 +580,7 @@ namespace BelvoVio.Features.Branding.Orbit {
 
         #region Constructors
 
-        public OrbitAppPages (global::BelvoVio.Features.Navigation.IResolvePages resolver, global::BelvoVio.Features.Navigation.INavigationService<global::BelvoVio.Features.Navigation.Pages.IRxnPageModel> nav, global::BelvoVio.GraphQL.App.AppController app) : base(resolver)
+        public OrbitAppPages (global::BelvoVio.Features.Navigation.IResolvePages resolver, global::BelvoVio.Features.Navigation.INavigationService<global::BelvoVio.Features.Navigation.Pages.IRxnPageModel> nav, global::BelvoVio.GraphQL.App.AppController app) : base(resolver, new global::BelvoVio.Features.Timesheet.WeekBrowser.BrowseWeekPageModel.Cfg())
         {
             _nav = nav;
             _app = app;

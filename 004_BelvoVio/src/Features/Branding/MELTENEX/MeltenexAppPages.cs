@@ -26,7 +26,7 @@ namespace BelvoVio.Features.Branding.MELTENEX
         private readonly AppController _app;
 
         public MeltenexAppPages(IResolvePages resolver, INavigationService<IRxnPageModel> nav, AppController app)
-            : base(resolver)
+            : base(resolver, new BrowseWeekPageModel.Cfg())
         {
             _nav = nav;
             _app = app;

@@ -316,7 +316,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
             // This is 1 when there are any default activities and 0 otherwise. The sizing function
             // receives it as defaultRowCount.
-            var activityButtons = this.OnReaction(p => p.DefaultActivities)
+            var activityButtons = this.OnReaction(p => p.DefaultActivities, true)
                                       .Select(a => (DefaultActivities?.Any() ?? false) ? 1 : 0);
 
 
@@ -832,6 +832,12 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
             public DayOfWeek[] PastDaysAsError { get; set; }
             public DateTime? CurrentDate { get; set; }
             public int ColCount { get; set; }
+
+            public Cfg()
+            {
+                PastDaysAsError = new DayOfWeek[0];
+                ColCount = 3;
+            }
         }
     }
 }
