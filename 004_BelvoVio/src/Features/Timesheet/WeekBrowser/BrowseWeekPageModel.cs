@@ -202,6 +202,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
             // Select a matter
             this.OnReactionTo<MattersListPageModel.MatterSelected>()
+                .Where(matterSelected => matterSelected.IsFor(me))
                 .Do(_ => _publish.Invoke(_nav.Pop(modal: false)))
                 .Until(OnError).DisposedBy(onHide);
         }
