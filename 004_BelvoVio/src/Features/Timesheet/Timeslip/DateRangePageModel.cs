@@ -331,6 +331,13 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                     StartTime = EndTime.Value.Subtract(duration);
                 }
             }
+            else
+            {
+                // Without start and end times the slot runs from midnight, as on the single
+                // timeslip page, so the time picker has a base time.
+                StartTime = TimeSpan.Zero;
+                EndTime = TimeWorked;
+            }
 
             // When the start would fall before midnight, it is clamped to zero and the end moves
             // so the span stays the same.
