@@ -568,9 +568,6 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
         private void SetupWeekBrowser(CompositeDisposable onHide)
         {
-            LoadTimesheetSummary(CurrentDate);
-            _app.Timesheet.LookupTimeslipDrafts();
-
             // Seven placeholder days from this week's Monday fill the strip before any summary
             // arrives. The week pipeline below overwrites their dates but keeps this array and its
             // order.
@@ -661,6 +658,10 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                                                     return m;
                                                 }).ToArray();
                 }).Until(OnError).DisposedBy(onHide);
+
+            // The week and the drafts are asked for once their replies are listened for.
+            LoadTimesheetSummary(CurrentDate);
+            _app.Timesheet.LookupTimeslipDrafts();
         }
 
         private void LoadTimesheetSummary(DateTime day)
