@@ -7,6 +7,24 @@ namespace BelvoVio.Tests.App
     // The editions of the app, each started as the README says (--edition NAME).
     public class EditionTests
     {
+        private readonly string _phoneData = Directory.CreateTempSubdirectory("belvovio-device").FullName;
+
+        private Device LaunchAsStaff(ServerStandIn server, string edition)
+        {
+            var device = new Device(_phoneData, server.Url, "--edition", edition);
+            device.Send($"type {device.NumberOf("firm ID:")} acme");
+            device.Send($"type {device.NumberOf("user ID:")} anne@acmelegal.example");
+            device.Send($"type {device.NumberOf("password:")} Staff#2024");
+            device.Send($"tap {device.NumberOf("[ Register ]")}");
+            device.WaitFor(" | 1:18");
+            return device;
+        }
+
+        private static string Tap(Device device, string text)
+        {
+            return device.Send($"tap {device.NumberOf(text)}");
+        }
+
         [Fact]
         public void An_edition_the_app_does_not_have_is_refused_with_the_names_it_has()
         {
@@ -15,6 +33,53 @@ namespace BelvoVio.Tests.App
             var refused = Assert.Throws<ArgumentException>(() => BelvoVio.App.Initialise(host, null, null));
 
             Assert.Contains("Mobile, Time, Connect, SAP, Orbit, MELTENEX", refused.Message);
+        }
+
+        [Fact]
+        public void The_time_edition_opens_on_this_weeks_days_with_the_servers_hours()
+        {
+            using (var server = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName))
+            using (var device = LaunchAsStaff(server, "Time"))
+            {
+                var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+
+                Assert.Contains($"[ {DateTime.Today.DayOfWeek} ]", device.Screen);
+                Assert.Contains($"Mon | {monday.Day} | ", device.Screen);
+                Assert.Contains($"{DateTime.Today:ddd} | {DateTime.Today.Day} | 1:18", device.Screen);
+                Assert.Contains("[ Telephone call ]", device.Screen);
+            }
+        }
+
+        [Fact]
+        public void A_time_activity_button_saved_in_personalise_shows_on_the_week_and_records_time()
+        {
+            using (var server = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName))
+            using (var device = LaunchAsStaff(server, "Time"))
+            {
+                Tap(device, "[ Settings ]");
+                Tap(device, "Personalise Home Page");
+                Tap(device, "tap area Add New");
+                device.Send($"type {device.NumberOf("entry")} Quick");
+                Tap(device, "tap area Activity");
+                device.Send("wait 1");
+                Tap(device, "tap area Drafting");
+                // The toolbar's Save is element 1 on the builder and on the layout.
+                device.Send("tap 1");
+                device.Send("tap 1");
+                device.Send("back");
+                device.Send("back");
+                var screen = device.Send("back");
+                Assert.Contains("[ Quick ]", screen);
+
+                Tap(device, "[ Quick ]");
+                Tap(device, "tap area Matter");
+                device.Send("wait 1");
+                screen = Tap(device, "02401");
+                Assert.Contains("Activity | Drafting", screen);
+                device.Send("tap 1");
+
+                Assert.Contains($"{DateTime.Today:ddd} | {DateTime.Today.Day} | 1:24", device.WaitFor(" | 1:24"));
+            }
         }
     }
 }
