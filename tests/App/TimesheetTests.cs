@@ -241,8 +241,45 @@ namespace BelvoVio.Tests.App
                 device.Send($"type {device.NumberOf("Start Date") + 1} {monday:yyyy-MM-dd}");
                 var screen = device.Send($"type {device.NumberOf("End Date") + 1} {monday.AddDays(6):yyyy-MM-dd}");
                 Assert.Contains("5 Working Days", screen);
+                Assert.Contains("Select Time", Tap(device, "tap area 6 minutes"));
+                Tap(device, "[ 0:30 ]");
+                Assert.Contains("tap area 30 minutes", device.Send("tap 1"));
 
                 Assert.Contains("Drafts | 14", device.Send("tap 1"));
+                // The range's first two days, on the day timesheet.
+                Tap(device, " > ");
+                Tap(device, $"Mon | {monday.Day} |");
+                Tap(device, "[ Show Timesheet ]");
+                Assert.Contains("0:30 | Draft", device.WaitFor("0:30 | Draft"));
+                Tap(device, " > ");
+                screen = device.Send("wait 1");
+                Assert.Contains($"{monday.AddDays(1):dddd, d MMM yyyy}", screen);
+                Assert.Contains("0:30 | Draft", screen);
+            }
+        }
+
+        [Fact]
+        public void With_the_timesheet_as_starting_page_the_app_opens_on_todays_timesheet()
+        {
+            using (var device = LaunchAsStaff())
+            {
+                Tap(device, "[  ]");
+                Tap(device, "Options");
+                Tap(device, "Defaults");
+                device.Send("wait 1");
+                Tap(device, "Starting page");
+                Tap(device, "| Timesheet");
+            }
+
+            using (var device = new Device(_phoneData, _server.Url))
+            {
+                var screen = device.WaitFor("1:00 | Draft");
+                Assert.Contains($"{DateTime.Today:dddd, d MMM yyyy}", screen);
+
+                Tap(device, " < ");
+                Assert.Contains($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}", device.Send("wait 1"));
+                Tap(device, " > ");
+                Assert.Contains("1:00 | Draft", device.Send("wait 1"));
             }
         }
     }
