@@ -202,6 +202,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
             // Select a matter
             this.OnReactionTo<MattersListPageModel.MatterSelected>()
+                .Where(matterSelected => matterSelected.IsFor(me))
                 .Do(_ => _publish.Invoke(_nav.Pop(modal: false)))
                 .Until(OnError).DisposedBy(onHide);
         }
@@ -316,7 +317,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
             // This is 1 when there are any default activities and 0 otherwise. The sizing function
             // receives it as defaultRowCount.
-            var activityButtons = this.OnReaction(p => p.DefaultActivities)
+            var activityButtons = this.OnReaction(p => p.DefaultActivities, true)
                                       .Select(a => (DefaultActivities?.Any() ?? false) ? 1 : 0);
 
 
@@ -567,9 +568,6 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
         private void SetupWeekBrowser(CompositeDisposable onHide)
         {
-            LoadTimesheetSummary(CurrentDate);
-            _app.Timesheet.LookupTimeslipDrafts();
-
             // Seven placeholder days from this week's Monday fill the strip before any summary
             // arrives. The week pipeline below overwrites their dates but keeps this array and its
             // order.
@@ -660,6 +658,10 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                                                     return m;
                                                 }).ToArray();
                 }).Until(OnError).DisposedBy(onHide);
+
+            // The week and the drafts are asked for once their replies are listened for.
+            LoadTimesheetSummary(CurrentDate);
+            _app.Timesheet.LookupTimeslipDrafts();
         }
 
         private void LoadTimesheetSummary(DateTime day)
@@ -832,6 +834,12 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
             public DayOfWeek[] PastDaysAsError { get; set; }
             public DateTime? CurrentDate { get; set; }
             public int ColCount { get; set; }
+
+            public Cfg()
+            {
+                PastDaysAsError = new DayOfWeek[0];
+                ColCount = 3;
+            }
         }
     }
 }
