@@ -68,7 +68,7 @@ namespace ClientFacade
         }
 
         // The services' address, and plain http (a local stand-in has no certificate).
-        private class ServicesAt : Module, ISecurityMode
+        public class ServicesAt : Module, ISecurityMode
         {
             private readonly string _url;
 

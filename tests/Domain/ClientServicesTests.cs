@@ -32,7 +32,7 @@ namespace BelvoVio.Tests.Domain
 
         public ClientServicesTests()
         {
-            _manager = new BelvoVioClientApplicationManager(null, null, null, new ServicesAt(_server.Url));
+            _manager = new BelvoVioClientApplicationManager(null, null, null, new ClientFacade.Program.ServicesAt(_server.Url));
             _manager.Start();
             _app = _manager.App;
         }
@@ -41,24 +41,6 @@ namespace BelvoVio.Tests.Domain
         {
             _manager.Dispose();
             _server.Dispose();
-        }
-
-        // The stand-in's address, over plain http.
-        private class ServicesAt : Module, ISecurityMode
-        {
-            private readonly string _url;
-            public ServicesAt(string url) { _url = url; }
-            public bool IsSecure { get { return false; } }
-
-            protected override void Load(ContainerBuilder cb)
-            {
-                var settings = new InMemoryConfigurationProvider();
-                settings.Set("BelvoVioAuthenticationServiceBaseUrl", _url);
-                cb.RegisterInstance(settings).As<IConfigurationProvider>();
-                cb.RegisterInstance(this).As<ISecurityMode>();
-                cb.RegisterType<DefaultDevice>().AsImplementedInterfaces();
-                cb.RegisterType<DefaultAppSystemInfo>().AsImplementedInterfaces();
-            }
         }
 
         private T Resolve<T>() { return _manager.Container.Container.Resolve<T>(); }
