@@ -252,9 +252,7 @@ public class Handlers :
     {
         var minutes = (int)t.TimeWorked.TotalMinutes;
         if (!U.IsStaff) return "Only staff record time";
-        if (minutes <= 0 || minutes > 24 * 60) return "Time worked must be between 1 minute and 24 hours";
-        if (t.MatterID is int mid && !S.VisibleMatters(U).Any(m => m.Id == mid && m.Status == "Current")) return "Matter is not open for time entry";
-        if (t.ActivityID is int aid && !S.Activities.Any(x => x.Id == aid)) return "Unknown activity";
+        if (S.SlipProblem(U, minutes, t.MatterID, t.ActivityID) is string problem) return problem;
         s.Matter = t.MatterID;
         s.Activity = t.ActivityID;
         s.ChargeLevel = t.ChargeLevelID ?? (s.Matter != null ? S.ChargeCodes.FirstOrDefault()?.Id : null);
@@ -271,7 +269,7 @@ public class Handlers :
 
     IObservable<DomainCommandResult<int>> Create(RvTimeslip t, bool submit)
     {
-        var s = new Slip { Id = S.Timeslips.Count == 0 ? 1 : S.Timeslips.Max(x => x.Id) + 1, UserId = U.UserId };
+        var s = S.NewSlip(U);
         var error = Fill(s, t, submit);
         if (error == null) S.Timeslips.Add(s);
         return Done(error == null ? s.Id : 0, error);

@@ -70,9 +70,7 @@ public partial class Resolvers
     string Fill(Slip s, Args a, DateTime day)
     {
         var minutes = a.Int("timeWorkedMinutes") ?? 0;
-        if (minutes <= 0 || minutes > 24 * 60) return "Time worked must be between 1 minute and 24 hours";
-        if (a.Int("matterId") is int mid && !S.VisibleMatters(U).Any(m => m.Id == mid && m.Status == "Current")) return "Matter is not open for time entry";
-        if (a.Int("activityId") is int aid && aid > 0 && !S.Activities.Any(x => x.Id == aid)) return "Unknown activity";
+        if (S.SlipProblem(U, minutes, a.Int("matterId"), a.Int("activityId") is int aid && aid > 0 ? aid : null) is string problem) return problem;
         s.Matter = a.Int("matterId");
         s.Activity = a.Int("activityId") is int act && act > 0 ? act : null;
         s.ActivityText = a.Str("activityString");
@@ -90,7 +88,7 @@ public partial class Resolvers
         return null;
     }
 
-    Slip NewSlip() => new Slip { Id = S.Timeslips.Count == 0 ? 1 : S.Timeslips.Max(s => s.Id) + 1, UserId = U.UserId };
+    Slip NewSlip() => S.NewSlip(U);
 
     Slip Draft(Args a) => MySlips().FirstOrDefault(s => s.Id == a.Int("timesheetId"));
 

@@ -174,6 +174,17 @@ public class Store
         s.Amount = amount ?? (s.IsFirm ? 0 : Math.Round((s.Units ?? 0) * (s.Rate ?? 0) / UnitsPerHour, 2));
     }
 
+    /// <summary>What keeps a user's timeslip from being recorded, or null: the time, the matter, the activity.</summary>
+    public string SlipProblem(User u, int minutes, int? matterId, int? activityId)
+    {
+        if (minutes <= 0 || minutes > 24 * 60) return "Time worked must be between 1 minute and 24 hours";
+        if (matterId is int mid && !VisibleMatters(u).Any(m => m.Id == mid && m.Status == "Current")) return "Matter is not open for time entry";
+        if (activityId is int aid && !Activities.Any(x => x.Id == aid)) return "Unknown activity";
+        return null;
+    }
+
+    public Slip NewSlip(User u) => new Slip { Id = Timeslips.Count == 0 ? 1 : Timeslips.Max(s => s.Id) + 1, UserId = u.UserId };
+
     public List<ChargeCode> Rates(int? matterId, int? activityId) => ChargeCodes.Select(c => new ChargeCode
     {
         Id = c.Id, Description = c.Description,

@@ -61,6 +61,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
 
             // Stored before counting, so the new action counts toward its own thresholds.
             LocalDb.Db.InsertAsync(@event.ActionInfo).WaitR();
+            LocalDb.Notify(@event.ActionInfo);
 
             // Only the last two months are considered, so old habits fade out.
             var allActions = LocalDb.SelectAll<UserActionInfo>().Where(s => s.CreatedDate >= DateTime.Now.AddMonths(-2)).ToList();
