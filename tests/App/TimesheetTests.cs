@@ -69,10 +69,10 @@ namespace BelvoVio.Tests.App
                 Tap(device, " < ");
                 screen = device.Send("wait 1");
                 Assert.Contains($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}", screen);
-                Assert.DoesNotContain("1:00 | Draft", screen);
+                Assert.DoesNotContain("Leave |  | 1:00 | Draft", screen);
 
                 Tap(device, " > ");
-                Assert.Contains("1:00 | Draft", device.Send("wait 1"));
+                Assert.Contains("Leave |  | 1:00 | Draft", device.Send("wait 1"));
             }
         }
 
@@ -206,9 +206,11 @@ namespace BelvoVio.Tests.App
                 Assert.Equal(int.Parse(total.Groups[1].Value) * 60 + int.Parse(total.Groups[2].Value), rows.Sum(r => int.Parse(r.Groups[1].Value) * 60 + int.Parse(r.Groups[2].Value)));
                 Assert.DoesNotContain("Firm activities", screen);
                 device.Send("back");
-                Tap(device, "[ 15 ]");
+                // A day other than the one the timesheet shows (picking that one changes nothing).
+                var day = DateTime.Today.Day == 15 ? 14 : 15;
+                Tap(device, $"[ {day} ]");
 
-                Assert.Contains($"{new DateTime(DateTime.Today.Year, DateTime.Today.Month, 15):dddd, d MMM yyyy}", device.Send("wait 1"));
+                Assert.Contains($"{new DateTime(DateTime.Today.Year, DateTime.Today.Month, day):dddd, d MMM yyyy}", device.Send("wait 1"));
             }
         }
 
