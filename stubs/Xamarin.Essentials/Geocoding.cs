@@ -1,50 +1,31 @@
 // Stand-in for Xamarin.Essentials (its served build throws on every call): called members only.
-// The device's geocoder is the service at the GEOCODER_URL environment variable, asked as
-// {GEOCODER_URL}?format=json&q={address} and answering a JSON array of places with "lat" and
-// "lon" (the Nominatim search format). Without it the device has no geocoder.
+// The device's geocoder answers from places.txt beside it (one "place, latitude, longitude" a
+// line): the places whose name the address holds, off the main thread as Android's geocoder
+// answers. An address that names no place there has no locations.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Net.Http;
-using System.Text.Json;
+using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
 {
     public static class Geocoding
     {
-        public static async Task<IEnumerable<Location>> GetLocationsAsync(string address)
+        public static Task<IEnumerable<Location>> GetLocationsAsync(string address)
         {
             if (address == null)
             {
                 throw new ArgumentNullException(nameof(address));
             }
-            var geocoder = Environment.GetEnvironmentVariable("GEOCODER_URL");
-            if (string.IsNullOrEmpty(geocoder))
-            {
-                throw new FeatureNotSupportedException("This device has no geocoder (GEOCODER_URL is not set)");
-            }
-
-            using (var http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) })
-            {
-                var json = await http.GetStringAsync(geocoder + "?format=json&q=" + Uri.EscapeDataString(address)).ConfigureAwait(false);
-                var locations = new List<Location>();
-                using (var doc = JsonDocument.Parse(json))
-                {
-                    foreach (var place in doc.RootElement.EnumerateArray())
-                    {
-                        locations.Add(new Location(Coordinate(place.GetProperty("lat")), Coordinate(place.GetProperty("lon"))));
-                    }
-                }
-                return locations;
-            }
-        }
-
-        private static double Coordinate(JsonElement value)
-        {
-            return value.ValueKind == JsonValueKind.String
-                       ? double.Parse(value.GetString(), CultureInfo.InvariantCulture)
-                       : value.GetDouble();
+            var file = Path.Combine(Path.GetDirectoryName(typeof(Geocoding).Assembly.Location), "places.txt");
+            return Task.Run<IEnumerable<Location>>(() => File.ReadAllLines(file)
+                .Where(l => !l.StartsWith("#"))
+                .Select(l => l.Split(','))
+                .Where(p => p.Length == 3 && address.IndexOf(p[0].Trim(), StringComparison.OrdinalIgnoreCase) >= 0)
+                .Select(p => new Location(double.Parse(p[1], CultureInfo.InvariantCulture), double.Parse(p[2], CultureInfo.InvariantCulture)))
+                .ToList());
         }
     }
 

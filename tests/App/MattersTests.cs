@@ -94,6 +94,16 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void Directions_to_a_clients_address_open_the_maps_app_at_its_place()
+        {
+            OpenTab("02401", "Parties");
+            Tap("78 King St, Sydney NSW");
+
+            Assert.Contains("Maps is open: showing geo:-33.8688,151.2093", _device.Send("tap 1"));
+            Assert.Contains("<- Map", _device.Send("back"));
+        }
+
+        [Fact]
         public void A_contact_under_a_client_organisation_is_emailed_from_the_parties_tab()
         {
             OpenTab("02401", "Parties");

@@ -121,7 +121,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 		}
 
 		public async Task<Location> GetLocations(string address){
-			IEnumerable<Location> locations = await Geocoding.GetLocationsAsync(address);
+			IEnumerable<Location> locations = await Geocoding.GetLocationsAsync(address).ConfigureAwait(false);
 			
 			// Returns null when the geocoder gives null or no matches. Only the first match is
 			// used.
