@@ -81,5 +81,29 @@ namespace BelvoVio.Tests.App
                 Assert.Contains($"{DateTime.Today:ddd} | {DateTime.Today.Day} | 1:24", device.WaitFor(" | 1:24"));
             }
         }
+
+        [Fact]
+        public void The_time_week_browsers_buttons_open_their_pages_and_its_day_name_the_calendar()
+        {
+            using (var server = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName))
+            using (var device = LaunchAsStaff(server, "Time"))
+            {
+                Assert.Contains("<- Phone Call", Tap(device, "tap area Make Call"));
+                device.Send("back");
+                Assert.Contains("<- Timers", Tap(device, "tap area Timers"));
+                device.Send("back");
+                // The seeded drafts are listed in place of a new timeslip.
+                Assert.Contains("<- Drafts", Tap(device, "tap area Record Time"));
+                device.Send("back");
+
+                Assert.Contains("<- Calendar", Tap(device, $"[ {DateTime.Today.DayOfWeek} ]"));
+                // A day of this month in another week, and not one the calendar also shows from the month before.
+                var day = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day > 14 ? DateTime.Today.Day - 14 : DateTime.Today.Day + 7);
+                var monday = day.AddDays(-(((int)day.DayOfWeek + 6) % 7));
+                Tap(device, $"[ {day.Day} ]");
+
+                Assert.Contains($"Mon | {monday.Day} | ", device.Send("wait 1"));
+            }
+        }
     }
 }

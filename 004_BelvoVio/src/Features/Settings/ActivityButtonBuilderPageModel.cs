@@ -728,7 +728,7 @@ namespace BelvoVio.Features.Settings
                 .UpdateUIWith(action =>
                 {
                     ColorPosition = action.Direction == Direction.Right
-                        ? PositiveOnlyMod(ColorPosition + 1, 3)
+                        ? PositiveOnlyMod(ColorPosition + 1, AppConst.ActivityButtonColors.Length)
                         : PositiveOnlyMod(ColorPosition - 1, AppConst.ActivityButtonColors.Length);
                     Color = AppConst.ActivityButtonColors[ColorPosition];
 

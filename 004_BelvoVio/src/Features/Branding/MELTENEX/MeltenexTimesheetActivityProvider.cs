@@ -17,12 +17,13 @@ namespace BelvoVio.Features.Branding.MELTENEX
     public class MeltenexTimesheetActivityProvider : ITimesheetActivityProvider
     {
         /// <summary>
-        /// Emits a fresh button set each time the week browser's current matter changes.
+        /// Emits the current matter's button set at once and a fresh one each time the week
+        /// browser's current matter changes.
         /// </summary>
         public IObservable<ActivityInfo[]> GetActivities(BrowseWeekPageModel state)
         {
             return RrObservable.Create<ActivityInfo[]>(o =>
-                state.OnReaction(s => s.CurrentMatter)
+                state.OnReaction(s => s.CurrentMatter, true)
                     .Select(currentMatter => GetActivityFor(currentMatter))
                     .Subscribe(o));
         }

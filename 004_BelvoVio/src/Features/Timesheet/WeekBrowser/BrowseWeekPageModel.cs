@@ -282,6 +282,12 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                 })
                 .Until(OnError).DisposedBy(onHide);
 
+            OpenDatePickerCommand = _publish.OnExecute(_ => _nav.Push<DatePickerPageModel, DatePickerPageModel.Cfg>(new DatePickerPageModel.Cfg
+            {
+                From = CurrentDate,
+                IsFullMode = IsFullMode
+            }, false));
+
             this.OnReactionTo<DatePickerPageModel.PickerDateSelected>()
                .Do(date => _publish.Invoke(_nav.Pop(modal: false)))
                .Until(OnError).DisposedBy(onHide);
@@ -568,10 +574,10 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
         private void SetupWeekBrowser(CompositeDisposable onHide)
         {
-            // Seven placeholder days from this week's Monday fill the strip before any summary
-            // arrives. The week pipeline below overwrites their dates but keeps this array and its
-            // order.
-            HoursForDaysInWeek = Enumerable.Range(0, 7).Select(offset => new TimeslipForDayInfo { DayDate = DateTime.Now.GetDayInWeekFor("Mon").AddDays(offset) }).ToArray();
+            // Seven placeholder days from the current date's Monday (the week shown before, when
+            // the page shows again) fill the strip before any summary arrives. The week pipeline
+            // below overwrites their dates but keeps this array and its order.
+            HoursForDaysInWeek = Enumerable.Range(0, 7).Select(offset => new TimeslipForDayInfo { DayDate = CurrentDate.GetDayInWeekFor("Mon").AddDays(offset) }).ToArray();
 
 
 
