@@ -284,6 +284,28 @@ namespace BelvoVio.Tests.App
         }
 
         [Fact]
+        public void A_default_matter_set_in_the_options_fills_a_new_timeslip_from_the_timesheet()
+        {
+            using (var device = LaunchAsStaff())
+            {
+                Tap(device, "[  ]");
+                Tap(device, "Options");
+                Tap(device, "Defaults");
+                device.Send("wait 1");
+                Tap(device, "Default Matter");
+                device.Send("wait 1");
+                Assert.Contains("Default Matter | 02401", Tap(device, "| 02401 |"));
+                device.Send("back");
+                device.Send("back");
+                device.Send("back");
+                OpenTimesheet(device);
+
+                // The toolbar's Timesheet (element 2) opens a new timeslip.
+                Assert.Contains("Matter | 02401", device.Send("tap 2"));
+            }
+        }
+
+        [Fact]
         public void With_the_timesheet_as_starting_page_the_app_opens_on_todays_timesheet()
         {
             using (var device = LaunchAsStaff())

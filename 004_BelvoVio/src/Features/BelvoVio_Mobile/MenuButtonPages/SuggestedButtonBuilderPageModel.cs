@@ -8,6 +8,7 @@ using MelnoMex.Common.Client.Reactive;
 using BelvoVio.Common;
 using BelvoVio.Component;
 using BelvoVio.Features.Composition;
+using BelvoVio.Features.Matters.MatterList;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.Features.Settings;
@@ -601,6 +602,13 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
                 return _nav.Push<SelectActivityPageModel,SelectActivityPageModel.Cfg>(new SelectActivityPageModel.Cfg() { BulkSelection = false, SelectedActivity = current });
             });
 
+            MatterCommand = _publish.OnExecute<NavigationAction>(_ =>
+            {
+                // As in ActivityButtonBuilderPageModel: the current file is preselected and a "none"
+                // entry with Id -1 heads the list.
+                return _nav.Push<MattersListTabbedPageModel, MattersListPageModel.Cfg>(new MattersListPageModel.Cfg() { SelectedFileNumber = CurrentMatter?.FileNumber, ForSettings = true, DefaultMatter = new MatterSummary { Client = "No MatterSummary Selected", Id = -1 } });
+            });
+
             IconCommand = _publish.OnExecute<NavigationAction>(_ =>
             {
                 // The selected colour is passed so icons are previewed in the button's colour.
@@ -688,6 +696,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
                     if (!NotesCustomised)
                         TimeslipNotes = action.Activity.StringValue;
                 })
+                .Until(OnError)
+                .DisposedBy(onHide);
+
+            this.OnReactionTo<MattersListPageModel.MatterSelected>()
+                .Do(_ => _publish(_nav.Pop()))
+                .UpdateUIWith(action => CurrentMatter = action.Matter)
                 .Until(OnError)
                 .DisposedBy(onHide);
 

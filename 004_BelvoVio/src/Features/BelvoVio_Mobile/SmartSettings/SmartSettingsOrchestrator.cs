@@ -293,7 +293,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
                 });
 
                 if (!_app.Settings.SuggestCustomButtons)
+                {
+                    _suggestedButton = null;
                     return null;
+                }
 
                 _publish(new UserQuestion("We have created a new timesheet button based on your usage, would you like to review it?", _nav.Push<SuggestedButtonBuilderPageModel, SuggestedButtonBuilderPageModel.Cfg>(new SuggestedButtonBuilderPageModel.Cfg { Button = _suggestedButton }), null));
 

@@ -86,6 +86,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 
             if (IsCreateMode)
             {
+                SetTimesheetDefaults();
                 // When the end falls on today it is set to the current time, so a new entry for
                 // today ends now.
                 if (EndDate.Date == DateTime.Now.Date)

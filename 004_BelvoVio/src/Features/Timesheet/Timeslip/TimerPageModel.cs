@@ -235,6 +235,8 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 SetTimeslipDuration(TimeSpan.FromSeconds(Math.Ceiling(_timer.GetDuration().TotalSeconds / 60) * 60));
                 TimeElapsed = _timer.GetDuration().ToString("hh\\:mm\\:ss");
             }
+            // A timer not stored yet (the list's "Create New Timer" entry, or none) is a new slip.
+            if (_timer.Id == 0) SetTimesheetDefaults();
             // Label rule: a stopped timer at zero shows "Start", a stopped timer with time shows
             // "Resume", a running one shows "Pause". The same test is repeated after each
             // start/stop and must stay in step with it.

@@ -208,6 +208,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // other day it starts at 08:00 on that day.
             if (IsCreateMode)
             {
+                SetTimesheetDefaults();
                 if (EndDate.Date == DateTime.Now.Date)
                 {
                     EndDate = DateTime.Now;
