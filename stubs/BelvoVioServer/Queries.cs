@@ -122,7 +122,7 @@ public partial class Resolvers
 
     Obj MatterSummary(Matter m) => O(("id", m.Id), ("fileNumber", m.FileNumber), ("title", m.Title), ("client", S.ClientOf(m)),
         ("matterType", m.Type), ("matterCategory", m.Category), ("isVIP", U.FavMatters.Contains(m.Id)),
-        ("propertyLabel", m.Property == null ? "" : "Property type"), ("syncSystemID", m.FileNumber), ("matterTypeCategory", m.Category));
+        ("propertyLabel", m.Property ?? ""), ("syncSystemID", S.SourceSystem), ("matterTypeCategory", m.Category));
 
     static DateTime? Day(int? offset) => offset is int d ? DateTime.UtcNow.Date.AddDays(d) : null;
 
@@ -138,7 +138,7 @@ public partial class Resolvers
     Obj MatterView(Matter m) => O("Matter",
         ("id", m.Id), ("fileNumber", m.FileNumber), ("matterCategory", m.Category), ("matterType", m.Type), ("stage", m.Stage), ("title", m.Title),
         ("description", m.Description), ("status", m.Status), ("inProgress", m.Status == "Current"), ("state", m.State), ("family", m.Category),
-        ("property", m.Property), ("propertyLabel", m.Property == null ? null : "Property type"), ("country", "Australia"),
+        ("property", m.Property), ("propertyLabel", m.Property), ("country", "Australia"),
         ("settlementDate", Day(m.Settlement)), ("instructionDate", Day(m.Instruction)), ("exchangeDate", Day(m.Exchange)),
         ("nextActionDate", Day(m.NextAction)), ("nextDueDescription", m.NextDue), ("lastUpdate", Day(m.LastUpdate)), ("fileLocation", m.FileLocation),
         ("isVip", U.FavMatters.Contains(m.Id)), ("client", S.ClientOf(m)),

@@ -163,6 +163,9 @@ public class Store
 
     public int UnitsPerHour => int.TryParse(Tenant.Settings.GetValueOrDefault("unitsPerHour"), out var u) && u > 0 ? u : 10;
 
+    /// <summary>The practice system the firm's matters come from (the tenant's sourceSystem setting).</summary>
+    public int? SourceSystem => int.TryParse(Tenant.Settings.GetValueOrDefault("sourceSystem"), out var s) ? s : null;
+
     /// <summary>Units from minutes unless given; rate from the charge code after per-matter/activity overrides; amount = units × hourly rate ÷ units per hour unless given.</summary>
     public void Price(Slip s, int? units, decimal? amount)
     {

@@ -61,7 +61,7 @@ namespace BelvoVio.Tests.App
                 Tap(device, "tap area Add New");
                 device.Send($"type {device.NumberOf("entry")} Quick");
                 Tap(device, "tap area Activity");
-                device.Send("wait 1");
+                device.WaitFor("tap area Drafting");
                 Tap(device, "tap area Drafting");
                 // The toolbar's Save is element 1 on the builder and on the layout.
                 device.Send("tap 1");
@@ -73,7 +73,7 @@ namespace BelvoVio.Tests.App
 
                 Tap(device, "[ Quick ]");
                 Tap(device, "tap area Matter");
-                device.Send("wait 1");
+                device.WaitFor("02401");
                 screen = Tap(device, "02401");
                 Assert.Contains("Activity | Drafting", screen);
                 device.Send("tap 1");
@@ -102,7 +102,7 @@ namespace BelvoVio.Tests.App
                 var monday = day.AddDays(-(((int)day.DayOfWeek + 6) % 7));
                 Tap(device, $"[ {day.Day} ]");
 
-                Assert.Contains($"Mon | {monday.Day} | ", device.Send("wait 1"));
+                Assert.Contains($"Mon | {monday.Day} | ", device.WaitFor($"Mon | {monday.Day} | "));
             }
         }
     }

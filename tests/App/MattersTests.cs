@@ -50,8 +50,10 @@ namespace BelvoVio.Tests.App
             Assert.Contains("Harbour - Sale 44 Bay Rd", _device.Screen);
 
             _device.Send("tab 2");
-            _device.Send($"type {_device.NumberOf("Search All Matters")} brown");
-            var screen = _device.Send("wait 1");
+            _device.WaitFor("02403");
+            var screen = _device.Send($"type {_device.NumberOf("Search All Matters")} brown");
+            // Until the server's answer replaces the list of all matters.
+            for (var waits = 0; waits < 10 && (screen.Contains("02401") || !screen.Contains("02403 | Chloe Brown")); waits++) screen = _device.Send("wait 1");
 
             Assert.Contains("02403 | Chloe Brown", screen);
             Assert.DoesNotContain("02401", screen);
@@ -61,14 +63,14 @@ namespace BelvoVio.Tests.App
         public void A_star_in_the_list_makes_the_matter_a_favourite()
         {
             _device.Send("tab 3");
-            Assert.DoesNotContain("02402", _device.Send("wait 1"));
+            Assert.DoesNotContain("02402", _device.WaitFor("02403"));
 
             _device.Send("tab 1");
-            _device.Send("wait 1");
+            _device.WaitFor("02402");
             _device.Send($"tap {_device.NumberOf("02402") + 1}");
             _device.Send("tab 3");
 
-            Assert.Contains("Nguyen - Lease 44 Bay Rd", _device.Send("wait 1"));
+            Assert.Contains("Nguyen - Lease 44 Bay Rd", _device.WaitFor("Nguyen - Lease 44 Bay Rd"));
         }
 
         [Fact]
@@ -79,6 +81,8 @@ namespace BelvoVio.Tests.App
             Assert.Contains("<- 02401", screen);
             Assert.Contains("Summary>  2 Parties  3 Notes  4 Documents  5 Timeline  6 Data", screen);
             Assert.Contains("$6,500", screen);
+            // The firm's matters come from InProtech: the property above the matter type.
+            Assert.Matches(@"label\s+Residential\s*\n\s*\[\d+\] label\s+Conveyancing\s*\n", screen);
         }
 
         [Fact]

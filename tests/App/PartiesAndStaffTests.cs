@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace BelvoVio.Tests.App
@@ -32,18 +33,18 @@ namespace BelvoVio.Tests.App
             return _device.Send($"tap {_device.NumberOf(text)}");
         }
 
-        private string Search(string placeholder, string text)
+        private string Search(string placeholder, string text, string found)
         {
             _device.Send($"type {_device.NumberOf(placeholder)} {text}");
-            return _device.Send("wait 1");
+            return _device.WaitFor(found);
         }
 
         private string OpenParty(string search, string name)
         {
             Tap("Parties");
-            Search("Search All Clients", search);
+            Search("Search All Clients", search, name);
             Tap(name);
-            return _device.Send("wait 1");
+            return _device.WaitFor("<1 Summary>");
         }
 
         [Fact]
@@ -56,7 +57,7 @@ namespace BelvoVio.Tests.App
             Assert.Contains("Harbour Holdings Pty Ltd", screen);
 
             _device.Send("tab 1");
-            screen = Search("Search All", "Smith");
+            screen = Search("Search All", "Smith", "Smith Family Trust");
 
             Assert.Contains("Smith Family Trust", screen);
             Assert.Contains("Smith, Sam Rose", screen);
@@ -79,7 +80,9 @@ namespace BelvoVio.Tests.App
             OpenParty("Harbour", "Harbour Holdings");
             _device.Send("tab 4");
 
-            Assert.Matches(@"Current Matters\s*\n\s*\[\d+\] label\s+6\s*\n", _device.Send("wait 1"));
+            var counted = new Regex(@"Current Matters\s*\n\s*\[\d+\] label\s+6\s*\n");
+            for (var waits = 0; waits < 10 && !counted.IsMatch(_device.Screen); waits++) _device.Send("wait 1");
+            Assert.Matches(counted, _device.Screen);
         }
 
         [Fact]
@@ -115,7 +118,7 @@ namespace BelvoVio.Tests.App
         {
             Tap("File Note");
             Tap("Matter");
-            _device.Send("wait 1");
+            _device.WaitFor("02401");
             Tap("02401");
             _device.Send($"type {_device.NumberOf("editor")} Spoke to the agent");
 
@@ -127,7 +130,7 @@ namespace BelvoVio.Tests.App
         public void A_staff_member_found_by_name_shows_contact_details_and_experience()
         {
             Tap("Staff");
-            Search("search", "Carla");
+            Search("search", "Carla", "Rossi, Carla");
             var screen = Tap("Rossi, Carla");
 
             Assert.Contains("carla.rossi@acmelegal.example", screen);

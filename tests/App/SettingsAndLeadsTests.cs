@@ -29,7 +29,7 @@ namespace BelvoVio.Tests.App
             device.Send($"type {device.NumberOf("user ID:")} anne@acmelegal.example");
             device.Send($"type {device.NumberOf("password:")} {password}");
             var screen = device.Send($"tap {Math.Max(device.NumberOf("[ Register ]"), device.NumberOf("[ Login ]"))}");
-            return screen.Contains("(loading...)") ? device.Send("wait 1") : screen;
+            return screen.Contains("(loading...)") ? device.WaitFor("Show Timesheet") : screen;
         }
 
         private static string Tap(Device device, string text)
@@ -172,7 +172,7 @@ namespace BelvoVio.Tests.App
 
             using (var device = Launch())
             {
-                Assert.Contains("Daily Summary", device.Send("wait 1"));
+                Assert.Contains("Daily Summary", device.WaitFor("Daily Summary"));
             }
         }
 
@@ -208,7 +208,7 @@ namespace BelvoVio.Tests.App
             {
                 LogIn(device);
                 Tap(device, "New Lead");
-                device.Send("wait 1");
+                device.WaitFor("Nature Of Enquiry:");
                 device.Send($"type {device.NumberOf("Nature Of Enquiry:")} Buying a house");
                 device.Send($"type {device.NumberOf("First Name:")} Tom");
                 device.Send($"type {device.NumberOf("Last Name:")} Baker");
@@ -218,7 +218,7 @@ namespace BelvoVio.Tests.App
 
                 device.Send("tap 1");
                 device.Send($"type {device.NumberOf("Search Staff")} Brian");
-                device.Send("wait 1");
+                device.WaitFor("Brian Hughes");
                 Tap(device, "Brian Hughes");
                 var screen = device.Send("tap 1");
 

@@ -25,7 +25,7 @@ namespace BelvoVio.Tests.App
             device.Send($"type {device.NumberOf("user ID:")} anne@acmelegal.example");
             device.Send($"type {device.NumberOf("password:")} Staff#2024");
             device.Send($"tap {device.NumberOf("[ Register ]")}");
-            device.Send("wait 1");
+            device.WaitFor("Drafts | ");
             return device;
         }
 
@@ -37,7 +37,7 @@ namespace BelvoVio.Tests.App
         private static string OpenTimesheet(Device device)
         {
             Tap(device, "[ Show Timesheet ]");
-            return device.Send("wait 1");
+            return device.WaitFor("| Draft");
         }
 
         // Adds a home button for the Drafting activity through the home page's button builder.
@@ -50,7 +50,7 @@ namespace BelvoVio.Tests.App
             device.Send($"type {device.NumberOf("entry")} {label}");
             if (dateRange) device.Send($"tap {device.NumberOf("Use Date Range") + 1}");
             Tap(device, "tap area Activity");
-            device.Send("wait 1");
+            device.WaitFor("tap area Drafting");
             Tap(device, "tap area Drafting");
             device.Send("tap 1");
             device.Send("tap 1");
@@ -67,12 +67,12 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("Leave |  | 1:00 | Draft", screen);
 
                 Tap(device, " < ");
-                screen = device.Send("wait 1");
+                screen = device.WaitFor($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}");
                 Assert.Contains($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}", screen);
                 Assert.DoesNotContain("Leave |  | 1:00 | Draft", screen);
 
                 Tap(device, " > ");
-                Assert.Contains("Leave |  | 1:00 | Draft", device.Send("wait 1"));
+                Assert.Contains("Leave |  | 1:00 | Draft", device.WaitFor("Leave |  | 1:00 | Draft"));
             }
         }
 
@@ -89,7 +89,7 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("tap area 72 minutes", device.Send("tap 1"));
 
                 device.Send("tap 1");
-                var screen = device.Send("wait 2");
+                var screen = device.WaitFor("Total:  1:30");
 
                 Assert.Contains("Total:  1:30", screen);
                 Assert.Contains("1:12 | Draft", screen);
@@ -105,7 +105,7 @@ namespace BelvoVio.Tests.App
                 OpenTimesheet(device);
                 Tap(device, "1:00 | Draft");
                 Tap(device, "Activity | Leave");
-                var screen = device.Send("wait 1");
+                var screen = device.WaitFor("Drafting");
                 Assert.Single(Regex.Matches(screen, @"row +Drafting"));
                 Assert.DoesNotContain("Research", screen);
 
@@ -123,9 +123,9 @@ namespace BelvoVio.Tests.App
             {
                 Tap(device, "tap area Timers");
                 Tap(device, "tap area Create New Timer");
-                Assert.Contains("00:00:00", device.Send("wait 1"));
+                Assert.Contains("00:00:00", device.WaitFor("00:00:00"));
                 Tap(device, "Activity | Required");
-                device.Send("wait 1");
+                device.WaitFor("tap area Drafting");
                 Assert.Contains("Activity | Drafting", Tap(device, "tap area Drafting"));
 
                 var screen = Tap(device, "tap area Close");
@@ -175,6 +175,7 @@ namespace BelvoVio.Tests.App
         {
             using (var device = LaunchAsStaff())
             {
+                device.WaitFor("Drafts | 9");
                 var screen = Tap(device, "Drafts | 9");
                 Assert.Contains("Brown - Divorce | 24 minutes", screen);
 
@@ -183,7 +184,7 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("not for today", Tap(device, "[ Yes ]"));
                 Tap(device, "[ Yes ]");
 
-                Assert.Contains("Drafts | 8", device.Send("wait 2"));
+                Assert.Contains("Drafts | 8", device.WaitFor("Drafts | 8"));
             }
         }
 
@@ -194,7 +195,7 @@ namespace BelvoVio.Tests.App
             {
                 OpenTimesheet(device);
                 Tap(device, "tap area Calendar");
-                var screen = device.Send("wait 1");
+                var screen = device.WaitFor("Chargeable Hours");
                 Assert.Contains($"{DateTime.Today:MMMM yyyy}", screen);
                 Assert.Contains("Chargeable Hours", screen);
 
@@ -210,7 +211,8 @@ namespace BelvoVio.Tests.App
                 var day = DateTime.Today.Day == 15 ? 14 : 15;
                 Tap(device, $"[ {day} ]");
 
-                Assert.Contains($"{new DateTime(DateTime.Today.Year, DateTime.Today.Month, day):dddd, d MMM yyyy}", device.Send("wait 1"));
+                var picked = $"{new DateTime(DateTime.Today.Year, DateTime.Today.Month, day):dddd, d MMM yyyy}";
+                Assert.Contains(picked, device.WaitFor(picked));
             }
         }
 
@@ -221,9 +223,10 @@ namespace BelvoVio.Tests.App
             {
                 OpenTimesheet(device);
                 Tap(device, "tap area KPIs");
-                device.Send("wait 2");
+                device.WaitFor("tap area Day");
 
-                var screen = Tap(device, "tap area Day");
+                Tap(device, "tap area Day");
+                var screen = device.WaitFor("1:18 hours");
 
                 Assert.Contains($"{DateTime.Today:dddd dd MMM yyyy}", screen);
                 Assert.Contains("1:18 hours", screen);
@@ -241,7 +244,7 @@ namespace BelvoVio.Tests.App
 
             using (var device = new Device(_phoneData, _server.Url))
             {
-                device.Send("wait 1");
+                device.WaitFor("tap area Quick");
                 var screen = Tap(device, "tap area Quick");
                 Assert.Contains("tap area 6 minutes", screen);
                 Assert.Contains("Activity | Drafting", screen);
@@ -260,7 +263,7 @@ namespace BelvoVio.Tests.App
 
             using (var device = new Device(_phoneData, _server.Url))
             {
-                device.Send("wait 1");
+                device.WaitFor("tap area Range");
                 Tap(device, "tap area Range");
                 var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7) + 7);
                 device.Send($"type {device.NumberOf("Start Date") + 1} {monday:yyyy-MM-dd}");
@@ -277,7 +280,8 @@ namespace BelvoVio.Tests.App
                 Tap(device, "[ Show Timesheet ]");
                 Assert.Contains("0:30 | Draft", device.WaitFor("0:30 | Draft"));
                 Tap(device, " > ");
-                screen = device.Send("wait 1");
+                device.WaitFor($"{monday.AddDays(1):dddd, d MMM yyyy}");
+                screen = device.WaitFor("0:30 | Draft");
                 Assert.Contains($"{monday.AddDays(1):dddd, d MMM yyyy}", screen);
                 Assert.Contains("0:30 | Draft", screen);
             }
@@ -291,9 +295,9 @@ namespace BelvoVio.Tests.App
                 Tap(device, "[  ]");
                 Tap(device, "Options");
                 Tap(device, "Defaults");
-                device.Send("wait 1");
+                device.WaitFor("Default Matter");
                 Tap(device, "Default Matter");
-                device.Send("wait 1");
+                device.WaitFor("| 02401 |");
                 Assert.Contains("Default Matter | 02401", Tap(device, "| 02401 |"));
                 device.Send("back");
                 device.Send("back");
@@ -313,7 +317,7 @@ namespace BelvoVio.Tests.App
                 Tap(device, "[  ]");
                 Tap(device, "Options");
                 Tap(device, "Defaults");
-                device.Send("wait 1");
+                device.WaitFor("Starting page");
                 Tap(device, "Starting page");
                 Tap(device, "| Timesheet");
             }
@@ -324,9 +328,9 @@ namespace BelvoVio.Tests.App
                 Assert.Contains($"{DateTime.Today:dddd, d MMM yyyy}", screen);
 
                 Tap(device, " < ");
-                Assert.Contains($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}", device.Send("wait 1"));
+                Assert.Contains($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}", device.WaitFor($"{DateTime.Today.AddDays(-1):dddd, d MMM yyyy}"));
                 Tap(device, " > ");
-                Assert.Contains("1:00 | Draft", device.Send("wait 1"));
+                Assert.Contains("1:00 | Draft", device.WaitFor("1:00 | Draft"));
             }
         }
     }

@@ -299,17 +299,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                         Relationships = Matter.Relationships.Relationships.Where(t => t.RelationshipType != MatterRelationship.ResponsibleStaff).ToList();
                     }
 
-                    // Responsible staff get the same cap of 50, counted separately from the other
-                    // parties.
-                    if (Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff).ToList().Count > 50)
-                    {
-                        Staff = Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff).ToList().GetRange(0, 50);
-                    }
-                    else
-                    {
-                        Staff = Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff).ToList();
-                    }
-
                     // contact staff config
                     var definedRoles = _app.Settings.StaffContactFilter?.Split(',').ToList();
 
@@ -320,7 +309,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                     // role is configured; an empty or unset filter shows every staff individual.
                     if (definedRoles.Count > 0 && PartyDisplay == PartyTypes.Staff)
                     {
-                        foreach (var r in Staff)
+                        foreach (var r in Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff))
                         {
                             var newList = new List<MatterIndividual>();
 
@@ -337,6 +326,17 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                             // afterwards.
                             r.Individuals = newList;
                         }
+                    }
+
+                    // Responsible staff get the same cap of 50, counted separately from the other
+                    // parties.
+                    if (Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff).ToList().Count > 50)
+                    {
+                        Staff = Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff).ToList().GetRange(0, 50);
+                    }
+                    else
+                    {
+                        Staff = Matter.Relationships.Relationships.Where(t => t.RelationshipType == MatterRelationship.ResponsibleStaff).ToList();
                     }
 
                     // Staff are hidden on the Other view and when there are none; other parties
