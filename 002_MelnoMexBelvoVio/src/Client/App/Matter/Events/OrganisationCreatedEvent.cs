@@ -21,9 +21,9 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Events
 		public string ABN { get; private set; }
 
 		/// <summary>
-		/// Get-only, so only the full constructor sets it.
+		/// Set by the full constructor or on deserialization.
 		/// </summary>
-		public string OrganisationType { get; }
+		public string OrganisationType { get; private set; }
 
 		public string BusinessType { get; private set; }
 

@@ -1,11 +1,11 @@
 namespace MelnoMex.BelvoVio.Interfaces.Data.Sync.Events {
     public class StaffCreatedEvent : StaffDomainEvent {
         /// <summary>
-        /// Get-only, assigned only by the four-argument constructor; the other constructors leave
-        /// StaffRole and IsActive null.
+        /// Assigned by the four-argument constructor or on deserialization; the other constructors
+        /// leave StaffRole and IsActive null.
         /// </summary>
-        public string StaffRole { get; }
-        public bool? IsActive { get; }
+        public string StaffRole { get; private set; }
+        public bool? IsActive { get; private set; }
 
         /// <summary>
         /// Passes null to the base constructor.
