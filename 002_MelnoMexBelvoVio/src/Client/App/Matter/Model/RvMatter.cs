@@ -265,6 +265,11 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         /// </summary>
         public void Delete()
         {
+            Delete(true);
+        }
+
+        private void Delete(bool logChange)
+        {
             string id = EId;
             var tenant = Tenant;
             var matterFn = FileNumber;
@@ -281,8 +286,8 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
             Tenant = tenant;
             Create();
 
-            // Replaying MatterDeletedEvent calls Delete again and logs another deletion event.
-            base.LogChange(new MatterDeletedEvent(matterFn));
+            // Replaying MatterDeletedEvent resets the state without logging another deletion event.
+            if (logChange) base.LogChange(new MatterDeletedEvent(matterFn));
         }
 
         public RvMatterRelationship GetOrCreateRelationshipsById(int RelationshipKey, string category)
@@ -321,8 +326,8 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         public void CreateTopic(RvTopic topic)
         {
             Topics = Topics.Union(new[] { topic }).ToArray();
-            // Every new topic logs an association event, including topics created while replaying
-            // events.
+            // Every new topic logs an association event; replaying an association event adds its
+            // topic without logging.
             LogChange(new TopicAssociatedWithMatterEvent(FileNumber, topic.GetId(), null, "", 0f));
         }
         public RvAgenda GetOrCreateAgendasById(string category, string description, string type)
@@ -482,7 +487,12 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
         public void Apply(TopicAssociatedWithMatterEvent state)
         {
-            var topic = GetOrCreateTopicsById(state.Category);
+            var topic = Topics.FirstOrDefault(f => state.Category == f.GetId());
+            if (topic == null)
+            {
+                topic = new RvTopic(FileNumber, state.Category);
+                Topics = Topics.Union(new[] { topic }).ToArray();
+            }
             topic.SetDescription(state.Description);
             topic.SetOrder(state.SortOrder);
         }
@@ -524,8 +534,12 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
         public void Apply(AgendaAssociatedWithMatter state)
         {
+            // Replaying an association event adds its agenda without logging.
+            var trackChanges = _trackChanges;
+            _trackChanges = false;
             this.GetOrCreateAgendasById(state.Category, state.Description, state.Type)
                 .UpdateAgenda(state.SystemCritical, state.Completed, state.MatterDate, state.SortOrder);
+            _trackChanges = trackChanges;
         }
 
         public void Apply(AgendaUpdatedEvent state)
@@ -561,7 +575,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
         public void Apply(MatterDeletedEvent state)
         {
-            Delete();
+            Delete(false);
         }
         public void Apply(MatterDocumentAdded state)
         {
