@@ -245,7 +245,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         public void Apply(OrganisationNameTypeUpdatedEvent state)
         {
             var org = GetOrganisationAssociation(state.MatterNameKey);
-            org.Type = state.OrganisationCategory;
+            org.Type = state.OrganisationCategory ?? "null";
         }
 
         public void Apply(OrganisationRelationshipAssociationUpdatedEvent state)
