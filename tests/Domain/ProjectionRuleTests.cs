@@ -55,14 +55,16 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Pending_message_is_kept_under_its_plain_and_p_prefixed_key_and_deleted_by_prefix()
+        public void Pending_message_is_kept_under_its_p_prefixed_key_only_and_deleted_by_prefix()
         {
             var messages = new RvMessages("M1");
             messages.ApplyChange(new PendingMessageAdded("M1", "ann", "42", "Hi", "text", "Ann", false, false, DateTime.Now));
-            Assert.Equal(new[] { "42", "p42" }, messages.Messages.Select(m => m.MessageKey));
+            Assert.Equal(new[] { "p42" }, messages.Messages.Select(m => m.MessageKey));
+            var pending = messages.Messages.Single();
+            Assert.Equal(("Hi", "text", "ann"), (pending.Subject, pending.Message, pending.UserName));
 
             messages.ApplyChange(new PendingMessageDeletedEvent("M1", "42"));
-            Assert.Equal(new[] { "42" }, messages.Messages.Select(m => m.MessageKey));
+            Assert.Empty(messages.Messages);
         }
 
         [Fact]

@@ -51,7 +51,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         {            
             // Reuses an existing entry when the key is already present, so replaying an add for a
             // known key overwrites it instead of duplicating it.
-            GetOrCreateMessage(messageKey).Update(userName, subject, messageKey, enteredBy, isInternal, publishedByInternal, timestamp);
+            GetOrCreateMessage(messageKey).Update(userName, subject, message, enteredBy, isInternal, publishedByInternal, timestamp);
 
             LogChange(new MatterMessageAdded(FileNumber, userName, messageKey, subject, message, enteredBy, isInternal, publishedByInternal, timestamp));
         }
@@ -62,7 +62,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         /// </summary>
         public void UpdateMessage(string messageKey, string subject, string message, string userName, string enteredBy, bool isInternal, bool publishedByInternal, DateTime timestamp)
         {
-            GetOrCreateMessage(messageKey).Update(userName, subject, messageKey, enteredBy, isInternal, publishedByInternal, timestamp);
+            GetOrCreateMessage(messageKey).Update(userName, subject, message, enteredBy, isInternal, publishedByInternal, timestamp);
 
             LogChange(new MatterMessageUpdated(FileNumber, userName, messageKey, subject, message, enteredBy, isInternal, timestamp));
         }
@@ -81,24 +81,23 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
         public void Apply(MatterMessageAdded @event)
         {
-            // Arguments are passed in the order key, user name, subject, message, while
-            // CreateMessage takes key, subject, message, user name, so each value lands in the
-            // parameter named by its position.
-            CreateMessage(@event.MessageKey, @event.UserName, @event.Subject, @event.Message, @event.EnteredBy, @event.IsInternal, @event.PublishedByInternal, @event.Created);
+            // Arguments are passed in the order CreateMessage takes: key, subject, message, user
+            // name, so each value lands in the parameter named by its position.
+            CreateMessage(@event.MessageKey, @event.Subject, @event.Message, @event.UserName, @event.EnteredBy, @event.IsInternal, @event.PublishedByInternal, @event.Created);
         }
 
         public void Apply(MatterMessageUpdated @event)
         {
             // PublishedByInternal is always passed as false here because the updated event carries
             // no such flag.
-            UpdateMessage(@event.MessageKey, @event.UserName, @event.Subject, @event.Message, @event.EnteredBy, @event.IsInternal, false, @event.LastUpdate);
+            UpdateMessage(@event.MessageKey, @event.Subject, @event.Message, @event.UserName, @event.EnteredBy, @event.IsInternal, false, @event.LastUpdate);
         }
 
         public void Apply(PendingMessageAdded @event)
         {
             // Pending messages are stored under a prefixed key so they do not collide with the
             // posted message that shares their base key.
-            CreateMessage(FormatAsPendingMessageKey(@event.MessageKey), @event.UserName, @event.Subject, @event.Message, @event.EnteredBy, @event.IsInternal, @event.PublishedByInternal, @event.Created);
+            CreateMessage(FormatAsPendingMessageKey(@event.MessageKey), @event.Subject, @event.Message, @event.UserName, @event.EnteredBy, @event.IsInternal, @event.PublishedByInternal, @event.Created);
         }
 
         public void Apply(PendingMessageDeletedEvent @event)
@@ -123,12 +122,15 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         {
             if (@event is MatterMessageAdded)
             {
-                Apply((MatterMessageAdded)@event);
-                // A PendingMessageAdded also passes the MatterMessageAdded test, so the message is
-                // first added under its plain key and then again under the prefixed key.
+                // A PendingMessageAdded also passes the MatterMessageAdded test, so it is routed
+                // to the pending handler only and stored under the prefixed key.
                 if (@event is PendingMessageAdded)
                 {
                     Apply((PendingMessageAdded)@event);
+                }
+                else
+                {
+                    Apply((MatterMessageAdded)@event);
                 }
 
                 return;
