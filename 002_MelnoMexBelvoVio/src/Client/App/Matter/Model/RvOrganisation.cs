@@ -98,7 +98,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         public void AssignClientContact(string nameKey)
         {
             // Appends without checking, so the same contact can be listed twice.
-            ClientContact = ClientContact.Concat(new[] { new RvIndividualRef(nameKey) }).ToArray();
+            ClientContact = (ClientContact ?? new RvIndividualRef[0]).Concat(new[] { new RvIndividualRef(nameKey) }).ToArray();
         }
 
         /// <summary>
@@ -177,9 +177,7 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
         public void Apply(ClientContactAssociatedWithOrganisationEvent state)
         {
-            // Needs ClientContact to be set, which only the full constructor does; otherwise this
-            // throws.
-            ClientContact = ClientContact.Concat(new[] { new RvIndividualRef(state.NameKey) }).ToArray();
+            ClientContact = (ClientContact ?? new RvIndividualRef[0]).Concat(new[] { new RvIndividualRef(state.NameKey) }).ToArray();
         }
 
         public void Apply(OrganisationNameChangedEvent state)
