@@ -98,12 +98,12 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Read
         /// </summary>
         public void Apply(DocumentSecurityRuleAdded @event)
         {
-            Roles = Roles.Where(r => r != @event.Role).Concat(new [] { @event.Role }).ToArray();
+            Roles = (Roles ?? new string[0]).Where(r => r != @event.Role).Concat(new [] { @event.Role }).ToArray();
         }
 
         public void Apply(DocumentSecurityRuleRemoved @event)
         {
-            Roles = Roles.Where(r => r != @event.Role).ToArray();
+            Roles = (Roles ?? new string[0]).Where(r => r != @event.Role).ToArray();
         }
     }
 }
