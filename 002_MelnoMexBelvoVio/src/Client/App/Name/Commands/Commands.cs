@@ -84,11 +84,7 @@ namespace MelnoMex.BelvoVio.Client.App.Name.Commands
         public AttachPartyMessageCmd(string nameKey, string subject, string message, bool isInternal)
             : this(null, null, nameKey, subject, message, isInternal) { }
 
-        /// <summary>
-        /// Passes nameKey into the tenant position and userName into the name key position, then
-        /// shifts the rest.
-        /// </summary>
         public AttachPartyMessageCmd(string userName, string nameKey, string subject, string message, bool isInternal)
-            : this(null, nameKey, userName, subject, message, isInternal) { }
+            : this(null, userName, nameKey, subject, message, isInternal) { }
     }
 }
