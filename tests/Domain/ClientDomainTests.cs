@@ -60,7 +60,7 @@ namespace BelvoVio.Tests.Domain
             Assert.Null(app.Settings.UserName);
             Assert.Null(app.Settings.Password);
             Assert.Equal("firm", app.Settings.Tenant);
-            Assert.Equal("tok-1", app.Settings.Token);
+            Assert.Null(app.Settings.Token);
         }
 
         [Fact]

@@ -66,9 +66,10 @@ namespace MelnoMex.BelvoVio.Client.App
 
         public App Apply(App current, UserLoggedOut @event)
         {
-            // The tenant comes from the event. Token, Matters and Timesheet are left as they are.
+            // The tenant comes from the event. Matters and Timesheet are left as they are.
             current.CurrentUser = new UserInfo();
             current.Settings.Tenant = @event.Tenant;
+            current.Settings.Token = null;
             current.Settings.UserName = null;
             current.Settings.Password = null;
             current.Settings.SaveCredentials = false;
