@@ -32,7 +32,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.Matter.Events
         /// The update time is required here and never defaults to the current time.
         /// </summary>
         public MatterMessageUpdated(string fileNumber, string userName, string messageKey, string subject, string message, string enteredBy, bool isInternal, DateTime updateTime)
-            : base(fileNumber, userName, messageKey, false, isInternal)
+            : base(fileNumber, userName, messageKey, isInternal, false)
         {
             Subject = subject;
             EnteredBy = enteredBy;
@@ -41,7 +41,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.Matter.Events
         }
 
         public MatterMessageUpdated(string fileNumber, string userName, string messageKey, string subject, string message, string enteredBy, bool isInternal, bool publishedByInternal, DateTime updateTime)
-            : base(fileNumber, userName, messageKey, publishedByInternal, isInternal)
+            : base(fileNumber, userName, messageKey, isInternal, publishedByInternal)
         {
             Subject = subject;
             EnteredBy = enteredBy;
