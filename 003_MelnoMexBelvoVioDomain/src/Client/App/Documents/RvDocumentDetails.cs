@@ -65,7 +65,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.App.Documents
 
         public void AddDocuments(RvDocuments document)
         {
-            _documents.ByFileNumber = new System.Collections.Generic.Dictionary<string, RvDocuments>();
+            _documents.ByFileNumber = _documents.ByFileNumber ?? new System.Collections.Generic.Dictionary<string, RvDocuments>();
 
             if (!_documents.ByFileNumber.ContainsKey(document.FileNumber))
             {
