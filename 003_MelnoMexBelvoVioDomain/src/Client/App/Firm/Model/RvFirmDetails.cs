@@ -81,7 +81,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.App.Firm.Model
 
         public void AddName(string nameKey, RjStaffDetail name)
         {
-            Names = new Dictionary<string, RjStaffDetail>();
+            Names = Names ?? new Dictionary<string, RjStaffDetail>();
 
             if (!Names.ContainsKey(nameKey))
             {
