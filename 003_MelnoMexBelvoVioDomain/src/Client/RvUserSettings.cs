@@ -33,21 +33,21 @@ namespace MelnoMex.BelvoVio.Domain.Client
         {
             // If nothing is stored the text "False" is used, so the permission is off.
             get { return base.Get("Client Financials", false.ToString()).AsBool(); }
-            set { base.Set("Client Financials", value.ToString()); }
+            set { Set("Client Financials", value.ToString()); }
         }
 
         [SettingName(Name="Import Data")]
         public Boolean CanImportData
 		{
             get { return base.Get("Import Data", false.ToString()).AsBool(); }
-            set { base.Set("Import Data", value.ToString()); }
+            set { Set("Import Data", value.ToString()); }
 		}
 
 		[SettingName(Name="Import Documents")]
 		public Boolean CanImportDocuments
 		{
             get { return base.Get("Import Documents", false.ToString()).AsBool(); }
-            set { base.Set("Import Documents", value.ToString()); }
+            set { Set("Import Documents", value.ToString()); }
 		}
 
     }
