@@ -27,9 +27,9 @@ namespace MelnoMex.BelvoVio.Domain.Client
                             try
                             {
                                 var value = settings.GetProperty(p.Name);
-                                // Reads attributes from T, not from the runtime type. CanOverride
+                                // Reads attributes from the runtime type. CanOverride
                                 // is true unless the property has NoOverride.
-                                var cantOverride = !typeof(T).HasAttribute<NoOverride>(p.Name);
+                                var cantOverride = !settings.GetType().HasAttribute<NoOverride>(p.Name);
                                 return new SettingMeta
                                 {
                                     Name = name,
