@@ -51,7 +51,7 @@ namespace MelnoMex.BelvoVio.Domain.Http
                             credentials = GetDefaultCredentials();
                         }
 
-                        _configuration.MonitorConfiguration(Credentials.Tenant)
+                        _configuration.MonitorConfiguration(credentials.Tenant)
                                       .Do(cfg => AuthenticationUrl = "{0}/token".FormatWith(cfg.BelvoVioAuthenticationServiceBaseUrl))
                                       .Value();
 
@@ -68,7 +68,7 @@ namespace MelnoMex.BelvoVio.Domain.Http
                                 Credentials.Tenant = credentials.Tenant;
                                 Credentials.RefreshToken = credentials.RefreshToken;
                                 SetToken(token);
-                            })
+                            }, ex => _authenticated = false)
                             .Subscribe(o);
                     }
                     else
