@@ -73,8 +73,10 @@ namespace MelnoMex.BelvoVio.Domain.System
             Attachments = new EmailAttachment[0];
             Cc = new string[0];
             Bcc = new string[0];
+            Id = Guid.NewGuid();
         }
 
+        [JsonProperty]
         public Guid Id
         {
             get;
