@@ -57,8 +57,8 @@ namespace BelvoVio
                 NullValueHandling = NullValueHandling.Include
             };
 
-            // Container setup runs through the UI scheduler and any exception is swallowed, so
-            // _osBridge and the theme resources stay unset if any step fails.
+            // Container setup runs through the UI scheduler and any exception is logged and
+            // rethrown, so a failed step is not hidden behind a half-initialised app.
             RxRvApp.UIScheduler.Run(() =>
             {
                 try
@@ -70,6 +70,8 @@ namespace BelvoVio
                 }
                 catch (Exception ex)
                 {
+                    System.Diagnostics.Debug.WriteLine(ex);
+                    throw;
 
                 }
             });
