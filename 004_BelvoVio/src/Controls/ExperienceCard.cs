@@ -55,6 +55,8 @@ namespace BelvoVio.Controls
                     // A null list draws nothing and leaves any existing rows and children in
                     // place.
                     if (current == null) return;
+                    Children.Clear();
+                    RowDefinitions.Clear();
                     var grouped = current.GroupBy(s => s.StaffRole);
 
                     var rowCounter = 0;

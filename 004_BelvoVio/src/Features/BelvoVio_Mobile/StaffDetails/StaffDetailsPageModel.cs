@@ -233,8 +233,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
                 // The Where filter guarantees the cast succeeds, but a null Staff or
                 // StaffExperience here would throw inside the UI update.
                 var staffQuery = s as StaffMasterQuery;
-                // The details may be asked for twice (see below); the card adds its rows for each
-                // staff set, so only the first answer is shown.
+                // The details may be asked for twice (see below); only the first answer is shown.
                 if (StaffDetail != null) return;
                 StaffDetail = staffQuery.Staff;
                 // Copied into a new List, so every update is a different instance and the Equals
