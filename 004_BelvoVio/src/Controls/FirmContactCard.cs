@@ -70,8 +70,8 @@ namespace BelvoVio.Controls {
 			ColumnSpacing = 5;
 
 			// The card is built each time FirmContact changes, on the UI scheduler because
-			// Children are altered. Earlier rows are never removed, so a second non-null contact
-			// adds a second set of children over the first.
+			// Children are altered. Earlier rows are removed before a non-null contact is built,
+			// so a second contact replaces the first.
 			this.OnReaction(p => p.FirmContact, scheduler: RxRvApp.UIScheduler)
 				.Do(current => {
 					// A null contact leaves the card as it is, with whatever was built before.
@@ -81,10 +81,13 @@ namespace BelvoVio.Controls {
 
 					int columnCount = 0;
 
-					// Reads the property rather than the current value; both are the same contact
-					// only while no later change has landed.
+					Children.Clear();
+					while (RowDefinitions.Count > 2)
+						RowDefinitions.RemoveAt(RowDefinitions.Count - 1);
+
+					// Reads the current value delivered with this change, not the live property.
 					Children.Add(new Label(){
-						Text = FirmContact.Name,
+						Text = current.Name,
 						FontSize = 25,
 						VerticalOptions = LayoutOptions.Center,
 						VerticalTextAlignment = TextAlignment.Center,
@@ -101,7 +104,7 @@ namespace BelvoVio.Controls {
 					grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
 					// Only a null value hides a button; an empty string still shows it.
-					if (FirmContact.Email != null) {
+					if (current.Email != null) {
 
 						var email = new AnimatedButton();
 
@@ -113,7 +116,7 @@ namespace BelvoVio.Controls {
 						mail.Children.Add(emailImage);
 						// Captured at build time, so the tap uses this contact's address even if
 						// FirmContact is replaced later.
-						var emailAddress = FirmContact.Email;
+						var emailAddress = current.Email;
 
 						var emailLabel = new Label {Text = "Email", Margin = new Thickness(0, 0, 0, 5), Style = AppConst.Light, HorizontalOptions = LayoutOptions.CenterAndExpand};
 						mail.Children.Add(emailLabel);
@@ -136,9 +139,9 @@ namespace BelvoVio.Controls {
 
 					}
 
-					if (FirmContact.Phone != null) {
+					if (current.Phone != null) {
 
-						var number = FirmContact.Phone;
+						var number = current.Phone;
 
                         var phone = new AnimatedButton();
 
@@ -186,9 +189,9 @@ namespace BelvoVio.Controls {
 
 					// Named address, but this is the street address handed to AddressCommand, not
 					// a URL.
-					if (FirmContact.Address != null) {
+					if (current.Address != null) {
 
-                        var address = FirmContact.Address;
+                        var address = current.Address;
 
                         var location = new AnimatedButton();
                         
@@ -239,9 +242,9 @@ namespace BelvoVio.Controls {
 
 					}
 
-					if (FirmContact.Website != null) {
+					if (current.Website != null) {
 
-						var address = FirmContact.Website;
+						var address = current.Website;
 
                         var web = new AnimatedButton();
 
@@ -265,7 +268,11 @@ namespace BelvoVio.Controls {
 							if(address.Contains("PO Box"))
 								return;
 
-							Xamarin.Essentials.Browser.OpenAsync(new Uri(Uri.EscapeUriString(address)));
+							var escaped = Uri.EscapeUriString(address);
+							if (!Uri.TryCreate(escaped, UriKind.Absolute, out var uri) && !Uri.TryCreate("http://" + escaped, UriKind.Absolute, out uri))
+								return;
+
+							Xamarin.Essentials.Browser.OpenAsync(uri);
 						};
 
 						frame.Content = webStack;
