@@ -314,6 +314,12 @@ namespace BelvoVio.Controls
         {
             bool isReset = false;
 
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                Children.Clear();
+                isReset = true;
+            }
+
             if (e.OldItems != null)
             {
                 // Child order mirrors the list, so list indexes address children directly.
