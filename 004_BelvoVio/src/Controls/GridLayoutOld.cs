@@ -382,6 +382,16 @@ namespace BelvoVio.Controls
         private void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             var addedOrRemoved = false;
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                // A reset carries no items, so the children are rebuilt from the current source.
+                Children.Clear();
+                if (ItemsSource != null)
+                {
+                    DynamicallyLayoutGrid(this, ItemsSource);
+                }
+                addedOrRemoved = true;
+            }
             if (e.OldItems != null)
             {
                 // The child index is taken to equal the item's index in the source.
