@@ -93,14 +93,14 @@ namespace BelvoVio.Controls
       // No gap, so the caption sits directly under the icon.
       RowSpacing = 0.0;
       var icon = new IconView();
-      icon.SetBinding<IconView>(ColorProperty, p => p.Foreground);
-      icon.SetBinding<IconView>(SourceProperty, p => p.Source);
+      icon.SetBinding(IconView.ForegroundProperty, new Binding(nameof(Color), source: this));
+      icon.SetBinding(IconView.SourceProperty, new Binding(nameof(Source), source: this));
       icon.SetValue(RowProperty, 0);
 
       var label = new Label();
       label.HorizontalTextAlignment = TextAlignment.Center;
-      label.SetBinding<Label>(TextProperty, p => p.Text);
-      label.SetBinding<Label>(ColorProperty, p => p.TextColor);
+      label.SetBinding(Label.TextProperty, new Binding(nameof(Text), source: this));
+      label.SetBinding(Label.TextColorProperty, new Binding(nameof(Color), source: this));
       label.SetValue(RowProperty, 1);
 
       // Runs Command with a null parameter. With no Command set, taps stay enabled and do nothing.
