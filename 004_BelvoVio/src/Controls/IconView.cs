@@ -70,6 +70,15 @@ namespace BelvoVio.Controls
                         { Source = Source, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, Foreground = Foreground });
                     })
                     .Until();
+
+                this.OnReactionTo(s => s.Foreground)
+                    .UpdateUIWith(s =>
+                    {
+                        Children.Clear();
+                        Children.Add(new RecolouredIcon()
+                        { Source = Source, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, Foreground = Foreground });
+                    })
+                    .Until();
             }
         }
   }
