@@ -37,7 +37,7 @@ namespace BelvoVio.Controls
 		{
 			var entry = (Entry)sender;
 			// MaxLength defaults to zero, so any non-empty text is rejected until it is set.
-			if (entry.Text.Length > MaxLength) 
+			if (entry.Text != null && entry.Text.Length > MaxLength) 
 			{
 				// Unhooked while restoring the old text so the reset does not re-enter this
 				// handler.
