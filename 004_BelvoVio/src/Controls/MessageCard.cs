@@ -63,14 +63,16 @@ namespace BelvoVio.Controls
         }
 
         /// <summary>
-        /// Adds the views for one message. Nothing here clears Children, so each non-null value
-        /// adds a further set of views to the grid.
+        /// Adds the views for one message. Each non-null value replaces the views of the previous
+        /// message.
         /// </summary>
         void emi(IAggregateMessage current)
         {
             // A null message leaves the card as it is.
             if (current == null)
                 return;
+
+            Children.Clear();
 
             var initialsHolder = new Grid();
             initialsHolder.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(40) });
