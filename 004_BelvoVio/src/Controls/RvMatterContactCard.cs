@@ -112,6 +112,9 @@ namespace BelvoVio.Controls
 			this.OnReaction(p => p.Individual, true, RxRvApp.UIScheduler).DistinctUntilChanged()
 				.Do(current =>
 				{
+					Children.Clear();
+					RowDefinitions.Clear();
+					RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
 					// A null individual adds nothing, so the card keeps only its empty auto-height
 					// row 0.
@@ -136,7 +139,7 @@ namespace BelvoVio.Controls
                         Source = "use_user.png",
 					};
 
-					var name = Individual.DisplayName;
+					var name = current.DisplayName;
 					// Only a MatterIndividual carries a role; for any other Individual the header
 					// shows just the name.
 					var role = (current as MatterIndividual)?.MatterRole;
@@ -164,7 +167,7 @@ namespace BelvoVio.Controls
 
 					if (current.EmailAddresses != null)
 					{
-						foreach (var email in Individual.EmailAddresses)
+						foreach (var email in current.EmailAddresses)
 						{
 							RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 							var label = new Label
@@ -204,7 +207,7 @@ namespace BelvoVio.Controls
 					}
 					if (current.PhoneNumbers != null)
 					{
-						foreach (var number in Individual.PhoneNumbers)
+						foreach (var number in current.PhoneNumbers)
 						{
 							RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 							var label = new Label
@@ -243,7 +246,7 @@ namespace BelvoVio.Controls
 					}
 					if (current.Addresses != null)
 					{
-						foreach (var address in Individual.Addresses)
+						foreach (var address in current.Addresses)
 						{
 							RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 							var label = new Label
