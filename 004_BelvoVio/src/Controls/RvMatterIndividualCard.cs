@@ -96,6 +96,12 @@ namespace BelvoVio.Controls
             this.OnReaction(p => p.Individual, true, RxRvApp.UIScheduler).DistinctUntilChanged()
                 .Do(current =>
                 {
+                    // Content built for a previous individual is removed; only the header row
+                    // definition from the constructor is kept.
+                    Children.Clear();
+                    while (RowDefinitions.Count > 1)
+                        RowDefinitions.RemoveAt(RowDefinitions.Count - 1);
+
                     // With no individual, nothing is added: no header, no detail rows and no
                     // separator.
                     if (current == null)
@@ -121,7 +127,7 @@ namespace BelvoVio.Controls
                         Source = "use_user.png"
                     };
 
-                    var displayName = Individual.DisplayName;
+                    var displayName = current.DisplayName;
                     // Only a MatterIndividual has a role and a reference. For a plain Individual,
                     // the role label is empty and no reference row is added.
                     var matterIndividual = current as MatterIndividual;
@@ -188,7 +194,7 @@ namespace BelvoVio.Controls
 
                     if (current.EmailAddresses != null)
                     {
-                        foreach (var email in Individual.EmailAddresses)
+                        foreach (var email in current.EmailAddresses)
                         {
                             // Each entry adds its own auto-height row before its labels are placed
                             // on it.
@@ -233,7 +239,7 @@ namespace BelvoVio.Controls
 
                     if (current.PhoneNumbers != null)
                     {
-                        foreach (var number in Individual.PhoneNumbers)
+                        foreach (var number in current.PhoneNumbers)
                         {
                             RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
@@ -278,7 +284,7 @@ namespace BelvoVio.Controls
 
                     if (current.Addresses != null)
                     {
-                        foreach (var address in Individual.Addresses)
+                        foreach (var address in current.Addresses)
                         {                            
                             RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
