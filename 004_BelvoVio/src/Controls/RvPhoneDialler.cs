@@ -107,12 +107,12 @@ namespace BelvoVio.Controls
             //Clear collections
             if (BindingContext == null)
             {
-                _resources.Dispose();
                 _resources.Clear();
             }
-            // Rebuilds the children, but the row and column definitions below are added again on
-            // every context change.
+            // Rebuilds the children and the row and column definitions on every context change.
             Children.Clear();
+            RowDefinitions.Clear();
+            ColumnDefinitions.Clear();
 
             // Sizes everything from the main page width, so a page that has not yet been laid out
             // gives a zero width.
