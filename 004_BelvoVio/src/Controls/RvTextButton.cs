@@ -63,8 +63,7 @@ namespace BelvoVio.Controls
 			};
 
 			_label.BindingContext = this;
-			// A tap on the label itself goes to ExecuteCommand, which has no animation and no
-			// CanExecute check.
+			// A tap on the label itself goes to ExecuteCommand, which has no animation.
 			_label.GestureRecognizers.Add(new TapGestureRecognizer(ExecuteCommand));
 
 			var firstRender = true;
@@ -107,7 +106,8 @@ namespace BelvoVio.Controls
 					if (!_label.Text.IsNullOrWhitespace() && firstRender)
 					{
 						_label.SetValue(Grid.RowProperty, _grid.RowDefinitions.Count > 1 ? 1 : 0);
-						_grid.Children.Add(_label);
+						if (!_grid.Children.Contains(_label))
+							_grid.Children.Add(_label);
 						firstRender = false;
 
 						UpdateChildrenLayout();
@@ -280,9 +280,13 @@ namespace BelvoVio.Controls
 
 		protected void ExecuteCommand(object param)
 		{
-			if (Command != null)
+			if (Command?.CanExecute(CommandParameter) == true)
 			{
 				Command.Execute(CommandParameter);
+			}
+			else if (Pressed != null)
+			{
+				Pressed(this, null);
 			}
 		}
 	}
