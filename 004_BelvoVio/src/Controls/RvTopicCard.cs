@@ -120,11 +120,11 @@ namespace BelvoVio.Controls
 				}
 
 				// Types 3 and 4 are shown as whole currency amounts, e.g. "1234.5" becomes the
-				// symbol followed by "1,235" under a comma-grouping culture; Parse throws if the
-				// value is null or not numeric.
-				if ((v.Type == 4) || (v.Type == 3))
+				// symbol followed by "1,235" under a comma-grouping culture; a value that is null
+				// or not numeric is shown as it is.
+				if (((v.Type == 4) || (v.Type == 3)) && decimal.TryParse(value, out var amount))
 				{
-					value = decimal.Parse(value).ToString("N0");
+					value = amount.ToString("N0");
 					value = $"{AppConst.CurrencySymbol}{value}";
 				}
 
