@@ -58,8 +58,8 @@ namespace BelvoVio
         protected override void OnPropertyChanged(string propertyName)
         {
             base.OnPropertyChanged(propertyName);
-            // Only DateAndTime changes refresh the pickers and button labels.
-            if (propertyName == nameof(DateAndTime))
+            // Only DateAndTime and DisableDatePicker changes refresh the pickers and button labels.
+            if (propertyName == nameof(DateAndTime) || propertyName == nameof(DisableDatePicker))
                 SetViewValues();
         }
 
