@@ -246,10 +246,10 @@ namespace BelvoVio.Features.Alerts
                                                                                                       ? result.Text
                                                                                                       : null));
                                                                       }
-                                                                      else
+                                                                      else if (result.Ok)
                                                                       {
-                                                                          // The raw text is passed even when the user pressed
-                                                                          // cancel.
+                                                                          // The raw text is passed only when the user pressed
+                                                                          // OK.
                                                                           @event.OnEnterAction.Invoke(result.Text);
                                                                       }
 
