@@ -9,6 +9,8 @@ namespace BelvoVio.Features.Authentication
 {
 	public partial class LoginPage : ContentPage
 	{
+		private LoginPageModel _loginBinding;
+
 		/// <summary>
 		/// InitializeComponent runs on a later UI-scheduler pass, so right after construction the
 		/// named entries are still null and the page has no XAML content.
@@ -30,13 +32,32 @@ namespace BelvoVio.Features.Authentication
 			// BindingContext must already be a LoginPageModel here, or this cast throws.
 			var binding = (LoginPageModel)BindingContext;
 
-			// Each appearance adds these handlers again, so after returning to the page a single
-			// Completed event runs its handler once per appearance.
-			TenantEntry.Completed += (sender, e) => UserEntry.Focus();
-			UserEntry.Completed += (sender, e) => PasswordEntry.Focus();
-			PasswordEntry.Completed += (sender, e) => binding.LoginCommand.Execute(null);
+			// Each appearance removes these handlers before adding them, so a single
+			// Completed event runs its handler once.
+			_loginBinding = binding;
+			TenantEntry.Completed -= OnTenantCompleted;
+			TenantEntry.Completed += OnTenantCompleted;
+			UserEntry.Completed -= OnUserCompleted;
+			UserEntry.Completed += OnUserCompleted;
+			PasswordEntry.Completed -= OnPasswordCompleted;
+			PasswordEntry.Completed += OnPasswordCompleted;
 
 			base.OnAppearing();
+		}
+
+		private void OnTenantCompleted(object sender, EventArgs e)
+		{
+			UserEntry.Focus();
+		}
+
+		private void OnUserCompleted(object sender, EventArgs e)
+		{
+			PasswordEntry.Focus();
+		}
+
+		private void OnPasswordCompleted(object sender, EventArgs e)
+		{
+			_loginBinding.LoginCommand.Execute(null);
 		}
     }
 }
