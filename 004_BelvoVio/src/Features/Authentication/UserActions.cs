@@ -51,8 +51,7 @@ namespace BelvoVio.Features.Authentication
         public bool ShouldSave { get; private set; }
 
         /// <summary>
-        /// Only this constructor assigns Id, so an instance built with the parameterised
-        /// constructor keeps Guid.Empty.
+        /// Only this constructor assigns Id; the parameterised constructor chains to it.
         /// </summary>
         public UserAttemptingLogin()
         {
@@ -60,6 +59,7 @@ namespace BelvoVio.Features.Authentication
         }
 
         public UserAttemptingLogin(string tenant, string username, string password, bool shouldSave)
+            : this()
         {
             Tenant = tenant;
             Username = username;
@@ -79,10 +79,11 @@ namespace BelvoVio.Features.Authentication
         }
 
         /// <summary>
-        /// Id is not set here and stays Guid.Empty; the parameterless constructor is the one that
-        /// generates it.
+        /// Id is not set here; the parameterless constructor, which this one chains to, is the one
+        /// that generates it.
         /// </summary>
         public UserAttemptingMultifactorAuthentication(string otp, bool shouldSave)
+            : this()
         {
             ShouldSave = shouldSave;
             Otp = otp;
