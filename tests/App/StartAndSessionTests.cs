@@ -95,6 +95,9 @@ namespace BelvoVio.Tests.App
                 device.Send($"tap {device.NumberOf("[ Submit ]")}");
 
                 Assert.Contains("Show Timesheet", device.WaitFor("Show Timesheet"));
+
+                // With no drafts, the tenant's Drafts button (no activity settings) opens a new timeslip.
+                Assert.Contains("New Timeslip", device.Send($"tap {device.NumberOf("Drafts")}"));
             }
         }
 

@@ -829,7 +829,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
                             // The marker "#default#" means no set activity, and the timeslip is
                             // then tracked as custom.
-                            var act = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
+                            var act = selected.ActivityInfo?.Activity == "#default#" ? null : selected.ActivityInfo?.Activity;
                             act = act == "#default#" ? null : act;
                             if (act == null)
                             {
@@ -844,10 +844,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
                             // The note falls back to the activity name, and the worked time is the
                             // time spent in the external app.
-                            var e = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo.Notes ?? act, TimeWorked = duration ?? TimeSpan.Zero}
+                            var e = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo?.Notes ?? act, TimeWorked = duration ?? TimeSpan.Zero}
                                 .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = act});
 
-                            if (selected.ActivityInfo.DefaultMatter != null)
+                            if (selected.ActivityInfo?.DefaultMatter != null)
                             {
                                 e = e.AssociateMatter(selected.ActivityInfo.DefaultMatter);
                             }
@@ -857,12 +857,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                 {
                                     StartDate = CurrentDate,
                                     ShouldToastValidationWarning = shouldToast,
-                                    Activities = selected.ActivityInfo.Activities,
+                                    Activities = selected.ActivityInfo?.Activities,
                                     Activity = act,
                                     CanEditMatter = true,
                                     IsCreateMode = true,
-                                    Duration = selected.ActivityInfo.DefaultDuration,
-                                    RequireMatter = !selected.ActivityInfo.NoMatter,
+                                    Duration = selected.ActivityInfo?.DefaultDuration,
+                                    RequireMatter = !(selected.ActivityInfo?.NoMatter ?? false),
                                     Timeslip = e
                                 }));
                         });
@@ -975,6 +975,18 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                         }
                         else
                         {
+                            // Buttons with no activity settings open the plain timeslip page.
+                            if (selected.ActivityInfo == null)
+                            {
+                                Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
+                                    {{"Type", "Default"}, {"Custom", "False"}, { "Tenant", _app.User.TenantId }});
+                                return _nav.Push<TimeslipPageModel, TimeslipPageModel.Cfg>(new TimeslipPageModel.Cfg
+                                {
+                                    StartDate = CurrentDate,
+                                    ShouldToastValidationWarning = _app.Settings.ShowWarningOnExceedingHours & shouldToast
+                                });
+                            }
+
                             var act4 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
                             act4 = act4 == "#default#" ? null : act4; 
                             if (act4 == null)
