@@ -201,7 +201,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters {
                 if (result.Options?.MatterOptions != null) {
                     tabsToShow.ForEach(t => {
                         if (ShowBySecurity(t, result.Options.MatterOptions)) {
-                            _tabs.Add(t, ResolvePageModel(t));
+                            _tabs[t] = ResolvePageModel(t);
                         }
                     });
 
