@@ -495,23 +495,22 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
             this.OnReaction(p => p.SearchFilter).UpdateUIWith(filter =>
             {
-                // The query is sent with the current token before it is replaced, so the search
-                // request uses the paging state in force when the filter changed and only later
-                // pages start from a fresh token.
-                _app.Matter.GetMatterDocuments(MatterId, _continuation, SearchFilter, GetDocumentTypeString(DocumentTypeFilter));
+                // The token is replaced before the query is sent, so the search request starts
+                // from the first page.
                 // A new token restarts paging for the new filter; DocumentsFiltered is cleared
                 // afterwards so the next result set is added in full by the "Count == 0" check in
                 // the documents handler.
                 _continuation = new ContinuationToken();
+                _app.Matter.GetMatterDocuments(MatterId, _continuation, SearchFilter, GetDocumentTypeString(DocumentTypeFilter));
                 DocumentsFiltered.Clear();
             }).Until(OnError).DisposedBy(OnHide);
             
             this.OnReactionTo(p => p.DocumentTypeFilter).UpdateUIWith(typeFilter =>
             {
-                // Same order as the search reaction: request with the current token, then reset
-                // the token and clear the visible list.
-                _app.Matter.GetMatterDocuments(MatterId, _continuation, SearchFilter, GetDocumentTypeString(DocumentTypeFilter));
+                // Same order as the search reaction: reset the token, request with it, then
+                // clear the visible list.
                 _continuation = new ContinuationToken();
+                _app.Matter.GetMatterDocuments(MatterId, _continuation, SearchFilter, GetDocumentTypeString(DocumentTypeFilter));
                 DocumentsFiltered.Clear();
             }).Until(OnError).DisposedBy(OnHide);
         }
@@ -527,12 +526,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
         }
 
         /// <summary>
-        /// Returns the latest page published on NextItems, or an empty list before the first result
-        /// arrives.
+        /// Waits for the next page published on NextItems after this call, skipping the cached
+        /// current page.
         /// </summary>
         public async Task<IEnumerable<DocumentCellModel>> GetNextItems()
         {
-            return await NextItems.FirstAsync();
+            return await NextItems.Skip(1).FirstAsync();
         }
 
         /// <summary>
