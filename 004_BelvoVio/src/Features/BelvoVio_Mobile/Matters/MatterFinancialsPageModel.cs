@@ -310,7 +310,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                 // back control.
                 var startDate = DateTime.Now;
 
-                email.SendEmail($"{Matter.Title} [{Matter.FileNumber}]", () =>
+                email.SendEmail($"{Matter?.Title} [{Matter?.FileNumber}]", () =>
                 {
                     // The Connect app version sends the email but never opens a timeslip.
                     if (AppConst.AppVersion.IsConnect()) { return; }
