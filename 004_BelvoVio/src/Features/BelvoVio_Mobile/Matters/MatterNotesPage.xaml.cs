@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Reactive.Linq;
 using BelvoVio.Controls;
 using BelvoVio.GraphQL;
@@ -11,6 +12,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
     public partial class MatterNotesPage
     {
         private AppController _appController;
+
+        private MatterNotesPageModel _notesModel;
+
+        private NotifyCollectionChangedEventHandler _messagesChanged;
         
         private AppController _app 
         {
@@ -42,9 +47,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
             var model = BindingContext as MatterNotesPageModel;
             // The list is rotated 180 degrees, so item 0 is drawn at the bottom and scrolling to
-            // it shows the newest message. Each appearance adds another handler to the same
-            // collection.
-            model.MessagesAll.CollectionChanged += (sender, e) =>
+            // it shows the newest message. The handler is attached on appearing and removed on
+            // disappearing.
+            _notesModel = model;
+            _messagesChanged = (sender, e) =>
             {                
                 if (model.MessagesAll.Count > 0)
                 {
@@ -53,7 +59,18 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                 }
 
             };
+            model.MessagesAll.CollectionChanged += _messagesChanged;
             base.OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            if (_notesModel != null && _messagesChanged != null)
+            {
+                _notesModel.MessagesAll.CollectionChanged -= _messagesChanged;
+                _messagesChanged = null;
+            }
+            base.OnDisappearing();
         }
 
 
