@@ -16,7 +16,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
     public class MatterTimelinePageModel : OutputViewModel, IViewModelWithCfg<MatterDetailsCfg>
     {
         /// <summary>
-        /// Resets both lists to visible, because WillAppear can only hide them.
+        /// Resets both lists to visible until WillAppear receives dates.
         /// </summary>
         public void Configure(MatterDetailsCfg cfg)
         {
@@ -152,13 +152,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                             .Where(a => !a.Completed)
                             .OrderByDescending(a => a.SortOrder)
                             .ToArray();
-                        // The Show flags only ever switch off here; Configure is what turns them
-                        // back on. An empty list hides its section and stays hidden on later
-                        // updates even if dates arrive.
-                        if (CompletedDates.Length == 0)
-                            ShowCompleted = false;
-                        if (DueDates.Length == 0)
-                            ShowDue = false;
+                        // The Show flags follow each update: an empty list hides its section and
+                        // it shows again when later updates bring dates.
+                        ShowCompleted = CompletedDates.Length != 0;
+                        ShowDue = DueDates.Length != 0;
                         IsLoading = false;
                     })
                     .Until(OnError)
