@@ -256,9 +256,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
 
             this.OnReactionTo<TenantSaveAction>().Do(_ =>
             {
-                // The firm-wide save sends CurrentButtons, which is whatever the current mode
-                // shows. The local save stores AllButtons.
-                UpdateFirmSettings(CurrentButtons.ToArray());
+                // The firm-wide save sends AllButtons, hidden ones included, as the local save
+                // stores.
+                UpdateFirmSettings(AllButtons.ToArray());
                 _publish(_nav.Push<ResultPopupPageModel, ResultPopupPageModel.Cfg>(new ResultPopupPageModel.Cfg("Saving Layout")));
             }).Until(this.OnError).DisposedBy(disposable);
 
