@@ -248,10 +248,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
                             .Select(t => GetPartyPageFor(t.Value, t.Key.ToString())).ToArray();
 
                         // add the contacts tab if this is an organisation
-                        if(!((masterQuery.PartyDetails as Organisation) is Organisation organisation))
-                            return;
-
-                        if(organisation.RelatedIndividuals.Any()) 
+                        if((masterQuery.PartyDetails as Organisation) is Organisation organisation && organisation.RelatedIndividuals.Any())
                             Tabs = Tabs.Concat(
                                 _Tabs
                                     .Where(t => t.Key == PartyTabs.Contacts)
