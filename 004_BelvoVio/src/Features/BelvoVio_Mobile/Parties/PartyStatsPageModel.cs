@@ -322,7 +322,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 				// before this tab was shown.
 				_app.Party.GetMatterList(new GraphQL.Client.Commands.LookupMatterList(nameId: NameId), new ContinuationToken());
 			}
-			return base.Show();
+			viewAttachedDisposables.Add(base.Show());
+			return viewAttachedDisposables;
 		}
 	}
 }
