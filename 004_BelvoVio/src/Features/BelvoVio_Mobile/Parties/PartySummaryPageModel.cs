@@ -390,14 +390,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 							this.Organisation = m as Organisation;
 							this.Individual = m as Individual;
 
-							// A party with no address list leaves the map, the finance and news
-							// links and IsLoading as they were.
-							if (this.Party.Addresses == null)
-							{
-								return;
-							}
-
-							this.ShowMap = this.Party.Addresses.Any();
+							// A party with no address list hides the map.
+							this.ShowMap = this.Party.Addresses != null && this.Party.Addresses.Any();
 							var mapAddress = this.Party.Addresses?.FirstOrDefault()?.Display;
 							// Spaces are escaped and then turned into plus signs for the map
 							// query, so "1 High St" becomes "1%20High%20St" and then "1+High+St".
