@@ -145,6 +145,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Timers
             RxRvApp.UIScheduler.Run(() => Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(10), () =>
             {
                 // Returning true keeps the device timer repeating every ten seconds.
+                if (disposables.IsDisposed) return false;
                 UpdateTimers();
                 return true;
             })).Wait();
