@@ -36,13 +36,15 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Timers
                 split = split.Select((s) => Regex.Replace(s, "[^a-zA-Z]", ""))
                             .Where((s) => !s.IsNullOrWhitespace())
                             .ToArray();
+                if (split.Length == 0)
+                    return "";
 
                 // Two or more words take their first letters, e.g. "Family Law" gives "FL"; one
-                // word takes its first two letters, e.g. "Probate" gives "Pr".
+                // word takes up to its first two letters, e.g. "Probate" gives "Pr".
                 if (split.Length > 1)
                     return "{0}{1}".FormatWith(split[0][0], split[1][0]);
                 else
-                    return "{0}{1}".FormatWith(split[0][0], split[0][1]);
+                    return split[0].Substring(0, Math.Min(2, split[0].Length));
             }
         }
 
