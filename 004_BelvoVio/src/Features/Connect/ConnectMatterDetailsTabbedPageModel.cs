@@ -252,7 +252,7 @@ namespace BelvoVio.Features.Connect
                     // A tab is added only when ShowBySecurity allows it for these options.
                     if (ShowBySecurity(t, _queryResult.Options.MatterOptions))
                     {
-                        _tabs.Add(t, ResolvePageModel(t));
+                        _tabs[t] = ResolvePageModel(t);
                     };
                 });
 
@@ -300,7 +300,7 @@ namespace BelvoVio.Features.Connect
                         {
                             if (ShowBySecurity(t, result.Options.MatterOptions))
                             {
-                                _tabs.Add(t, ResolvePageModel(t));
+                                _tabs[t] = ResolvePageModel(t);
                             };
                         });
 
