@@ -358,7 +358,7 @@ namespace BelvoVio.Features.Leads
                     var selectedOffice = Office != null ? LocationIdList.FirstOrDefault(s => s.Description == Office).GuidID.ToString() : null;
                     
 
-                    _app.Lead.SubmitLead(FirstName, LastName, Email, DateTime.Today, Phone, Mobile, Source, SourceNotes, Organisation, PositionAtOrganisation, NatureOfEnquiry, AreaOfLaw, Office, LeadId.ToString());
+                    _app.Lead.SubmitLead(FirstName, LastName, Email, DateTime.Today, Phone, Mobile, selectedSource, SourceNotes, Organisation, PositionAtOrganisation, NatureOfEnquiry, selectedAreaOfLaw, selectedOffice, LeadId.ToString());
 
                     // Progress is shown with the "Submitting Lead" label and is cleared only by
                     // the create-result handler.
