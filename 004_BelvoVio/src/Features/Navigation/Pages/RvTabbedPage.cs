@@ -70,7 +70,7 @@ namespace BelvoVio.Features.Navigation.Pages
         private static void StartTabChanged(BindableObject bindable, int oldvalue, int newValue)
         {
             // Index values at or beyond the tab count are ignored and the current page stays.
-            if (bindable is RvTabbedPage tab && newValue < tab.Tabs.Count())
+            if (bindable is RvTabbedPage tab && tab.Tabs != null && newValue < tab.Tabs.Count())
                 tab.CurrentPage = tab.Tabs[newValue];
         }
 
