@@ -213,9 +213,9 @@ namespace BelvoVio.Features.Settings
             this.OnReactionTo<TenantSaveAction>()
                 .Do(_ =>
                 {
-                    // Unlike the device save, this passes the array with any placeholder still in
-                    // it and leaves HasUnsavedChanges as it is.
-                    UpdateFirmSettings(CurrentActivities);
+                    // Like the device save, this strips any placeholder entry; unlike it, it
+                    // leaves HasUnsavedChanges as it is.
+                    UpdateFirmSettings(CurrentActivities.Where(s => s.Type != ActivityType.NewActivity).ToArray());
                 }).Until(OnError).DisposedBy(until_die);
 
             // The loading overlay started by UpdateFirmSettings is cleared here when the matching
