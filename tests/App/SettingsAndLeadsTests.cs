@@ -166,6 +166,12 @@ namespace BelvoVio.Tests.App
                 LogIn(device);
                 OpenSetting(device, "Options");
                 Tap(device, "Defaults");
+
+                // Units that are not a number are not saved, and leaving the page keeps the old period.
+                Tap(device, "Default Time Period");
+                device.Send($"type {device.NumberOf("Units") + 1} x");
+                Assert.Contains("Default Time Period | 0:06", device.Send("back"));
+
                 Tap(device, "Starting page");
                 Assert.Contains("Starting page | Timesheet", Tap(device, "Timesheet"));
             }

@@ -289,6 +289,10 @@ namespace BelvoVio.Features.Settings
             return this.OnReaction(m => m.DurationHasFocus).Where(v => !v).Do(_ =>
             {
                 ParseResult<TimeSpan> valid = VerifyDuration(Duration);
+                if (!valid.Success)
+                {
+                    return;
+                }
                 Duration = valid.Result.ToString(AppConst.TimeFormatString);
             }).Until(OnError);
         }
@@ -304,9 +308,10 @@ namespace BelvoVio.Features.Settings
 
             // A change is detected by string comparison only. If Duration does not parse, the
             // event carries TimeSpan.Zero.
-            if (InitialDuration != Duration || InitialUnits != Units)
+            int units;
+            if ((InitialDuration != Duration || InitialUnits != Units) && int.TryParse(Units, out units))
             {
-                _publish(new DefaultTimePeriodChanged(ts, Convert.ToInt32(Units)));
+                _publish(new DefaultTimePeriodChanged(ts, units));
             }
             base.Hide();
         }
