@@ -81,9 +81,13 @@ namespace BelvoVio.Features.Support
 		{
 			var disposable = new CompositeDisposable();
 			DoneCommand = _publish.OnExecute(_ => _nav.Pop(false), null);
+			var awaitingComposer = false;
 			SendCommand =
 				new Command(
-					() => BrowserExtensions.SendSupportEmail(Content, _app.User.UserName, _app.User.TenantId,
+					() =>
+					{
+						awaitingComposer = Device.OS == TargetPlatform.Android;
+						BrowserExtensions.SendSupportEmail(Content, _app.User.UserName, _app.User.TenantId,
 						_app.Settings.TimeslipContactInfo,
 						() =>
 						{
@@ -93,12 +97,15 @@ namespace BelvoVio.Features.Support
 							{
 								_publish(_nav.Pop(false));
 							}
-						}));
+						});
+					});
 			// Returning from the mail composer raises AppResumed, so this pop also covers the
 			// Android path.
 			this.OnReactionTo<AppResumed>()
 				.Subscribe(s =>
 				{
+					if (!awaitingComposer) return;
+					awaitingComposer = false;
 					_publish(_nav.Pop(false));
 				})
 				.DisposedBy(disposable);
