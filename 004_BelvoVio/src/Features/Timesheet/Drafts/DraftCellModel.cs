@@ -29,7 +29,7 @@ namespace BelvoVio.Features.Timesheet.Drafts
             get
             {
                 // Letters only, empty words removed. For "Family Law" this gives "FL"; a single
-                // word uses its first two letters, so a one-letter category would throw.
+                // word uses up to its first two letters, and a category with no letters gives "".
                 var strArray = (Timeslip?.MatterCategory?.Split(' ') ?? new[] { "" }).Select(s => Regex.Replace(s, "[^a-zA-Z]", "")).Where(s => !s.IsNullOrWhitespace()).ToArray();
                 if (Timeslip == null)
                     return "+";
@@ -37,8 +37,10 @@ namespace BelvoVio.Features.Timesheet.Drafts
                     return "De";
                 else if (strArray.Length > 1)
                     return "{0}{1}".FormatWith(strArray[0][0], strArray[1][0]);
+                else if (strArray.Length == 0)
+                    return "";
                 else
-                    return "{0}{1}".FormatWith(strArray[0][0], strArray[0][1]);
+                    return strArray[0].Substring(0, Math.Min(2, strArray[0].Length));
             }
         }
 
