@@ -46,9 +46,12 @@ namespace BelvoVio.Features.Timesheet.MonthPage
                 // Two or more words give the first letter of the first two, e.g. "Family Law"
                 // becomes "FL"; one word gives its first two letters, e.g. "Probate" becomes "Pr".
                 // Non-letters are stripped first.
+                if (categoryWords.Length == 0)
+                    return "";
+
                 return categoryWords.Length > 1
                     ? "{0}{1}".FormatWith(categoryWords[0][0], categoryWords[1][0])
-                    : "{0}{1}".FormatWith(categoryWords[0][0], categoryWords[0][1]);
+                    : categoryWords[0].Substring(0, Math.Min(2, categoryWords[0].Length));
             }
         }
 
