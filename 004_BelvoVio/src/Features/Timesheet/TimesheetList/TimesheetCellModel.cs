@@ -42,12 +42,14 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
 			get
 			{
 				// A null category becomes "Default", giving "De"; "Family Law" gives "FL", one
-				// word gives its first two letters.
+				// word gives up to its first two letters.
 				var strings = (Timeslip.MatterCategory?.Split(' ')??new[]{"Default"}).Select(s => Regex.Replace(s, @"[^a-zA-Z]", "")).Where(s => !s.IsNullOrWhitespace()).ToArray();
+				if (strings.Length == 0)
+					strings = new[] { "Default" };
 
 				return strings.Length > 1
 					? "{0}{1}".FormatWith(strings[0][0], strings[1][0])
-					: "{0}{1}".FormatWith(strings[0][0], strings[0][1]);
+					: strings[0].Substring(0, Math.Min(2, strings[0].Length));
 			}
 
 		}
