@@ -102,6 +102,8 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
 
         private string _totalForDay;
 
+        private decimal _totalHoursForDay;
+
         public string TotalForDay
         {
             get { return _totalForDay; }
@@ -515,8 +517,9 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                     {
                         // Hours use TotalHours only from 24 hours up, because TimeSpan.Hours wraps
                         // at 24. For example, 26 h 15 m shows as " 26.25:15" (fractional
-                        // TotalHours), and 9 h 5 m shows as " 9:05". The leading space is part of
-                        // the text that CreateTimeslipCommand later parses back.
+                        // TotalHours), and 9 h 5 m shows as " 9:05". CreateTimeslipCommand reads
+                        // the numeric total kept alongside this text.
+                        _totalHoursForDay = (decimal)time.TotalHours;
                         TotalForDay = @" {0}:{1}".FormatWith(time.TotalHours >= 24 ? time.TotalHours : time.Hours, time.ToString("mm"));
                     }
                     else
@@ -554,8 +557,8 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                         StartDate = SelectedDate,
                         ShouldToastValidationWarning =
                             _app.Settings.TimeCaptureMode == TimeMode.Duration
-                        ? _app.Settings.ShowWarningOnExceedingHours && (decimal)TimeSpan.Parse(TotalForDay ?? "0:00").TotalHours >= _app.Settings.StandardHoursPerDay
-                        : _app.Settings.ShowWarningOnExceedingHours && (decimal)(int.Parse(TotalForDay.Split(' ')[0]) / _app.Settings.UnitsPerHour) >= _app.Settings.StandardHoursPerDay
+                        ? _app.Settings.ShowWarningOnExceedingHours && _totalHoursForDay >= _app.Settings.StandardHoursPerDay
+                        : _app.Settings.ShowWarningOnExceedingHours && (decimal)(int.Parse((TotalForDay ?? "0").Split(' ')[0]) / _app.Settings.UnitsPerHour) >= _app.Settings.StandardHoursPerDay
                     }, false),
                     this.OnReaction(p => p.IsFullMode, true, null));
 
