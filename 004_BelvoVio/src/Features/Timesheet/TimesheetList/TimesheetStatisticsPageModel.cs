@@ -619,15 +619,16 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                     var currentWeekStats = _weeklyStatistics.ToArray();
 
                     _dayFeeCompare = FeeComparisonStringBuilder(new[] { _stats }, new[] { prevDaysStats });
-                    _dayChargeCompare = FeeComparisonStringBuilder(new[] { _stats }, new[] { prevDaysStats });
+                    _dayChargeCompare = ChargeabilityComparisonStringBuilder(new[] { _stats }, new[] { prevDaysStats }, StatisticsType.Day);
 
                     _weekFeeCompare = FeeComparisonStringBuilder(currentWeekStats, previousWeekStats);
-                    _weekChargeCompare = FeeComparisonStringBuilder(currentWeekStats, previousWeekStats);
+                    _weekChargeCompare = ChargeabilityComparisonStringBuilder(currentWeekStats, previousWeekStats, StatisticsType.Week);
 
                     _monthFeeCompare = FeeComparisonStringBuilder(currentMonthStats, previousMonthStats);
-                    _monthChargeCompare = FeeComparisonStringBuilder(currentMonthStats, previousMonthStats);
+                    _monthChargeCompare = ChargeabilityComparisonStringBuilder(currentMonthStats, previousMonthStats, StatisticsType.Month);
 
-                    ChargeabilityComparison = _dayChargeCompare;
+                    FeeComparison = _weekFeeCompare;
+                    ChargeabilityComparison = _weekChargeCompare;
 
                     Title = "{0} - {1}".FormatWith(
                         SelectedDate.GetDayInWeekFor("mon").ToString("ddd dd MMM"),
