@@ -223,7 +223,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 
             // Any of these commands puts up the saving indicator. The success, error and
             // error-channel handlers below clear it.
-            Type[] submissionActions = { typeof(CreateTimeslipCommand), typeof(UpdateTimeslipCommand), typeof(SubmitTimeslipCommand), typeof(RemoveTimeslipCommand) };
+            Type[] submissionActions = { typeof(CreateTimeslipCommand), typeof(UpdateTimeslipCommand), typeof(SubmitTimeslipCommand), typeof(RemoveTimeslipCommand), typeof(CreateMutlipleTimeslipsCommand) };
             this.OnReaction()
                 .Where(t => submissionActions.Contains(t.GetType()))
                 .Do(a => _publish(new ToggleIsLoading("Saving")))
