@@ -366,8 +366,8 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // for the fixed list to be offered.
             if ((Activities)?.Any () == true) {
                 ActivityCommand = _publish.OnExecute (_ =>
-                    _nav.Push<SelectActivityPageModel, SelectActivityPageModel.Cfg> (new SelectActivityPageModel.Cfg { Activities = Activities, SelectedActivity = SelectedActivity?.StringValue, MatterId = SelectedMatter?.Id ?? 0 })
-                );
+                    _nav.Push<SelectActivityPageModel, SelectActivityPageModel.Cfg> (new SelectActivityPageModel.Cfg { Activities = Activities, SelectedActivity = SelectedActivity?.StringValue, MatterId = SelectedMatter?.Id ?? 0 }),
+                    isNotSubmitted.CombineLatest (this.OnReaction (p => p.CanEditActiviy), (a, b) => a && b)).DisposedBy (onHide);
             } else {
                 ActivityCommand = _publish.OnExecute (_ => _nav
                     .Push<SelectActivityPageModel, SelectActivityPageModel.Cfg> (
