@@ -335,7 +335,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                                 break;
                             }
                         case NoteType.Standard:
-                            Narrative = _standard;
+                            Narrative = _standard ?? new DefaultNarrative[0];
                             break;
                     }
 
@@ -384,7 +384,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                     break;
                 }
                 case NoteType.Standard:
-                    Narrative = _standard;
+                    Narrative = _standard ?? new DefaultNarrative[0];
                     break;
             }
 
