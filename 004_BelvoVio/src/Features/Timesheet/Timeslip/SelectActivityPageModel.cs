@@ -455,13 +455,14 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 				.DisposedBy(cd);
 
 			this.OnReactionTo<CellSelected>()
-				.UpdateUIWith(cell => RenderActivities(_activitiesCache.ToList()))
+				.UpdateUIWith(cell => RenderActivities(CachedActivities()))
 				.Until(OnError)
 				.DisposedBy(cd);
 
 			this.OnReaction(p => p.SearchFilter, false)
 				.Throttle(TimeSpan.FromSeconds(0.5))
-				.Do(_ => RenderActivities(_activitiesCache.ToList()))
+				.ObserveOn(RxRvApp.UIScheduler)
+				.Do(_ => RenderActivities(CachedActivities()))
 				.Until(OnError)
 				.DisposedBy(cd);
 
@@ -516,6 +517,12 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			
 
 			return cd;
+		}
+
+		private List<TimesheetActivity> CachedActivities()
+		{
+			return _activitiesCache?.ToList()
+				?? Activities?.Select(c => c.Activity).Where(a => a != _defaultActivity).ToList();
 		}
 
 		private SelectActivityCellModel CreateActivityItemFrom(TimesheetActivity activity)
