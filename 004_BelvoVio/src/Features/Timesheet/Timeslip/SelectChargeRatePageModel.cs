@@ -281,7 +281,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // renders once, not three times.
             this.OnReaction(x => x.SearchFilter) // when the search filter changes, refilter the charge rates
                 .Throttle(TimeSpan.FromSeconds(0.5))
-                .Do(_ => RenderChargeRates(_chargeRatesCache))
+                .UpdateUIWith(_ => RenderChargeRates(_chargeRatesCache))
                 .Until(OnError)
                 .DisposedBy(disposable);
 
@@ -302,21 +302,21 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 
             _app.Timesheet.TimesheetSubscription
                 .Where(s => s is ChargeRateQuery)
-                .Subscribe(s =>
+                .UpdateUIWith(s =>
                 {
                     var result = s as ChargeRateQuery;
                     RenderChargeRates(result?.ChargeCodes.ChargeCode.ToArray());
-                }).DisposedBy(disposable);
+                }).Until(OnError).DisposedBy(disposable);
 
             // These rates are converted to ChargeRate so both result kinds share the same dedupe,
             // cache and filter path.
             _app.Timesheet.TimesheetSubscription
             .Where(s => s is PEChargeRateQuery)
-            .Subscribe(s =>
+            .UpdateUIWith(s =>
             {
                 var result = s as PEChargeRateQuery;
                 RenderChargeRates(result?.PEChargeRates.PEChargeRate.Select(r => new ChargeRate(r)).ToArray());
-            }).DisposedBy(disposable);
+            }).Until(OnError).DisposedBy(disposable);
 
             return disposable;
         }
