@@ -452,10 +452,12 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         CanSelectTimeMode = false;
       }
 
-      // The sync sets DontUpdateTime, so the TimeText set just below is not parsed back.
+      // Nothing parses the TimeText set below before Show, so the guard the sync raises is
+      // lowered again; left raised, it would discard the user's first time edit.
       SyncAllSelectTimePropertiesTo( cfg.BaseTime );
       UpdateLabels();
       TimeText = string.Format("{0:D2}:{1:D2}", CurrentTimeSpan.Hours, CurrentTimeSpan.Minutes);
+      DontUpdateTime = false;
       // When no mode is given, this falls back to the user's capture setting.
       TimeSelectMode = cfg.SelectionMode ?? _app.Settings.TimeCaptureMode;
     }
@@ -572,7 +574,11 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         .DisposedBy( onHide );
 
       this.OnReaction( s => s.Units )
-      .UpdateUIWith( SyncAllSelectTimePropertiesTo )
+      .UpdateUIWith( u =>
+      {
+        SyncAllSelectTimePropertiesTo( u );
+        DontUpdateTime = false;
+      } )
       .Until( OnError )
       .DisposedBy( onHide );
 
@@ -592,22 +598,32 @@ namespace BelvoVio.Features.Timesheet.Timeslip
           if( updatedTimeString.IsNullOrWhitespace() )
             return;
 
-          // "H" or "H:MM" is accepted; Int32.Parse throws on parts that are not numbers, which
-          // ends this subscription through Until(OnError).
+          // "H" or "H:MM" is accepted; text with parts that are not numbers is ignored until it
+          // parses.
           var parts = updatedTimeString.Split( ':' );
 
-          var updatedTime = TimeSpan.FromHours( Int32.Parse( parts[0] ) );
+          int hoursPart;
+          if( !Int32.TryParse( parts[0], out hoursPart ) )
+            return;
+
+          var updatedTime = TimeSpan.FromHours( hoursPart );
 
           if( parts.Length > 1 )
-            updatedTime += TimeSpan.FromMinutes( Int32.Parse( parts[1] ) );
+          {
+            int minutesPart;
+            if( !Int32.TryParse( parts[1], out minutesPart ) )
+              return;
+            updatedTime += TimeSpan.FromMinutes( minutesPart );
+          }
 
           CurrentTimeSpan = updatedTime;
 
-          // The guard is raised before the sync below, which also raises it, so the TimeText write
-          // that follows is not parsed again.
+          // The guard is raised before the sync below, which also raises it; no TimeText write
+          // follows, so it is lowered again afterwards.
           DontUpdateTime = true;
 
           SyncAllSelectTimePropertiesTo( updatedTime );
+          DontUpdateTime = false;
         } )
         .Until( OnError )
         .DisposedBy( onHide );
