@@ -206,9 +206,9 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             public void CalculateFromUnitsEnd(double totalUnits, double unitsPerHour, DateTime endTime)
             {
                 this.Units = totalUnits;
-                // totalUnits divided by unitsPerHour is passed as minutes. For example, 4 units at
-                // 4 per hour gives a TimeWorked of 1 minute.
-                this.TimeWorked = TimeSpan.FromMinutes(totalUnits / unitsPerHour);
+                // totalUnits divided by unitsPerHour is passed as hours. For example, 4 units at
+                // 4 per hour gives a TimeWorked of 1 hour.
+                this.TimeWorked = TimeSpan.FromHours(totalUnits / unitsPerHour);
                 this.EndTime = endTime;
                 this.StartTime = endTime.Subtract(TimeWorked);
             }
@@ -216,7 +216,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             public void CalculateFromUnitsStart(DateTime startTime, double totalUnits, double unitsPerHour)
             {
                 this.Units = unitsPerHour;
-                this.TimeWorked = TimeSpan.FromMinutes(totalUnits / unitsPerHour);
+                this.TimeWorked = TimeSpan.FromHours(totalUnits / unitsPerHour);
                 this.Units = totalUnits;
                 this.EndTime = startTime.Add(TimeWorked);
                 this.StartTime = startTime;
@@ -226,8 +226,8 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             {
                 this.TimeWorked = timeWorked;
                 // Units are rounded up to a whole number. For example, 90 minutes at 4 units per
-                // hour gives 90 / (4/60) = 1350.
-                this.Units = (int)Math.Ceiling(timeWorked.TotalMinutes / (unitsPerHour / 60));
+                // hour gives 90 * (4/60) = 6.
+                this.Units = (int)Math.Ceiling(timeWorked.TotalMinutes * (unitsPerHour / 60));
                 this.StartTime = startTime;
                 this.EndTime = startTime.Add(timeWorked);
             }
@@ -241,7 +241,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 // Only this method moves ItemDate, here to the day of the computed start. An entry
                 // ending just after midnight can therefore land on the previous day.
                 this.ItemDate = this.StartTime.Date;
-                this.Units = (int)Math.Ceiling(timeWorked.TotalMinutes / (unitsPerHour / 60));
+                this.Units = (int)Math.Ceiling(timeWorked.TotalMinutes * (unitsPerHour / 60));
             }
         }
 
