@@ -154,6 +154,11 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			var disposesOnHide = new CompositeDisposable();
 
 			IDisposable uiUpdateThread = null;
+			if (Timer.IsRunning)
+			{
+				uiUpdateThread = UpdateUiWithElapsedTime(Timer);
+			}
+			disposesOnHide.Add(Disposable.Create(() => uiUpdateThread?.Dispose()));
 
 			this.OnReactionTo<StartStopTimer>()
 				.Do(next =>
@@ -193,6 +198,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 					StartStopTitle = "Start";
 					// A ticker is started and disposed at once so its finally step writes the
 					// reset elapsed time (zero) to TimeElapsed without leaving a ticker running.
+					uiUpdateThread?.Dispose();
 					uiUpdateThread = UpdateUiWithElapsedTime(Timer);
 					uiUpdateThread.Dispose();
 				})
