@@ -599,6 +599,8 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 if (_timer.IsRunning)
                 {
                     _timer.Stop();
+                    _uiUpdateThread?.Dispose();
+                    _uiUpdateThread = null;
                     StartIsCurrent = true;
                     CurrentTimer.IsRunning = false;
                     CurrentTimer.LastOpened = DateTime.Now;
@@ -624,6 +626,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                     // this timer below could race their update.
                     LocalDb.Db.UpdateAllAsync(timers).Wait();
                     _timer.Start();
+                    _uiUpdateThread?.Dispose();
                     _uiUpdateThread = UpdateUiWithElapsedTime();
                     CurrentTimer.IsRunning = true;
                     CurrentTimer.SetDuration(_timer.GetDuration());
@@ -659,6 +662,16 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             .Until(this.OnError)
             .DisposedBy(onHide);
             
+            if (_timer.IsRunning && _uiUpdateThread == null)
+            {
+                _uiUpdateThread = UpdateUiWithElapsedTime();
+            }
+            onHide.Add(System.Reactive.Disposables.Disposable.Create(() =>
+            {
+                _uiUpdateThread?.Dispose();
+                _uiUpdateThread = null;
+            }));
+
             BackgroundCommand = _publish.OnExecute(_ => _nav.Pop());
             StartStopTimerCommand = _publish.OnExecute(new StartStopTimer()).DisposedBy(onHide);
 
@@ -738,9 +751,11 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             if ((SelectedChargeRate?.Id ?? -1) != -1)
             {
                 _current.ChargeLevelID = SelectedChargeRate?.Id;
+                _current.ChargeRate = default;
             }
             else if (ChargeRateValue != decimal.Zero)
             {
+                _current.ChargeLevelID = null;
                 _current.ChargeRate = ChargeRateValue;
             }
 
