@@ -236,7 +236,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 					{ "Tenant", _app.User.TenantId}
 				});
 				ShowSubmittedStatus = true;
-				ShowSubmittedResult = IsSubmitted;
+				ShowSubmittedResult = cfg.Timeslip?.IsSynced ?? IsSubmitted;
 			}
 
 			if (cfg.Timeslip != null)
@@ -455,10 +455,13 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // rate is used only in that case.
             if ((SelectedChargeRate?.Id ?? -1) != -1)
             {
+                // A rate kept from another charge level or a custom pick no longer applies.
+                if (_current.ChargeLevelID != SelectedChargeRate.Id) _current.ChargeRate = null;
                 _current.ChargeLevelID = SelectedChargeRate?.Id;
             }
             else if (ChargeRateValue != 0M)
             {
+                _current.ChargeLevelID = null;
                 _current.ChargeRate = ChargeRateValue;
             }
 
