@@ -252,26 +252,29 @@ namespace BelvoVio.GraphQL.App
                             current = _matterCache.FirstOrDefault(s => s.Key == matterId).Value;
                         }
 
-                        // Only runs when fromNotes is true, and needs a cached matter with
-                        // non-null Messages; otherwise current or Messages is null here. The new
-                        // note is put first, so it shows ahead of the older ones.
-                        current.Messages.Message = new[]{ new MatterMessage()
+                        // Only runs when fromNotes is true and a cached matter with non-null
+                        // Messages exists. The new note is put first, so it shows ahead of the
+                        // older ones.
+                        if (current != null && current.Messages != null)
                         {
-                            Comment = comment,
-                            Source = byExternalUser? (int)MatterMessageSource.External : forInternal ? (int)MatterMessageSource.Internal : (int)MatterMessageSource.Firm,
-                            MatterId = matterId,
-                            Date = DateTime.Now,
-                            EnteredBy = name
-                        }}.Concat(current.Messages.Message);
+                            current.Messages.Message = new[]{ new MatterMessage()
+                            {
+                                Comment = comment,
+                                Source = byExternalUser? (int)MatterMessageSource.External : forInternal ? (int)MatterMessageSource.Internal : (int)MatterMessageSource.Firm,
+                                MatterId = matterId,
+                                Date = DateTime.Now,
+                                EnteredBy = name
+                            }}.Concat(current.Messages.Message);
 
-                        lock (_matterLock)
-                        {
-                            _matterCache.AddReplace(matterId, current);
+                            lock (_matterLock)
+                            {
+                                _matterCache.AddReplace(matterId, current);
+                            }
+
+                            // Subscribers of GetFilenumberSubscription see the updated cached matter
+                            // right away, before the mutation result below is pushed.
+                            MatterSubscription.OnNext(new MatterMasterQuery() { Matter = current });
                         }
-
-                        // Subscribers of GetFilenumberSubscription see the updated cached matter
-                        // right away, before the mutation result below is pushed.
-                        MatterSubscription.OnNext(new MatterMasterQuery() { Matter = current });
                     }
                     // QueryId is set to the caller's id so the caller can pick out its own
                     // mutation result on the shared stream.
