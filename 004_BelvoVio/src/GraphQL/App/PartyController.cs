@@ -267,49 +267,52 @@ namespace BelvoVio.GraphQL.App
                                         cachedParty = _partyCache.FirstOrDefault(s => s.Key == nameId).Value;
                                     }
 
-                                    // update the view immediately by adding the note
-                                    var _partyMessages = new[] { new PartyMessage { Text = comment, PartyId = nameId, LastUpdate = DateTime.Now, EnteredBy = name } };
-                                    // Null when messages were never fetched for this party.
-                                    // cachedParty itself is null if the party was never cached, so
-                                    // this branch expects a prior details, documents or messages
-                                    // fetch for nameId.
-                                    if (cachedParty.Messages != null)
+                                    if (cachedParty is Party)
                                     {
-                                        // The new note goes first, so it shows at the top of the
-                                        // list; for example, two cached messages become three with
-                                        // this note at index 0.
-                                        cachedParty.Messages = _partyMessages.Concat(cachedParty.Messages);
-                                    }
-                                    else
-                                    {
-                                        cachedParty.Messages = _partyMessages.ToList();
-                                    }
-
-                                    lock (_partyLock)
-                                    {
-                                        _partyCache.AddReplace(nameId, cachedParty);
-                                    }
-
-                                    var individual = cachedParty as Individual;
-                                    if (individual is Individual)
-                                    {
-                                        // This republishes the updated party as a master result so
-                                        // GetNameSubscription subscribers refresh at once, without
-                                        // waiting for another server fetch.
-                                        PartySubscription.OnNext(new PartyMasterQuery
+                                        // update the view immediately by adding the note
+                                        var _partyMessages = new[] { new PartyMessage { Text = comment, PartyId = nameId, LastUpdate = DateTime.Now, EnteredBy = name } };
+                                        // Null when messages were never fetched for this party.
+                                        // cachedParty itself is null if the party was never cached, in
+                                        // which case the cache update is skipped and only the mutation
+                                        // result is published.
+                                        if (cachedParty.Messages != null)
                                         {
-                                            Individual = individual
-                                        });
-                                    }
-                                    else
-                                    {
-                                        var org = cachedParty as Organisation;
-                                        if (org is Organisation)
+                                            // The new note goes first, so it shows at the top of the
+                                            // list; for example, two cached messages become three with
+                                            // this note at index 0.
+                                            cachedParty.Messages = _partyMessages.Concat(cachedParty.Messages);
+                                        }
+                                        else
                                         {
+                                            cachedParty.Messages = _partyMessages.ToList();
+                                        }
+
+                                        lock (_partyLock)
+                                        {
+                                            _partyCache.AddReplace(nameId, cachedParty);
+                                        }
+
+                                        var individual = cachedParty as Individual;
+                                        if (individual is Individual)
+                                        {
+                                            // This republishes the updated party as a master result so
+                                            // GetNameSubscription subscribers refresh at once, without
+                                            // waiting for another server fetch.
                                             PartySubscription.OnNext(new PartyMasterQuery
                                             {
-                                                Organisation = org
+                                                Individual = individual
                                             });
+                                        }
+                                        else
+                                        {
+                                            var org = cachedParty as Organisation;
+                                            if (org is Organisation)
+                                            {
+                                                PartySubscription.OnNext(new PartyMasterQuery
+                                                {
+                                                    Organisation = org
+                                                });
+                                            }
                                         }
                                     }
                                 }
