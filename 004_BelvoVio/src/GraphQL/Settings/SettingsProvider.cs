@@ -53,9 +53,10 @@ namespace BelvoVio.GraphQL.Settings
             _scheduler = scheduler;
             _configProvider = configProvider;
             NoteSubjects = new List<NoteSubject>();
-            // This runs before _storeInDb is assigned, so at construction the stored tenant
-            // settings are always read from the "DbSettings" configuration key. If nothing is
-            // stored, an empty Settings object keeps Get's second step from failing.
+            _storeInDb = (Device.OS == TargetPlatform.Windows);
+            // _storeInDb is assigned first, so the stored tenant settings are read from the
+            // database row on Windows and from the "DbSettings" configuration key elsewhere. If
+            // nothing is stored, an empty Settings object keeps Get's second step from failing.
             _settingResult = StoredSettings ?? new Client.Models.User.Settings();
             Stream = new BehaviorSubject<SettingsProvider>(this);
 
@@ -63,7 +64,6 @@ namespace BelvoVio.GraphQL.Settings
             // LocalSettings is still null.
             AppConst.CurrencySymbol = CurrencySymbol;
 
-            _storeInDb = (Device.OS == TargetPlatform.Windows);
             LocalSettings = new LocalSettings();
 
             // The first tick comes ten seconds after construction and then every ten seconds.
@@ -113,7 +113,7 @@ namespace BelvoVio.GraphQL.Settings
         public void SetCurrency(CurrencySymbol symbol)
         {
             _settingResult.CurrencySymbol = symbol.Symbol;
-            StoredSettings.CurrencySymbol = symbol.Symbol;
+            StoredSettings = _settingResult;
             AppConst.CurrencySymbol = symbol.Symbol;
         }
 
