@@ -41,9 +41,8 @@ namespace BelvoVio.Helpers
 
 			foreach (var p in stringProperties)
 			{
-				// A readable string property holding null makes this cast call Contains on null,
-				// so every string property must hold a value.
-				if (((string)p.GetValue(obj)).Contains(text, comparison))
+				// A readable string property holding null is skipped, as it contains no text.
+				if (((string)p.GetValue(obj))?.Contains(text, comparison) == true)
 					yield return p;
 			}
 		}
