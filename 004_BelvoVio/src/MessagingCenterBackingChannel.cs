@@ -97,6 +97,7 @@ namespace BelvoVio
             /// </summary>
             public class MsgWrapper
             {
+                [JsonProperty(TypeNameHandling = TypeNameHandling.Objects)]
                 public IEvent Msg
                 {
                     get;
