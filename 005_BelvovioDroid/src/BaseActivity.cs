@@ -74,10 +74,10 @@ namespace BelvoVio.Droid
         {
             base.OnResume();
 
-            // Any extras on the activity's intent are treated as a matter notification. "type"
-            // must name a NotificationType member, or Enum.Parse throws. FromBackground is not set
-            // here.
-            if (Intent.Extras != null)
+            // Extras carrying a "type" on the activity's intent are treated as a matter notification
+            // and published once. "type" must name a NotificationType member, or Enum.Parse throws.
+            // FromBackground is not set here.
+            if (Intent.Extras != null && Intent.Extras.GetString("type") != null)
             {
                 AppConst.MatterNotificationStream.OnNext(new MatterNotification()
                 {
@@ -85,6 +85,7 @@ namespace BelvoVio.Droid
                     MatterTitle = Intent.Extras.GetString("matterTitle"),
                     Type = (NotificationType)Enum.Parse(typeof(NotificationType), Intent.Extras.GetString("type"))
                 });
+                Intent.RemoveExtra("type");
             }
         }
 
@@ -220,7 +221,7 @@ namespace BelvoVio.Droid
 
             if (LayoutDirection == LayoutDirection.Rtl)
             {
-                var isPersianInstalled = PackageManager.GetInstalledPackages(PackageInfoFlags.Configurations).Any(ap => ap.PackageName.Contains("fa"));
+                var isPersianInstalled = Java.Util.Locale.GetAvailableLocales().Any(l => l.Language == "fa");
                 if (!isPersianInstalled)
                 {
                     Intent intent = new Intent(Android.Provider.Settings.ActionLocaleSettings);

@@ -127,6 +127,7 @@ namespace Android.Content
         public int GetIntExtra(string name, int defaultValue) => _extras?.GetInt(name, defaultValue) ?? defaultValue;
         public string[] GetStringArrayExtra(string name) => _extras?.GetStringArray(name);
         public bool HasExtra(string name) => _extras?.ContainsKey(name) ?? false;
+        public void RemoveExtra(string name) => _extras?.Remove(name);
         internal object GetExtra(string name) => _extras?.Get(name);
 
         public Intent SetAction(string action) { Action = action; return this; }

@@ -88,6 +88,9 @@ namespace Java.Util
 
         public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentUICulture);
 
+        public static Locale[] GetAvailableLocales() =>
+            System.Array.ConvertAll(System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.SpecificCultures), c => new Locale(c));
+
         public string Language => _culture.TwoLetterISOLanguageName;
 
         public override string ToString() => string.IsNullOrEmpty(_culture.Name) ? "en_US" : _culture.Name.Replace("-", "_");
