@@ -32,7 +32,7 @@ namespace Belvovio.Droid.Controls
             Control.Typeface = Typeface.CreateFromAsset(Forms.Context.Assets, "Montserrat-Regular.ttf");
             if (Control != null)
             {
-                // Starts at five lines; a later MaxLines change replaces this limit.
+                // Starts at five lines; the element's MaxLines, and any later change, replaces this limit.
                 Control.SetMaxLines(5);
                 Control.TextSize = 12;
                 if (initial)
@@ -50,6 +50,8 @@ namespace Belvovio.Droid.Controls
                 // The cast throws if this renderer is given an Editor that is not an
                 // ExtendedEditorControl.
                 ExtendedEditorControl view = (ExtendedEditorControl)Element;
+
+                Control.SetMaxLines(view.MaxLines);
 
                 if (view.HasRoundedCorner)
                 {
