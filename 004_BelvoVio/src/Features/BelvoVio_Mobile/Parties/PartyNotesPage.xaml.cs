@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Linq;
 using BelvoVio.Controls;
 using Xamarin.Forms;
@@ -8,6 +9,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PartyNotesPage : ContentPage
     {
+        private PartyNotesPageModel _notesModel;
+
+        private NotifyCollectionChangedEventHandler _messagesChanged;
+
         public PartyNotesPage()
         {
             InitializeComponent();
@@ -16,7 +21,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
         protected override void OnAppearing()
         {
             var context = BindingContext as PartyNotesPageModel;
-            context.Messages.CollectionChanged += (sender, e) =>
+            // The handler is attached on appearing and removed on disappearing.
+            _notesModel = context;
+            _messagesChanged = (sender, e) =>
             {
                 // The list is rotated 180 degrees, so the first message sits at the bottom. An
                 // empty collection skips scrolling.
@@ -24,7 +31,18 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
                 if (mostRecentMessage != null)
                     listView.ScrollTo(mostRecentMessage, ScrollToPosition.Start, true);
             };
+            context.Messages.CollectionChanged += _messagesChanged;
             base.OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            if (_notesModel != null && _messagesChanged != null)
+            {
+                _notesModel.Messages.CollectionChanged -= _messagesChanged;
+                _messagesChanged = null;
+            }
+            base.OnDisappearing();
         }
 
         private void ListView_OnItemSelected(object sender, SelectedItemChangedEventArgs e)
