@@ -116,12 +116,14 @@ namespace BelvoVio.Controls
             RowSpacing = 0;
             ColumnSpacing = 5;
 
-            // The handler only appends to Children and RowDefinitions and never clears them. Each
-            // new non-null Organisation therefore stacks rows under the earlier ones, and a null
-            // one leaves the card unchanged. The setter notifies twice (SetValue and
+            // Content built for a previous organisation is removed; only the header row
+            // definition from the constructor is kept. The setter notifies twice (SetValue and
             // OnPropertyChanged), so a repeat of the same organisation is skipped.
             this.OnReaction(p => p.Organisation, true, RxRvApp.UIScheduler).DistinctUntilChanged()
             .Do(oss => {
+            Children.Clear();
+            while (RowDefinitions.Count > 1)
+                RowDefinitions.RemoveAt(RowDefinitions.Count - 1);
 
             if (oss == null)
 return;
@@ -140,8 +142,8 @@ header.Margin = new Thickness(0, 0, 0, 5);
 var image =
             new IconView() { Foreground = AppConst.SelectedRed, Source = "users_three_2.png" };
 
-var title = Organisation.LongName;
-var matterOrganisation = Organisation as MatterOrganisation;
+var title = oss.LongName;
+var matterOrganisation = oss as MatterOrganisation;
 var roleLabel = new Label()
 {
         Text = matterOrganisation?.MatterRole,
@@ -198,10 +200,10 @@ Children.Add(l3);
 
 }
 
-if (Organisation.EmailAddresses != null)
+if (oss.EmailAddresses != null)
             {
 
-              foreach (var email in Organisation.EmailAddresses)
+              foreach (var email in oss.EmailAddresses)
               {
                                RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
@@ -244,10 +246,10 @@ l3.GestureRecognizers.Add(l3G);
               }
             }
 
-if (Organisation.PhoneNumbers != null)
+if (oss.PhoneNumbers != null)
             {
 
-              foreach (var number in Organisation.PhoneNumbers)
+              foreach (var number in oss.PhoneNumbers)
               {
 
                               RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
@@ -288,10 +290,10 @@ if (Organisation.PhoneNumbers != null)
               }
             }
 
-if (Organisation.Addresses != null)
+if (oss.Addresses != null)
             {
 
-              foreach (var addr in Organisation.Addresses)
+              foreach (var addr in oss.Addresses)
               {
 
                                RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
@@ -350,8 +352,8 @@ var layer2 = new Grid
 
 int rowOffset2 = 0;
 
-if (Organisation.RelatedIndividuals != null)
-                foreach (var individual in Organisation.RelatedIndividuals)
+if (oss.RelatedIndividuals != null)
+                foreach (var individual in oss.RelatedIndividuals)
                 {
                     // The nested contact card gets the commands as they are now. Setting a command
                     // on this card later does not reach contacts that are already built.
