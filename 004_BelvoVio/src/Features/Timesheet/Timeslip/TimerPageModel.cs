@@ -707,16 +707,15 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         {
             var timeslip = PopulateAndGetCurrentTimeslip();
             var warnDate = _app.Settings.WarnIfNotToday; 
-            var isToday = false;
-            // Despite its name, this flag is true when the slip is not dated today and the setting
+            // This flag is true when the slip is not dated today and the setting
             // asks for a warning. That adds a confirmation step.
-            isToday = (timeslip.ItemDate.Date != DateTime.Today) &&
-                      (warnDate);
+            var warnNotToday = (timeslip.ItemDate.Date != DateTime.Today) &&
+                               (warnDate);
             var confirmWhenSubmit = (_app.Settings.SubmissionType != SubmissionType.Draft) && (shouldSubmit);
             var actionEvent = !ExistingTimeslip
                 ? (IEvent) new CreateTimeslipCommand(timeslip, shouldSubmit)
                 : new UpdateTimeslipCommand(timeslip, shouldSubmit);
-            var timeslipSetupAction = !isToday
+            var timeslipSetupAction = !warnNotToday
                                           ? actionEvent
                                           : new UserQuestion(
                                               "Your current Timeslip is not for today, are you sure you wish to continue?",
