@@ -754,7 +754,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
 
         public class TimeslipForDayInfo : INotifyPropertyChanged
         {
-            private string _hasTimeslips;
+            private string _totalHours;
             private bool? _hasError;
             private bool _hasWarning;
             private DateTime _dayDate;
@@ -765,11 +765,11 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
             /// </summary>
             public string TotalHours
             {
-                get => _hasTimeslips;
+                get => _totalHours;
                 set
                 {
-                    if(string.Equals(_hasTimeslips, value, StringComparison.Ordinal)) return;
-                    _hasTimeslips = value;
+                    if(string.Equals(_totalHours, value, StringComparison.Ordinal)) return;
+                    _totalHours = value;
                     OnPropertyChanged(nameof(TextColor));
                     OnPropertyChanged();
                 }
