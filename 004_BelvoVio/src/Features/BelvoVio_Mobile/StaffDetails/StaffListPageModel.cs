@@ -35,18 +35,18 @@ namespace BelvoVio.Features.BelvoVio_Mobile.StaffDetails
         {
             get
             {
-                return _staffLookupActive;
+                return _selectedStaff;
             }
             set
             {
-                if (Equals(_staffLookupActive, value))
+                if (Equals(_selectedStaff, value))
                     return;
-                _staffLookupActive = value;
+                _selectedStaff = value;
                 OnPropertyChanged(nameof(SelectedStaff));
             }
         }
 
-        private StaffListCellModel _staffLookupActive;
+        private StaffListCellModel _selectedStaff;
 
         public string SearchStaffTitle
         {
