@@ -31,17 +31,17 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             public int? ActivityId { get; set; }
         }
 
-        private ObservableCollectionFast<ChargeRateCellModel> cellModels;
+        private ObservableCollectionFast<ChargeRateCellModel> _chargeRateCells;
 
         public ObservableCollectionFast<ChargeRateCellModel> ChargeRateCells
         {
-            get { return cellModels; }
+            get { return _chargeRateCells; }
             private set
             {
                 // The whole collection is replaced on each render rather than changed in place, so
                 // only a new instance raises a change.
                 if (Equals(ChargeRateCells, value)) return;
-                cellModels = value;
+                _chargeRateCells = value;
                 OnPropertyChanged();
             }
         }
@@ -207,34 +207,34 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         }
 
 
-        private ICommand updateEntryActivityCommand;
+        private ICommand _chargeRateSelectedCommand;
 
         public ICommand ChargeRateSelectedCommand
         {
             get
             {
-                return updateEntryActivityCommand;
+                return _chargeRateSelectedCommand;
             }
             private set
             {
-                if (Equals(updateEntryActivityCommand, value)) return;
-                updateEntryActivityCommand = value;
+                if (Equals(_chargeRateSelectedCommand, value)) return;
+                _chargeRateSelectedCommand = value;
                 OnPropertyChanged();
             }
         }
 
-        private ICommand setActivityForLaterUsageCommand;
+        private ICommand _saveCustomChargeRateCommand;
 
         public ICommand SaveCustomChargeRate
         {
             get
             {
-                return setActivityForLaterUsageCommand;
+                return _saveCustomChargeRateCommand;
             }
             private set
             {
-                if (Equals(setActivityForLaterUsageCommand, value)) return;
-                setActivityForLaterUsageCommand = value;
+                if (Equals(_saveCustomChargeRateCommand, value)) return;
+                _saveCustomChargeRateCommand = value;
                 OnPropertyChanged();
             }
         }
