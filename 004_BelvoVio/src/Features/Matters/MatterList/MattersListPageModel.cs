@@ -85,7 +85,7 @@ namespace BelvoVio.Features.Matters.MatterList
             EmptyListText =
                 "Your Recents list is empty. Tap All for access to all matters. As you select a particular matter it will be added to the recents list";
             OnVerbose("Selecting fileNumber: {0}", cfg.SelectedFileNumber);
-            _selectedMatter = cfg.SelectedFileNumber;
+            _selectedFileNumber = cfg.SelectedFileNumber;
             _defaultMatter = cfg.DefaultMatter;
             AskedBy = cfg.AskedBy;
             Party = cfg.Party;
@@ -117,7 +117,7 @@ namespace BelvoVio.Features.Matters.MatterList
         private string _searchFilter;
         private string _emptyListText;
         private PartySummary _party;
-        private MatterListCellModel _selectedMatter2;
+        private MatterListCellModel _selectedMatter;
         private bool _searchingAll;
         private bool _hasMoreMatters;
         private bool _finishedLoading;
@@ -134,7 +134,7 @@ namespace BelvoVio.Features.Matters.MatterList
         private bool _isConnect;
         private ContinuationToken _continuation;
         private MatterSummary _defaultMatter;
-        private string _selectedMatter;
+        private string _selectedFileNumber;
         private BehaviorSubject<IEnumerable<MatterListCellModel>> _nextItems;
 
         public FilterOptionsType TypeFilter
@@ -316,14 +316,14 @@ namespace BelvoVio.Features.Matters.MatterList
 
         public MatterListCellModel SelectedMatter
         {
-            get { return _selectedMatter2; }
+            get { return _selectedMatter; }
             set
             {
-                if (Equals(_selectedMatter2, value))
+                if (Equals(_selectedMatter, value))
                 {
                     return;
                 }
-                _selectedMatter2 = value;
+                _selectedMatter = value;
                 OnPropertyChanged();
             }
         }
@@ -792,7 +792,7 @@ namespace BelvoVio.Features.Matters.MatterList
                         current[i] = new MatterListCellModel
                         {
                             Matter = s.Matter.Matter,
-                            IsSelected = s.Matter.Matter.FileNumber.Equals(_selectedMatter ?? "`"),
+                            IsSelected = s.Matter.Matter.FileNumber.Equals(_selectedFileNumber ?? "`"),
                             FavouriteCommand = FavouriteMatterCommand,
                             IsInprotech = _app.Settings.SourceSystem == (int)SourceSystem.InProtech
                         };
@@ -814,7 +814,7 @@ namespace BelvoVio.Features.Matters.MatterList
             return new MatterListCellModel
             {
                 Matter = m,
-                IsSelected = m.FileNumber.Equals(_selectedMatter ?? "`"),
+                IsSelected = m.FileNumber.Equals(_selectedFileNumber ?? "`"),
                 FavouriteCommand = FavouriteMatterCommand,
                 IsInprotech = _app.Settings.SourceSystem == (int)SourceSystem.InProtech
             };
