@@ -302,11 +302,11 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
         /// </summary>
         bool _saveHasBegun
 		{
-			get { return this._sHb; }
+			get { return this._saveHasBegunValue; }
 			set
 			{
-				if (this._sHb == value) return;
-				this._sHb = value;
+				if (this._saveHasBegunValue == value) return;
+				this._saveHasBegunValue = value;
 				OnPropertyChanged();
 			}
 		}
@@ -569,7 +569,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
         bool _hasReference;
         string _subjectTitle;
         int _starCount;
-        bool _sHb;
+        bool _saveHasBegunValue;
 		bool _tenantHasNoteSubject;
 		int _key;
 		bool _showClientSelection;
