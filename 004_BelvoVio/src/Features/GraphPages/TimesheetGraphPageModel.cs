@@ -17,16 +17,16 @@ namespace BelvoVio.Features.GraphPages
         public DateTime EndDate;
         public GraphType GraphType;
 
-        private PlotModel apg;
+        private PlotModel _displayedChart;
         public PlotModel DisplayedChart
         {
-            get => apg;
+            get => _displayedChart;
             private set
             {
                 // Skips the change notification when the same chart instance is assigned again.
-                if (Equals(apg, value)) return;
+                if (Equals(_displayedChart, value)) return;
 
-                apg = value;
+                _displayedChart = value;
                 OnPropertyChanged();
             }
         }
