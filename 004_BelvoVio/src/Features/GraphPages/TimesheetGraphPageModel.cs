@@ -69,7 +69,7 @@ namespace BelvoVio.Features.GraphPages
         void CreatePieGraph(GraphQL.Client.Models.Timesheet.MatterTimesheetStatistic[] matters)
         {
 
-            var plot1 = new PlotModel { Title = "Hours", LegendBorderThickness = 1, LegendFontSize = 8 };
+            var chart = new PlotModel { Title = "Hours", LegendBorderThickness = 1, LegendFontSize = 8 };
             var pieSeries = new PieSeries
             {
                 StrokeThickness = 2.0,
@@ -94,13 +94,13 @@ namespace BelvoVio.Features.GraphPages
                     pieSeries.Slices.Add(new PieSlice(matter.Title, matter.TotalDuration?.TotalMinutes ?? 0d) { IsExploded = true });
                 }
             }
-            plot1.Series.Add(pieSeries);
-            DisplayedChart = plot1;
+            chart.Series.Add(pieSeries);
+            DisplayedChart = chart;
         }
 
         void CreateBarGraph(GraphQL.Client.Models.Timesheet.TimesheetStatistic[] timesheets)
         {
-            var plot1 = new PlotModel { Title = "Hours", LegendBorderThickness = 1, LegendFontSize = 8 };
+            var chart = new PlotModel { Title = "Hours", LegendBorderThickness = 1, LegendFontSize = 8 };
             // Replaces the input with one entry per day from StartDate to EndDate, so the loops
             // below always have a label and a column per day.
             timesheets = FillEmptyDates(timesheets);
@@ -180,11 +180,11 @@ namespace BelvoVio.Features.GraphPages
                 MajorStep = (Math.Ceiling(max / 2))
             };
             valueAxis.IsZoomEnabled = false;
-            plot1.Series.Add(chargableSeries);
-            plot1.Series.Add(nonChargableSeries);
-            plot1.Axes.Add(categoryAxis);
-            plot1.Axes.Add(valueAxis);
-            DisplayedChart = plot1;
+            chart.Series.Add(chargableSeries);
+            chart.Series.Add(nonChargableSeries);
+            chart.Axes.Add(categoryAxis);
+            chart.Axes.Add(valueAxis);
+            DisplayedChart = chart;
         }
 
         /// <summary>
