@@ -108,13 +108,13 @@ namespace BelvoVio.Features.GraphPages
             // Walks in step with the filled array: index i is StartDate plus i days, so labels
             // stay aligned with the columns.
             var currentDate = StartDate.Date;
-            var chargableSeries = new ColumnSeries()
+            var chargeableSeries = new ColumnSeries()
             {
                 Title = "Chargeable",
                 IsStacked = true,
                 FillColor = OxyColors.Green
             };
-            var nonChargableSeries = new ColumnSeries()
+            var nonChargeableSeries = new ColumnSeries()
             {
                 Title = "Non Chargeable",
                 IsStacked = true,
@@ -139,12 +139,12 @@ namespace BelvoVio.Features.GraphPages
                     // the same item count as the labels.
                     if (stat == null)
                     {
-                        chargableSeries.Items.Add(new ColumnItem(0f));
-                        nonChargableSeries.Items.Add(new ColumnItem(0f));
+                        chargeableSeries.Items.Add(new ColumnItem(0f));
+                        nonChargeableSeries.Items.Add(new ColumnItem(0f));
                         continue;
                     }
-                    chargableSeries.Items.Add(new ColumnItem(stat.ChargeableUnits));
-                    nonChargableSeries.Items.Add(new ColumnItem(stat.NonChargeableUnits));
+                    chargeableSeries.Items.Add(new ColumnItem(stat.ChargeableUnits));
+                    nonChargeableSeries.Items.Add(new ColumnItem(stat.NonChargeableUnits));
 
                 }
             }
@@ -157,13 +157,13 @@ namespace BelvoVio.Features.GraphPages
                     currentDate = currentDate.AddDays(1);
                     if (stat == null)
                     {
-                        chargableSeries.Items.Add(new ColumnItem(0f));
-                        nonChargableSeries.Items.Add(new ColumnItem(0f));
+                        chargeableSeries.Items.Add(new ColumnItem(0f));
+                        nonChargeableSeries.Items.Add(new ColumnItem(0f));
                         continue;
                     }
                     // Minutes become hours, e.g. 90 minutes plots as 1.5.
-                    chargableSeries.Items.Add(new ColumnItem(stat.ChargeableTimeMins / 60.0));
-                    nonChargableSeries.Items.Add(new ColumnItem(stat.NonChargeableTimeMins / 60.0));
+                    chargeableSeries.Items.Add(new ColumnItem(stat.ChargeableTimeMins / 60.0));
+                    nonChargeableSeries.Items.Add(new ColumnItem(stat.NonChargeableTimeMins / 60.0));
                 }
             }
             categoryAxis.AbsoluteMinimum = 0f;
@@ -180,8 +180,8 @@ namespace BelvoVio.Features.GraphPages
                 MajorStep = (Math.Ceiling(max / 2))
             };
             valueAxis.IsZoomEnabled = false;
-            chart.Series.Add(chargableSeries);
-            chart.Series.Add(nonChargableSeries);
+            chart.Series.Add(chargeableSeries);
+            chart.Series.Add(nonChargeableSeries);
             chart.Axes.Add(categoryAxis);
             chart.Axes.Add(valueAxis);
             DisplayedChart = chart;
