@@ -14,29 +14,29 @@ namespace BelvoVio.Controls
     /// Stored in a plain field rather than a bindable property, so bindings see changes only
     /// through the PropertyChanged raised below.
     /// </summary>
-    private int? end;
+    private int? _initialCount;
 
     public int? InitalCount
     {
-        get { return end; }
+        get { return _initialCount; }
         set
         {
             if (Equals(this.InitalCount, value)) return;
-            end = value;
+            _initialCount = value;
             OnPropertyChanged("InitalCount");
         }
     }
 
    
-    private double ene;
+    private double _initialColumnSpacing;
     public double InitialColumnSpacing
     {
-       get { return this.ene; }
+       get { return this._initialColumnSpacing; }
         set
         {
-            if (this.ene != value)
+            if (this._initialColumnSpacing != value)
             {
-                this.ene = value;
+                this._initialColumnSpacing = value;
                 OnPropertyChanged("InitialColumnSpacing");    
             }
             
