@@ -42,18 +42,18 @@ namespace BelvoVio.Controls
         public static readonly BindableProperty ItemTemplateProperty = 
             BindableProperty.Create("ItemTemplate", typeof(DataTemplate), typeof(GridLayoutOld));
 
-        private int? inalCount = null;
+        private int? initialCount = null;
 
         public int? InitalCount
         {
-            get { return inalCount; }
+            get { return initialCount; }
             set
             {
                 if (InitalCount == value)
                 {
                     return;
                 }
-                inalCount = value;
+                initialCount = value;
                 OnPropertyChanged(nameof(InitalCount));
             }
         }
