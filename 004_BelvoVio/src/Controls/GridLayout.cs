@@ -16,14 +16,14 @@ namespace BelvoVio.Controls
     /// </summary>
     private int? _initialCount;
 
-    public int? InitalCount
+    public int? InitialCount
     {
         get { return _initialCount; }
         set
         {
-            if (Equals(this.InitalCount, value)) return;
+            if (Equals(this.InitialCount, value)) return;
             _initialCount = value;
-            OnPropertyChanged("InitalCount");
+            OnPropertyChanged("InitialCount");
         }
     }
 

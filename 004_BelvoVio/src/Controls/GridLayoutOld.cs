@@ -44,17 +44,17 @@ namespace BelvoVio.Controls
 
         private int? initialCount = null;
 
-        public int? InitalCount
+        public int? InitialCount
         {
             get { return initialCount; }
             set
             {
-                if (InitalCount == value)
+                if (InitialCount == value)
                 {
                     return;
                 }
                 initialCount = value;
-                OnPropertyChanged(nameof(InitalCount));
+                OnPropertyChanged(nameof(InitialCount));
             }
         }
 
