@@ -261,11 +261,11 @@ namespace BelvoVio.Controls
         }
 
         /// <summary>
-        /// Splits eleCount items into rows of at most maxCol, or 1 when maxCol is 0. E.g. 7 items
+        /// Splits itemCount items into rows of at most maxCol, or 1 when maxCol is 0. E.g. 7 items
         /// in 3 columns give [3, 3, 1], which is balanced to [3, 2, 2]. When rows need centring,
         /// the columns are doubled so items can be offset by half a cell.
         /// </summary>
-        private static int[] DetermineElementsPerRowAndExpandGrid(int eleCount, int maxCol, Grid grid)
+        private static int[] DetermineElementsPerRowAndExpandGrid(int itemCount, int maxCol, Grid grid)
         {
             int colCountMax = 1;
 
@@ -274,8 +274,8 @@ namespace BelvoVio.Controls
                 colCountMax = maxCol;
             }
 
-            var rowCount = (int)Decimal.Ceiling(eleCount/(Decimal)colCountMax);
-            int totalCount = eleCount;
+            var rowCount = (int)Decimal.Ceiling(itemCount/(Decimal)colCountMax);
+            int totalCount = itemCount;
             var elements = new int[rowCount];
 
             for (int i = 0; i < rowCount; i++)
@@ -293,7 +293,7 @@ namespace BelvoVio.Controls
 
             // With no items this returns a single row of 0, not an empty array.
             if (rowCount == 0)
-                return new[] {eleCount};
+                return new[] {itemCount};
 
             if (!IsGridLayoutOldBalanced(elements))
             {
