@@ -120,12 +120,12 @@ namespace BelvoVio.Controls
             // definition from the constructor is kept. The setter notifies twice (SetValue and
             // OnPropertyChanged), so a repeat of the same organisation is skipped.
             this.OnReaction(p => p.Organisation, true, RxRvApp.UIScheduler).DistinctUntilChanged()
-            .Do(oss => {
+            .Do(organisation => {
             Children.Clear();
             while (RowDefinitions.Count > 1)
                 RowDefinitions.RemoveAt(RowDefinitions.Count - 1);
 
-            if (oss == null)
+            if (organisation == null)
 return;
 
 var header = new Grid() ;
@@ -142,8 +142,8 @@ header.Margin = new Thickness(0, 0, 0, 5);
 var image =
             new IconView() { Foreground = AppConst.SelectedRed, Source = "users_three_2.png" };
 
-var title = oss.LongName;
-var matterOrganisation = oss as MatterOrganisation;
+var title = organisation.LongName;
+var matterOrganisation = organisation as MatterOrganisation;
 var roleLabel = new Label()
 {
         Text = matterOrganisation?.MatterRole,
@@ -200,10 +200,10 @@ Children.Add(l3);
 
 }
 
-if (oss.EmailAddresses != null)
+if (organisation.EmailAddresses != null)
             {
 
-              foreach (var email in oss.EmailAddresses)
+              foreach (var email in organisation.EmailAddresses)
               {
                                RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
@@ -246,10 +246,10 @@ l3.GestureRecognizers.Add(l3G);
               }
             }
 
-if (oss.PhoneNumbers != null)
+if (organisation.PhoneNumbers != null)
             {
 
-              foreach (var number in oss.PhoneNumbers)
+              foreach (var number in organisation.PhoneNumbers)
               {
 
                               RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
@@ -290,10 +290,10 @@ if (oss.PhoneNumbers != null)
               }
             }
 
-if (oss.Addresses != null)
+if (organisation.Addresses != null)
             {
 
-              foreach (var addr in oss.Addresses)
+              foreach (var addr in organisation.Addresses)
               {
 
                                RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
@@ -352,8 +352,8 @@ var layer2 = new Grid
 
 int rowOffset2 = 0;
 
-if (oss.RelatedIndividuals != null)
-                foreach (var individual in oss.RelatedIndividuals)
+if (organisation.RelatedIndividuals != null)
+                foreach (var individual in organisation.RelatedIndividuals)
                 {
                     // The nested contact card gets the commands as they are now. Setting a command
                     // on this card later does not reach contacts that are already built.
