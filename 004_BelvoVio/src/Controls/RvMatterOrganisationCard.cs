@@ -172,16 +172,16 @@ if (matterOrganisation != null && !matterOrganisation.Reference.IsNullOrWhitespa
 RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
 
-var l1 = new Label()
+var captionLabel = new Label()
 {
         Margin = new Thickness(10, 0, 0, 0),
         Text = "Reference",
         Style = AppConst.Light
 };
-l1.SetValue(Grid.RowProperty, rowOffset);
+captionLabel.SetValue(Grid.RowProperty, rowOffset);
 
 
-var l3 = new Label()
+var valueLabel = new Label()
 {
         Margin = new Thickness(0, 0, 0, 5),
         Text = matterOrganisation.Reference,
@@ -189,14 +189,14 @@ var l3 = new Label()
         TextColor = AppConst.SelectedRed,
         HorizontalTextAlignment = TextAlignment.End
 };
-l3.SetValue(Grid.RowProperty, rowOffset);
-l3.SetValue(Grid.ColumnProperty, 1);
+valueLabel.SetValue(Grid.RowProperty, rowOffset);
+valueLabel.SetValue(Grid.ColumnProperty, 1);
 rowOffset++;
 
 
 
-Children.Add(l1);
-Children.Add(l3);
+Children.Add(captionLabel);
+Children.Add(valueLabel);
 
 }
 
@@ -207,16 +207,16 @@ if (organisation.EmailAddresses != null)
               {
                                RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
-                               var l1 = new Label()
+                               var captionLabel = new Label()
                                {
                                        Margin = new Thickness(10, 0, 0, 0),
                                        Text = email.Type.IsNullOrWhitespace() ? "Email" : email.Type,
                                        Style = AppConst.Light
                                };
-                               l1.SetValue(Grid.RowProperty, rowOffset);
+                               captionLabel.SetValue(Grid.RowProperty, rowOffset);
 
-                               var l3G = new TapGestureRecognizer();
-                               l3G.Tapped += (sender, e) =>
+                               var valueTap = new TapGestureRecognizer();
+                               valueTap.Tapped += (sender, e) =>
                                {
                                        // Tap handlers read EmailCommand when tapped, so a command
                                        // set after the card is built is still used. Each closure
@@ -225,7 +225,7 @@ if (organisation.EmailAddresses != null)
                                                    EmailCommand.Execute(email.Email);
                                };
 
-                               var l3 = new Label()
+                               var valueLabel = new Label()
                                {
                                        Margin = new Thickness(0, 0, 0, 5),
                                        Text = email.Email,
@@ -233,15 +233,15 @@ if (organisation.EmailAddresses != null)
                                        TextColor = AppConst.SelectedRed,
                                        HorizontalTextAlignment = TextAlignment.End
                                };
-l3.GestureRecognizers.Add(l3G);
-                               l3.SetValue(Grid.RowProperty, rowOffset);
-                               l3.SetValue(Grid.ColumnProperty, 1);
+valueLabel.GestureRecognizers.Add(valueTap);
+                               valueLabel.SetValue(Grid.RowProperty, rowOffset);
+                               valueLabel.SetValue(Grid.ColumnProperty, 1);
                                rowOffset++;
 
 
 
-                               Children.Add(l1);
-                               Children.Add(l3);
+                               Children.Add(captionLabel);
+                               Children.Add(valueLabel);
 
               }
             }
@@ -254,22 +254,22 @@ if (organisation.PhoneNumbers != null)
 
                               RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
-                              var l1 = new Label()
+                              var captionLabel = new Label()
                               {
                                       Margin = new Thickness(10, 0, 0, 5),
                                       Text = number.Type.IsNullOrWhitespace() ? "Phone" : number.Type,
                                       Style = AppConst.Light
                               };
-                              l1.SetValue(Grid.RowProperty, rowOffset);
+                              captionLabel.SetValue(Grid.RowProperty, rowOffset);
 
-                              var l3G = new TapGestureRecognizer();
-                              l3G.Tapped += (sender, e) =>
+                              var valueTap = new TapGestureRecognizer();
+                              valueTap.Tapped += (sender, e) =>
                               {
                                       if (PhoneCommand != null && PhoneCommand.CanExecute(number.Number))
                                                   PhoneCommand.Execute( number.Number);
                               };
 
-                              var l3 = new Label()
+                              var valueLabel = new Label()
                               {
                                       Margin = new Thickness(0, 0, 0, 5),
                                       Text = number.Number,
@@ -277,15 +277,15 @@ if (organisation.PhoneNumbers != null)
                                       TextColor = AppConst.SelectedRed,
                                       HorizontalTextAlignment = TextAlignment.End
                               };
-                              l3.GestureRecognizers.Add(l3G);
-                              l3.SetValue(Grid.RowProperty, rowOffset);
-                              l3.SetValue(Grid.ColumnProperty, 1);
+                              valueLabel.GestureRecognizers.Add(valueTap);
+                              valueLabel.SetValue(Grid.RowProperty, rowOffset);
+                              valueLabel.SetValue(Grid.ColumnProperty, 1);
                               rowOffset++;
 
 
 
-                              Children.Add(l1);
-                              Children.Add(l3);
+                              Children.Add(captionLabel);
+                              Children.Add(valueLabel);
 
               }
             }
@@ -298,16 +298,16 @@ if (organisation.Addresses != null)
 
                                RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
 
-                               var l1 = new Label()
+                               var captionLabel = new Label()
                                {
                                        Margin = new Thickness(10, 0, 0, 5),
                                        Text = addr.Type.IsNullOrWhitespace() ? "Address" : addr.Type,
                                        Style = AppConst.Light
                                };
-                               l1.SetValue(Grid.RowProperty, rowOffset);
+                               captionLabel.SetValue(Grid.RowProperty, rowOffset);
                                var addressText = addr.Display;
-                               var l3G = new TapGestureRecognizer();
-                               l3G.Tapped += (sender, e) =>
+                               var valueTap = new TapGestureRecognizer();
+                               valueTap.Tapped += (sender, e) =>
                                {
                                        // The match is case-sensitive: "PO Box" matches, "P.O. Box"
                                        // does not. Such addresses are shown black and never reach
@@ -319,7 +319,7 @@ if (organisation.Addresses != null)
                                                    AddressCommand.Execute(addressText);
                                };
 
-                               var l3 = new Label()
+                               var valueLabel = new Label()
                                {
                                        Margin = new Thickness(0, 0, 0, 5),
                                        Text = addressText,
@@ -327,15 +327,15 @@ if (organisation.Addresses != null)
                                        TextColor = addressText.Contains("PO Box") ? Color.Black : AppConst.SelectedRed,
                                        HorizontalTextAlignment = TextAlignment.End
                                };
-                               l3.GestureRecognizers.Add(l3G);
-                               l3.SetValue(Grid.RowProperty, rowOffset);
-                               l3.SetValue(Grid.ColumnProperty, 1);
+                               valueLabel.GestureRecognizers.Add(valueTap);
+                               valueLabel.SetValue(Grid.RowProperty, rowOffset);
+                               valueLabel.SetValue(Grid.ColumnProperty, 1);
                                rowOffset++;
 
 
 
-                               Children.Add(l1);
-                               Children.Add(l3);
+                               Children.Add(captionLabel);
+                               Children.Add(valueLabel);
 
               }
             }
