@@ -344,36 +344,36 @@ if (organisation.Addresses != null)
                                       // A plain Organisation stops after its addresses.
                                       if (matterOrganisation == null)
                                           return;
-var layer2 = new Grid
+var contactsGrid = new Grid
 {
     Padding = 0,
     Margin = 0
 };
 
-int rowOffset2 = 0;
+int contactRow = 0;
 
 if (organisation.RelatedIndividuals != null)
                 foreach (var individual in organisation.RelatedIndividuals)
                 {
                     // The nested contact card gets the commands as they are now. Setting a command
                     // on this card later does not reach contacts that are already built.
-                    var lyr = new RvMatterContactCard
+                    var contactCard = new RvMatterContactCard
                     {
                         Individual = individual,
                         PhoneCommand = PhoneCommand,
                         EmailCommand = EmailCommand,
                         AddressCommand = AddressCommand
                     };
-                    lyr.SetValue(Grid.RowProperty, rowOffset2);
-                    rowOffset2++;
-                    layer2.Children.Add(lyr);
+                    contactCard.SetValue(Grid.RowProperty, contactRow);
+                    contactRow++;
+                    contactsGrid.Children.Add(contactCard);
                 }
 
 // The "Contacts:" heading and the indented list are added only when at least one contact exists. A
 // null or empty list adds neither.
-if (layer2.Children.Count > 0)
+if (contactsGrid.Children.Count > 0)
                    {
-                       var l4 = new Label()
+                       var contactsHeading = new Label()
                        {
                            Margin = new Thickness(10, 0, 0, 5),
                            Text = "Contacts:",
@@ -381,20 +381,20 @@ if (layer2.Children.Count > 0)
                        };
                        // The heading spans both columns, so it is not squeezed into the Auto label
                        // column.
-                       l4.SetValue(Grid.ColumnSpanProperty, 2);
-                       l4.SetValue(Grid.RowProperty, rowOffset);
+                       contactsHeading.SetValue(Grid.ColumnSpanProperty, 2);
+                       contactsHeading.SetValue(Grid.RowProperty, rowOffset);
                        rowOffset++;
                        RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
-                       Children.Add(l4);
+                       Children.Add(contactsHeading);
 
                        // The 20 left indent sets contacts apart from the organisation's own
                        // entries.
-                       layer2.Margin = new Thickness(20, 0, 0, 0);
-                       layer2.SetValue(Grid.ColumnSpanProperty, 2);
-                       layer2.SetValue(Grid.RowProperty, rowOffset);
+                       contactsGrid.Margin = new Thickness(20, 0, 0, 0);
+                       contactsGrid.SetValue(Grid.ColumnSpanProperty, 2);
+                       contactsGrid.SetValue(Grid.RowProperty, rowOffset);
                        rowOffset++;
                        RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
-                       Children.Add(layer2);
+                       Children.Add(contactsGrid);
                    }
 
             })
