@@ -55,10 +55,10 @@ namespace BelvoVio.Controls
             ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Auto });
             ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Star });
             ColumnDefinitions.Add(new ColumnDefinition() { Width = GridLength.Auto });
-            // Each new Message value is handed to emi on the UI scheduler, since emi creates and
+            // Each new Message value is handed to ShowMessage on the UI scheduler, since ShowMessage creates and
             // adds views.
             this.OnReaction(p => p.Message, false, RxRvApp.UIScheduler)
-                .Do(emi)
+                .Do(ShowMessage)
                 .Until();
         }
 
@@ -66,7 +66,7 @@ namespace BelvoVio.Controls
         /// Adds the views for one message. Each non-null value replaces the views of the previous
         /// message.
         /// </summary>
-        void emi(IAggregateMessage current)
+        void ShowMessage(IAggregateMessage current)
         {
             // A null message leaves the card as it is.
             if (current == null)
