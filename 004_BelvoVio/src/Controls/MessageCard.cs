@@ -86,7 +86,7 @@ namespace BelvoVio.Controls
                 BackgroundColor = AppConst.LightestGray
             };
 
-            var intials = "";
+            var initials = "";
             if (current.EnteredBy != null)
                 current.EnteredBy.Split(' ', '/', '-').Where(s =>
                 {
@@ -96,12 +96,12 @@ namespace BelvoVio.Controls
                 })
                 .Select(s => Char.IsLower(s[0]) ? ' ' : s[0])
                 .Where(s => s != ' ')
-                .ForEach(s => intials += s);
+                .ForEach(s => initials += s);
 
             // At most two letters fit the 40-unit circle, so "Anna Maria Lopez" shows "AM".
-            if (intials.Length > 2)
+            if (initials.Length > 2)
             {
-                intials = intials.Substring(0, 2);
+                initials = initials.Substring(0, 2);
             }
             var enteredByInitials = new Label()
             {
@@ -109,7 +109,7 @@ namespace BelvoVio.Controls
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
                 TextColor = Color.White,
-                Text = intials
+                Text = initials
             };
             initialsHolder.Children.Add(circle);
             initialsHolder.Children.Add(enteredByInitials);
