@@ -54,7 +54,7 @@ namespace BelvoVio.Controls
 			// handler changes Children and RowDefinitions. The initial default (null) would be
 			// ignored by the handler anyway.
 			this.OnReaction(p => p.MatterDetails, false, RxRvApp.UIScheduler)
-			    .Do(geMatterDetailsChanged)
+			    .Do(OnMatterDetailsChanged)
 			    .Until();
 
 		}
@@ -64,7 +64,7 @@ namespace BelvoVio.Controls
 		/// matter can survive. A null matter returns early and leaves the previous contents on
 		/// screen.
 		/// </summary>
-		private void geMatterDetailsChanged(Matter current)
+		private void OnMatterDetailsChanged(Matter current)
 		{
 			if (current == null) return;
 
