@@ -186,8 +186,8 @@ namespace BelvoVio.Controls
 								HorizontalTextAlignment = TextAlignment.End,
 								HorizontalOptions = LayoutOptions.End,
 							};;
-							var emailGester = new TapGestureRecognizer();
-							emailGester.Tapped += (sender, e) =>
+							var emailTap = new TapGestureRecognizer();
+							emailTap.Tapped += (sender, e) =>
 							{
 								// CanExecute and Execute get the same email string; with no
 								// command bound, the tap does nothing.
@@ -196,7 +196,7 @@ namespace BelvoVio.Controls
 									EmailCommand.Execute(email.Email);
 								}
 							};
-							value.GestureRecognizers.Add(emailGester);
+							value.GestureRecognizers.Add(emailTap);
 							value.SetValue(Grid.RowProperty, row);
 							value.SetValue(Grid.ColumnProperty, 1);
 
@@ -226,8 +226,8 @@ namespace BelvoVio.Controls
 								HorizontalTextAlignment = TextAlignment.End,
 								HorizontalOptions = LayoutOptions.End,
 							};;
-							var phoneGester = new TapGestureRecognizer();
-							phoneGester.Tapped += (sender, e) =>
+							var phoneTap = new TapGestureRecognizer();
+							phoneTap.Tapped += (sender, e) =>
 							{
 								// Passes the raw number text as shown, without reformatting.
 								if (PhoneCommand != null && PhoneCommand.CanExecute(number.Number))
@@ -235,7 +235,7 @@ namespace BelvoVio.Controls
 									PhoneCommand.Execute(number.Number);
 								}							
 							};
-							value.GestureRecognizers.Add(phoneGester);
+							value.GestureRecognizers.Add(phoneTap);
 							value.SetValue(Grid.RowProperty, row);
 							value.SetValue(Grid.ColumnProperty, 1);
 
@@ -266,8 +266,8 @@ namespace BelvoVio.Controls
 								HorizontalTextAlignment = TextAlignment.End,
 								HorizontalOptions = LayoutOptions.End,
 							}; ;
-							var addressGester = new TapGestureRecognizer();
-							addressGester.Tapped += (sender, e) =>
+							var addressTap = new TapGestureRecognizer();
+							addressTap.Tapped += (sender, e) =>
 							{
                                 // Post-office-box addresses are not tappable.
                                 if (addressText.Contains("PO Box"))
@@ -277,7 +277,7 @@ namespace BelvoVio.Controls
 									AddressCommand.Execute(addressText);
 								}
 							};
-							value.GestureRecognizers.Add(addressGester);
+							value.GestureRecognizers.Add(addressTap);
 							value.SetValue(Grid.RowProperty, row);
 							value.SetValue(Grid.ColumnProperty, 1);
 
