@@ -247,12 +247,12 @@ namespace BelvoVio.Controls
 
         private Grid CreateDialPad(double screenWidth)
         {
-            var gridded = new Grid
+            var dialPad = new Grid
             {
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center
             };
-            gridded.SetValue(RowProperty, 1);
+            dialPad.SetValue(RowProperty, 1);
 
 
             var colNumber = 3;
@@ -264,15 +264,15 @@ namespace BelvoVio.Controls
             // 60-unit circles.
             if (Device.OS == TargetPlatform.iOS)
             {
-                gridded.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.9 });
-                gridded.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.9 });
-                gridded.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.9 });
+                dialPad.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.9 });
+                dialPad.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.9 });
+                dialPad.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.9 });
             }
             else
             {
-                gridded.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.1 });
-                gridded.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.1 });
-                gridded.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.1 });
+                dialPad.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.1 });
+                dialPad.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.1 });
+                dialPad.ColumnDefinitions.Add(new ColumnDefinition { Width = screenWidth / 3.1 });
             }
 
             //Order based on old iphone dial pad
@@ -316,7 +316,7 @@ namespace BelvoVio.Controls
                     // A row height is added only when a row starts with a visible key. A row whose
                     // first cell is blank would get no definition.
                     if (colCount == 0)
-                        gridded.RowDefinitions.Add(new RowDefinition { Height = 60 });
+                        dialPad.RowDefinitions.Add(new RowDefinition { Height = 60 });
 
                     var button = new Button
                     {
@@ -326,7 +326,7 @@ namespace BelvoVio.Controls
 
                     if (Device.OS == TargetPlatform.Android)
                     {
-                        gridded.Children.Add(button, colCount, rowCount);
+                        dialPad.Children.Add(button, colCount, rowCount);
                     }
 
                     if (Device.OS == TargetPlatform.iOS)
@@ -346,7 +346,7 @@ namespace BelvoVio.Controls
                         {
                             _enterNumber(key);
                         };
-                        gridded.Children.Add(circle, colCount, rowCount);
+                        dialPad.Children.Add(circle, colCount, rowCount);
                     }
 
                     var label = new Label
@@ -391,19 +391,19 @@ namespace BelvoVio.Controls
                         animatedButton.Content = stackLayout;
                     }
                     else
-                        gridded.Children.Add(label, colCount, rowCount);
+                        dialPad.Children.Add(label, colCount, rowCount);
 
                     // The animated button is added after the background button or circle, so it
                     // sits on top in the same cell. On iOS both the circle and the animated button
                     // append the key.
-                    gridded.Children.Add(animatedButton, colCount, rowCount);
+                    dialPad.Children.Add(animatedButton, colCount, rowCount);
                     colCount++;
                     f++;
                 }
             }
 
 
-            return gridded;
+            return dialPad;
         }
     }
 }
