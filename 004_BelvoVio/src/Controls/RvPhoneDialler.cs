@@ -153,7 +153,7 @@ namespace BelvoVio.Controls
 
                 // Each value the dialler emits reports a completed call. The emitted duration is
                 // ignored, and the end time is taken when the value arrives.
-                PhoneDialler.Call((string)phoneNumberToCall, UseSkype).Subscribe(duration =>
+                PhoneDialler.Call(phoneNumberToCall, UseSkype).Subscribe(duration =>
                 {
                     if (CallMadeCommand != null)
                         CallMadeCommand.Execute(new CallInfo
