@@ -50,13 +50,13 @@ namespace BelvoVio.Controls
             BindableProperty.Create<RvSegmentedButtons, object[]>(p => p.Segments, new object[0], BindingMode.OneWay, propertyChanged: 
                 (bindable, value, segments) =>
             {
-                var segmentedButts = bindable as RvSegmentedButtons;
+                var segmentedButtons = bindable as RvSegmentedButtons;
                 
-                segmentedButts._layout.Children.Clear();
+                segmentedButtons._layout.Children.Clear();
 
                 if (segments != null)
                 {
-                    foreach (var segment in segments) segmentedButts.CreateAndAddSegment(segment);
+                    foreach (var segment in segments) segmentedButtons.CreateAndAddSegment(segment);
                 }
             });
 
