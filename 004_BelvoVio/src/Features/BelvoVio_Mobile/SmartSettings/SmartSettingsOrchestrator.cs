@@ -67,7 +67,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
             var allActions = LocalDb.SelectAll<UserActionInfo>().Where(s => s.CreatedDate >= DateTime.Now.AddMonths(-2)).ToList();
 
             // Never zero here, since the action just inserted is recent.
-            var think = allActions.Count();
+            var actionCount = allActions.Count();
 
             var sameMatter = new List<UserActionInfo>();
 
@@ -88,7 +88,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
 
                 // Needs at least 10 matches that are also at least half the window, e.g. 12 of 20
                 // qualifies, 12 of 30 does not.
-                if (sameTime.Count() >= _minimumTimeslipsForSmartSetting && (float) sameTime.Count()/think >= 0.5f)
+                if (sameTime.Count() >= _minimumTimeslipsForSmartSetting && (float) sameTime.Count()/actionCount >= 0.5f)
                 {
                     _app.Settings.DefaultDurationMinutes = (int) @event.ActionInfo.Duration.TotalMinutes;
                     // Converts minutes to billing units, e.g. 30 minutes at 10 units per hour
@@ -102,7 +102,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
                 // Actions whose activity JSON is empty or unparseable yield null and never match.
                 sameActivity = allActions.Where(s => activity.StringValue == s.ActivityJson.FromJson<TimesheetActivity>()?.StringValue).ToList();
 
-                if (sameActivity.Count() >= _minimumTimeslipsForSmartSetting && (float) sameActivity.Count()/think >= 0.5f)
+                if (sameActivity.Count() >= _minimumTimeslipsForSmartSetting && (float) sameActivity.Count()/actionCount >= 0.5f)
                 {
                     _app.Timesheet.FavouriteActivity(activity.StringValue, true);
                 }
@@ -112,7 +112,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
             {
                 sameMatter = allActions.Where(s => matter.FileNumber == s.MatterJson.FromJson<MatterSummary>()?.FileNumber).ToList();
 
-                if (sameMatter.Count() >= _minimumTimeslipsForSmartSetting && (float)sameMatter.Count() / think >= 0.5f)
+                if (sameMatter.Count() >= _minimumTimeslipsForSmartSetting && (float)sameMatter.Count() / actionCount >= 0.5f)
                 {
                     // Only timeslips or untyped actions can propose a default matter, not
                     // dictations.
