@@ -168,7 +168,7 @@ namespace BelvoVio.Features.Settings
 
         public override IDisposable Show()
         {
-            var until_die = new System.Reactive.Disposables.CompositeDisposable();
+            var subscriptions = new System.Reactive.Disposables.CompositeDisposable();
 
             CurrentEditMode = EditSettingMode.Modify;
 
@@ -208,7 +208,7 @@ namespace BelvoVio.Features.Settings
                     // only real buttons; an empty layout saves as an empty array.
                     _app.Settings.ActivityButtons = CurrentActivities.Where(s => s.Type != ActivityType.NewActivity).ToArray();
                     _publish(_nav.Push<ResultPopupPageModel, ResultPopupPageModel.Cfg>(new ResultPopupPageModel.Cfg("Layout Saved")));
-                }).Until(OnError).DisposedBy(until_die);
+                }).Until(OnError).DisposedBy(subscriptions);
 
             this.OnReactionTo<TenantSaveAction>()
                 .Do(_ =>
@@ -216,7 +216,7 @@ namespace BelvoVio.Features.Settings
                     // Like the device save, this strips any placeholder entry; unlike it, it
                     // leaves HasUnsavedChanges as it is.
                     UpdateFirmSettings(CurrentActivities.Where(s => s.Type != ActivityType.NewActivity).ToArray());
-                }).Until(OnError).DisposedBy(until_die);
+                }).Until(OnError).DisposedBy(subscriptions);
 
             // The loading overlay started by UpdateFirmSettings is cleared here when the matching
             // mutation is reported, or by the error channel below when it fails.
@@ -224,7 +224,7 @@ namespace BelvoVio.Features.Settings
             {
                 _publish(new ToggleOffLoading());
             }
-            ).DisposedBy(until_die);
+            ).DisposedBy(subscriptions);
 
             _app.ErrorChannel.Subscribe(s =>
             {
@@ -233,7 +233,7 @@ namespace BelvoVio.Features.Settings
                 // generic text is used.
                 _publish(new UserError((s.Errors.FirstOrDefault()?.Message) ?? "Something went wrong"));
 
-            }).DisposedBy(until_die);
+            }).DisposedBy(subscriptions);
 
             this.OnReactionTo<EditModeAction>()
                 .UpdateUIWith(_ =>
@@ -267,7 +267,7 @@ namespace BelvoVio.Features.Settings
                         CurrentActivities = CurrentActivities.Where(s => s.Type != ActivityType.NewActivity).ToArray();
                     }
                 }
-                ).Until(OnError).DisposedBy(until_die);
+                ).Until(OnError).DisposedBy(subscriptions);
 
             this.OnReactionTo<ActivityButtonBuilderPageModel.SaveAction>()
             .Do(_ =>
@@ -308,7 +308,7 @@ namespace BelvoVio.Features.Settings
                 CurrentActivities = CurrentActivities.Select(t => t).ToArray();
             })
             .Until(OnError)
-            .DisposedBy(until_die);
+            .DisposedBy(subscriptions);
 
             SaveCommand = _publish.OnExecute(_ => new SaveAction());
             EditModeCommand = _publish.OnExecute(_ => new EditModeAction());
@@ -339,7 +339,7 @@ namespace BelvoVio.Features.Settings
 
             // Disposing the returned composite ends every subscription made in this call, so each
             // Show pairs with one disposal.
-            return until_die;
+            return subscriptions;
         }
 
         private void UpdateFirmSettings(ActivityInfo[] buttons)
