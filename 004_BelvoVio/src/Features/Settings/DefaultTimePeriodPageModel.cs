@@ -248,10 +248,10 @@ namespace BelvoVio.Features.Settings
             // The units command can run only while the duration field lacks focus. The duration
             // command below takes the focus stream as is, so it can run only while focused. This
             // keeps each field's edits from feeding back into the other.
-            UnitsChangedCommand = RxnCommand.Create(unts =>
+            UnitsChangedCommand = RxnCommand.Create(units =>
             {
-                OnVerbose("UnitsChanges {0}", unts);
-                ParseResult<int> valid = VerifyUnits(unts.ToString());
+                OnVerbose("UnitsChanges {0}", units);
+                ParseResult<int> valid = VerifyUnits(units.ToString());
                 if (!valid.Success)
                 {
                     return;
@@ -265,10 +265,10 @@ namespace BelvoVio.Features.Settings
                 OnWarning("Units changed");
             }).Select(v => !v));
 
-            DurationChangedCommand = RxnCommand.Create(drtn =>
+            DurationChangedCommand = RxnCommand.Create(duration =>
             {
-                OnVerbose("DurationChanges {0}", drtn);
-                ParseResult<TimeSpan> valid = VerifyDuration(drtn.ToString());
+                OnVerbose("DurationChanges {0}", duration);
+                ParseResult<TimeSpan> valid = VerifyDuration(duration.ToString());
                 if (!valid.Success)
                 {
                     return;
