@@ -17,7 +17,7 @@ namespace BelvoVio.Features.Navigation.Pages
     {
         private Dictionary<Type, object> _pageModelsStore;
 
-        private readonly ReportsStatus _rsImpl;
+        private readonly ReportsStatus _reportsStatus;
 
         private string _pageTitle;
         private bool _isDisposed; 
@@ -147,7 +147,7 @@ namespace BelvoVio.Features.Navigation.Pages
             ManagedResources = new List<IDisposable>();
             _firstChange = true;
             _pageModels = new Dictionary<Type, object>();
-            _rsImpl = new ReportsStatus(GetType().Name).DisposedBy(this);
+            _reportsStatus = new ReportsStatus(GetType().Name).DisposedBy(this);
             // A spinner page is shown until the first Tabs value arrives and TabsChanged removes
             // it.
             _loadPage = CreateDefault("");
@@ -246,15 +246,15 @@ namespace BelvoVio.Features.Navigation.Pages
         }
 
         public virtual bool ShouldUseCommonButtons() => true;
-        public IObservable<LogMessage<Exception>> Errors => _rsImpl.Errors;
-        public IObservable<LogMessage<string>> Information => _rsImpl.Information;
+        public IObservable<LogMessage<Exception>> Errors => _reportsStatus.Errors;
+        public IObservable<LogMessage<string>> Information => _reportsStatus.Information;
         public string ReporterName => GetType().Name;
-        public void OnError(Exception exception) => _rsImpl.OnError(exception);
-        public void OnError(string exceptionMessage, params object[] args) => _rsImpl.OnError(exceptionMessage, args);
-        public void OnError(Exception innerException, string exceptionMessage, params object[] args) => _rsImpl.OnError(innerException, exceptionMessage, args);
-        public void OnInformation(string info, params object[] args) => _rsImpl.OnInformation(info, args);
-        public void OnWarning(string info, params object[] args) => _rsImpl.OnWarning(info, args);
-        public void OnVerbose(string info, params object[] args) => _rsImpl.OnVerbose(info, args);
+        public void OnError(Exception exception) => _reportsStatus.OnError(exception);
+        public void OnError(string exceptionMessage, params object[] args) => _reportsStatus.OnError(exceptionMessage, args);
+        public void OnError(Exception innerException, string exceptionMessage, params object[] args) => _reportsStatus.OnError(innerException, exceptionMessage, args);
+        public void OnInformation(string info, params object[] args) => _reportsStatus.OnInformation(info, args);
+        public void OnWarning(string info, params object[] args) => _reportsStatus.OnWarning(info, args);
+        public void OnVerbose(string info, params object[] args) => _reportsStatus.OnVerbose(info, args);
         /// <summary>
         /// Collects disposables that are released together in Dispose.
         /// </summary>
