@@ -22,9 +22,9 @@ namespace BelvoVio.Features.Authentication
 {
     public class LoginPageModel : RxnViewModel
     {
-        const string onlineLabour = "https://api.service.example";
-        const string testLabour = "https://test.service.example:8080";
-        const string devLabour = "https://dev.service.example:8080";
+        const string productionUrl = "https://api.service.example";
+        const string testUrl = "https://test.service.example:8080";
+        const string devUrl = "https://dev.service.example:8080";
         private readonly IRvServiceHostConfiguration _cfg;
         private readonly IAuthenticationServiceConfiguration _serviceCfg;
 
@@ -505,13 +505,13 @@ namespace BelvoVio.Features.Authentication
             switch (ServiceURLPickerIndex)
             {
                 case 1:
-                    ServiceUrl = onlineLabour;
+                    ServiceUrl = productionUrl;
                     break;
                 case 2:
-                    ServiceUrl = testLabour;
+                    ServiceUrl = testUrl;
                     break;
                 case 3:
-                    ServiceUrl = devLabour;
+                    ServiceUrl = devUrl;
                     break;
             }
         }
@@ -519,14 +519,14 @@ namespace BelvoVio.Features.Authentication
         /// <summary>
         /// An empty or whitespace url clears the stored AccessUrl but still points the session at
         /// the production host. Because Show sets ServiceUrl to "" when no url was saved, a first
-        /// run always talks to onlineLabour without saving it as the user's choice.
+        /// run always talks to productionUrl without saving it as the user's choice.
         /// </summary>
         void ServiceUrlChanged(string url)
         {
             if (url.IsNullOrWhitespace())
             {
                 _app.User.AccessUrl = null;
-                _app.User.SetAccessUrl(onlineLabour);
+                _app.User.SetAccessUrl(productionUrl);
             }
             else
             {
