@@ -830,7 +830,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                             // The marker "#default#" means no set activity, and the timeslip is
                             // then tracked as custom.
                             var act = selected.ActivityInfo?.Activity == "#default#" ? null : selected.ActivityInfo?.Activity;
-                            act = act == "#default#" ? null : act;
                             if (act == null)
                             {
                                 Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
@@ -887,7 +886,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                         }
 
                         var act2 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
-                        act2 = act2 == "#default#" ? null : act2;
                         if (act2 == null)
                         {
                             Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
@@ -926,7 +924,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                     // ActivityInfo is read without a null check here, unlike the note cases.
                     case MenuButtonType.DateRange:
                         var act3 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
-                        act3 = act3 == "#default#" ? null : act3;
                          
                         Analytics.TrackEvent("Start Date Range", new Dictionary<string, string>{{ "Tenant", _app.User.TenantId }});
                         return _nav.Push<DateRangePageModel, DateRangePageModel.Cfg>(new DateRangePageModel.Cfg
@@ -988,7 +985,6 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                             }
 
                             var act4 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
-                            act4 = act4 == "#default#" ? null : act4; 
                             if (act4 == null)
                             {
                                 Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
