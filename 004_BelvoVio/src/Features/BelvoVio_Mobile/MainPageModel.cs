@@ -829,8 +829,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
                             // The marker "#default#" means no set activity, and the timeslip is
                             // then tracked as custom.
-                            var act = selected.ActivityInfo?.Activity == "#default#" ? null : selected.ActivityInfo?.Activity;
-                            if (act == null)
+                            var externalAppActivity = selected.ActivityInfo?.Activity == "#default#" ? null : selected.ActivityInfo?.Activity;
+                            if (externalAppActivity == null)
                             {
                                 Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
                                     {{"Type", "ExternalAppTimer"}, {"Custom", "True"}, { "Tenant", _app.User.TenantId }});
@@ -843,12 +843,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
                             // The note falls back to the activity name, and the worked time is the
                             // time spent in the external app.
-                            var e = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo?.Notes ?? act, TimeWorked = duration ?? TimeSpan.Zero}
-                                .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = act});
+                            var externalAppTimeslip = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo?.Notes ?? externalAppActivity, TimeWorked = duration ?? TimeSpan.Zero}
+                                .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = externalAppActivity});
 
                             if (selected.ActivityInfo?.DefaultMatter != null)
                             {
-                                e = e.AssociateMatter(selected.ActivityInfo.DefaultMatter);
+                                externalAppTimeslip = externalAppTimeslip.AssociateMatter(selected.ActivityInfo.DefaultMatter);
                             }
 
                             _publish(_nav.Push<TimeslipPage, TimeslipSimplePageModel, TimeslipSimplePageModel.SimpleCfg>(
@@ -857,12 +857,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                     StartDate = CurrentDate,
                                     ShouldToastValidationWarning = shouldToast,
                                     Activities = selected.ActivityInfo?.Activities,
-                                    Activity = act,
+                                    Activity = externalAppActivity,
                                     CanEditMatter = true,
                                     IsCreateMode = true,
                                     Duration = selected.ActivityInfo?.DefaultDuration,
                                     RequireMatter = !(selected.ActivityInfo?.NoMatter ?? false),
-                                    Timeslip = e
+                                    Timeslip = externalAppTimeslip
                                 }));
                         });
                         // Navigation for this case is published later from the subscription, so
@@ -885,8 +885,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                             });
                         }
 
-                        var act2 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
-                        if (act2 == null)
+                        var timeslipActivity = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
+                        if (timeslipActivity == null)
                         {
                             Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
                                 {{"Type", "Default"}, {"Custom", "True"}, { "Tenant", _app.User.TenantId }});
@@ -899,12 +899,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                          
                         // Without a default duration on the button, the time worked falls back to
                         // the settings' default minutes.
-                        var e2 = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo.Notes ?? act2, TimeWorked = selected.ActivityInfo.DefaultDuration ?? TimeSpan.FromMinutes(_app.Settings.DefaultDurationMinutes)}
-                            .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = act2});
+                        var timeslip = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo.Notes ?? timeslipActivity, TimeWorked = selected.ActivityInfo.DefaultDuration ?? TimeSpan.FromMinutes(_app.Settings.DefaultDurationMinutes)}
+                            .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = timeslipActivity});
 
                         if (selected.ActivityInfo.DefaultMatter != null)
                         {
-                            e2 = e2.AssociateMatter(selected.ActivityInfo.DefaultMatter);
+                            timeslip = timeslip.AssociateMatter(selected.ActivityInfo.DefaultMatter);
                         }
 
                         return _nav.Push<TimeslipPage, TimeslipSimplePageModel, TimeslipSimplePageModel.SimpleCfg>(
@@ -913,17 +913,17 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                 StartDate = CurrentDate,
                                 ShouldToastValidationWarning = shouldToast,
                                 Activities = selected.ActivityInfo.Activities,
-                                Activity = act2,
+                                Activity = timeslipActivity,
                                 CanEditMatter = true,
                                 IsCreateMode = true,
                                 Duration = selected.ActivityInfo.DefaultDuration,
                                 RequireMatter = !selected.ActivityInfo.NoMatter,
-                                Timeslip = e2
+                                Timeslip = timeslip
                             });
 
                     // ActivityInfo is read without a null check here, unlike the note cases.
                     case MenuButtonType.DateRange:
-                        var act3 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
+                        var dateRangeActivity = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
                          
                         Analytics.TrackEvent("Start Date Range", new Dictionary<string, string>{{ "Tenant", _app.User.TenantId }});
                         return _nav.Push<DateRangePageModel, DateRangePageModel.Cfg>(new DateRangePageModel.Cfg
@@ -931,7 +931,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                 StartDate = CurrentDate,
                                 ShouldToastValidationWarning = shouldToast,
                                 Activities = selected.ActivityInfo.Activities,
-                                Activity = act3,
+                                Activity = dateRangeActivity,
                                 Duration = selected.ActivityInfo.DefaultDuration,
                                 Matter = selected.ActivityInfo.DefaultMatter,
                                 RequireMatter = !selected.ActivityInfo.NoMatter,
@@ -984,8 +984,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                 });
                             }
 
-                            var act4 = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
-                            if (act4 == null)
+                            var noDraftsActivity = selected.ActivityInfo.Activity == "#default#" ? null : selected.ActivityInfo.Activity;
+                            if (noDraftsActivity == null)
                             {
                                 Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string>
                                     {{"Type", "Default"}, {"Custom", "True"}, { "Tenant", _app.User.TenantId }});
@@ -996,12 +996,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                     {{"Type", "Default"}, {"Custom", "False"}, { "Tenant", _app.User.TenantId }});
                             }
                              
-                            var e4 = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo.Notes ?? act4, TimeWorked = selected.ActivityInfo.DefaultDuration ?? TimeSpan.FromMinutes(_app.Settings.DefaultDurationMinutes)}
-                                .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = act4});
+                            var noDraftsTimeslip = new TimeslipSummary {ItemDate = CurrentDate, Note = selected.ActivityInfo.Notes ?? noDraftsActivity, TimeWorked = selected.ActivityInfo.DefaultDuration ?? TimeSpan.FromMinutes(_app.Settings.DefaultDurationMinutes)}
+                                .AssociateActivity(new BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetActivity {StringValue = noDraftsActivity});
 
                             if (selected.ActivityInfo.DefaultMatter != null)
                             {
-                                e4 = e4.AssociateMatter(selected.ActivityInfo.DefaultMatter);
+                                noDraftsTimeslip = noDraftsTimeslip.AssociateMatter(selected.ActivityInfo.DefaultMatter);
                             }
 
                             return _nav.Push<TimeslipPage, TimeslipSimplePageModel, TimeslipSimplePageModel.SimpleCfg>(
@@ -1010,12 +1010,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                                     StartDate = CurrentDate,
                                     ShouldToastValidationWarning = shouldToast,
                                     Activities = selected.ActivityInfo.Activities,
-                                    Activity = act4,
+                                    Activity = noDraftsActivity,
                                     CanEditMatter = true,
                                     IsCreateMode = true,
                                     RequireMatter = !selected.ActivityInfo.NoMatter,
                                     Duration = selected.ActivityInfo.DefaultDuration,
-                                    Timeslip = e4
+                                    Timeslip = noDraftsTimeslip
                                 });
                         }
                 }
