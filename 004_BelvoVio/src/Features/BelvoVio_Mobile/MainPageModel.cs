@@ -72,7 +72,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
         }
 
         private ICommand supportCommand;
-        private ICommand selected;
+        private ICommand menuItemSelectedCommand;
         private ICommand settings;
         private double _selfWidth;
         private int draftsCount;
@@ -104,11 +104,11 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
         public ICommand MenuItemSelectedCommand
         {
-            get => selected;
+            get => menuItemSelectedCommand;
             private set
             {
-                if (Equals(selected, value)) return;
-                selected = value;
+                if (Equals(menuItemSelectedCommand, value)) return;
+                menuItemSelectedCommand = value;
                 OnPropertyChanged();
             }
         }
