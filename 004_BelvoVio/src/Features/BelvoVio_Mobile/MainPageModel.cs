@@ -74,7 +74,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
         private ICommand supportCommand;
         private ICommand menuItemSelectedCommand;
         private ICommand settings;
-        private double _selfWidth;
+        private double _activityGridWidth;
         private int draftsCount;
         private MenuButton[] menuItems;
         private int menuHash;
@@ -126,11 +126,11 @@ namespace BelvoVio.Features.BelvoVio_Mobile
 
         public double ActivityGridWidth
         {
-            get => _selfWidth;
+            get => _activityGridWidth;
             private set
             {
-                if (_selfWidth == value) return;
-                _selfWidth = value;
+                if (_activityGridWidth == value) return;
+                _activityGridWidth = value;
                 OnPropertyChanged();
             }
         }
