@@ -585,7 +585,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile
                             // Only hours and minutes are shown, for example 7.5 hours shows as
                             // "7:30". A total of 24 hours or more loses its whole days in this
                             // format.
-                            day.TotalHours = d.TotalForDay.ToString("h\\:mm");
+                            day.TotalHours = d.TotalForDay.ToString(AppConst.TimeFormatString);
                             // A warning is shown when the day total is below the expected hours,
                             // for example 6.5 against 7.5.
                             day.HasWarning = (decimal) d.TotalForDay.TotalHours < _app.Settings.ExpectedHoursPerDay;
