@@ -22,7 +22,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
     {
         MatterSummary summary;
         Matter matter;
-        List<MatterPartyRelationship> details;
+        List<MatterPartyRelationship> relationships;
         List<MatterPartyRelationship> staff;
         int matterId;
         bool showStaff;
@@ -76,11 +76,11 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
         public List<MatterPartyRelationship> Relationships
         {
-            get => details;
+            get => relationships;
             set
             {
                 if (Equals(Relationships, value)) return;
-                details = value;
+                relationships = value;
                 OnPropertyChanged();
             }
         }
