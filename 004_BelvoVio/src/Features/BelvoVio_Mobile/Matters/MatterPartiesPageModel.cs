@@ -30,7 +30,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
         ICommand _phoneCommand;
         ICommand _addressCommand;
         ICommand _emailCommand;
-        PartyTypes _showParty;
+        PartyTypes _partyDisplay;
         bool isConnect;
 
         public MatterPartiesPageModel(AppController app, INavigationService<IRxnPageModel> nav) : base(app, nav)
@@ -164,11 +164,11 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
         public PartyTypes PartyDisplay
         {
-            get => _showParty;
+            get => _partyDisplay;
             set
             {
-                if (_showParty == value) return;
-                _showParty = value;
+                if (_partyDisplay == value) return;
+                _partyDisplay = value;
                 OnPropertyChanged();
             }
         }
