@@ -32,7 +32,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters {
         private ICommand _matterCommand;
         private Page[] _tabPages;
         private bool _isVip;
-        private Dictionary<MatterTabs, Type> _tab2;
+        private Dictionary<MatterTabs, Type> _tabTypes;
         private string _fileNumber;
         private int _matterId;
         private MatterSummary _matter;
@@ -112,12 +112,12 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters {
         public string VIPIcon => IsVIP ? "nav_sha_star_fill.png" : "nav_sha_star.png";
 
         private Dictionary<MatterTabs, Type> _tabs {
-            get { return _tab2; }
+            get { return _tabTypes; }
             set {
                 if (Equals(_tabs, value)) {
                     return;
                 }
-                _tab2 = value;
+                _tabTypes = value;
                 OnPropertyChanged();
             }
         }

@@ -43,7 +43,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
         private ICommand _createTimeslip;
         private ICommand _favouriteCommand;
         private bool _isVIP;
-        private Dictionary<PartyTabs, Type> _tabs2;
+        private Dictionary<PartyTabs, Type> _tabTypes;
 
         // properties
         /// <summary>
@@ -123,13 +123,13 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 
         private Dictionary<PartyTabs, Type> _Tabs
         {
-            get => _tabs2;
+            get => _tabTypes;
             set
             {
-                if (Equals(_tabs2, value))
+                if (Equals(_tabTypes, value))
                     return;
 
-                _tabs2 = value;
+                _tabTypes = value;
                 // Raises the change under the name of the visible-page field, not of this map; the
                 // visible list is only refreshed by assigning Tabs.
                 OnPropertyChanged(nameof(_tabs));
