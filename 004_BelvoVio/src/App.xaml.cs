@@ -186,13 +186,13 @@ namespace BelvoVio
                     }
                 }
             });
-            var type2 = new AppTheme();
+            var appTheme = new AppTheme();
 
-            foreach (var prop in type2.GetType().GetRuntimeProperties())
+            foreach (var prop in appTheme.GetType().GetRuntimeProperties())
             {
                 if (prop.CanRead)
                 {
-                    var val = prop.GetValue(type2, null);
+                    var val = prop.GetValue(appTheme, null);
                     // Null values skip flattening but are still added under their own name below.
                     if (val != null)
                     {
