@@ -29,9 +29,9 @@ namespace BelvoVio.Features.Navigation
             where TViewModelCfg : ICfgFromUrl;
 
         /// <summary>
-        /// The flag is spelled boostrapPage, and both bootstrap flags default to true.
+        /// Both bootstrap flags default to true.
         /// </summary>
-        Page ResolvePageWithModel(Type pageType, IRxnPageModel pageModel, object vmcfg = null, bool boostrapPage = true, bool bootstrapModel = true);
+        Page ResolvePageWithModel(Type pageType, IRxnPageModel pageModel, object vmcfg = null, bool bootstrapPage = true, bool bootstrapModel = true);
 
         TPage ResolvePageWithModel<TPage>(IRxnPageModel pageModel, object vmCfg = null, bool shouldBootstrapPage = true, bool shouldBootstrapModel = true) 
             where TPage : Page;

@@ -67,12 +67,12 @@ namespace BelvoVio.Features.Navigation
             return ResolvePageWithModel(typeof(TPageModel), cfg);
         }
 
-        public Page ResolvePageWithModel(Type pageType, IRxnPageModel pageModel, object vmcfg = null, bool boostrapPage = true, bool bootstrapModel = true)
+        public Page ResolvePageWithModel(Type pageType, IRxnPageModel pageModel, object vmcfg = null, bool bootstrapPage = true, bool bootstrapModel = true)
         {
             if (bootstrapModel) Bootstrap(pageModel, vmcfg);
 
             var page = _scope.TryResolve(pageType, out var registered) ? (Page)registered : (Page)Activator.CreateInstance(pageType);
-            if (!boostrapPage) return page;
+            if (!bootstrapPage) return page;
 
             page.BindingContext = pageModel;
             // A LoadOnAppearPage shows and hides its model itself.
