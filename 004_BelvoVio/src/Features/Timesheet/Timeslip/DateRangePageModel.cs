@@ -151,7 +151,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             SetupActivitySelection(onHide, canSubmit);
             SetupTimeSelection(onHide, canSubmit);
             SetupNoteSelection(onHide, canSubmit);
-            SetupTimeslipCRUDCOmmands(onHide);
+            SetupTimeslipCRUDCommands(onHide);
 
             return onHide;
         }
@@ -194,7 +194,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             ComposeEmailForError = _publish.OnExecute(to => new ComposeEmail(new[] { to.ToString() }, "Issue with timeslip {0} - {1} - {2}, {3}".FormatWith(_current.ItemDate, _current.FileNumber, _current.Title, _current.ActivityDescription), string.Empty));
         }
 
-        private void SetupTimeslipCRUDCOmmands(CompositeDisposable onHide)
+        private void SetupTimeslipCRUDCommands(CompositeDisposable onHide)
         {
             var schedulerChoice = this.OnReaction(p => p.CanPressSubmit, true, RxRvApp.UIScheduler);
             // Both commands run only while CanPressSubmit is true on the UI thread. The one-second

@@ -263,7 +263,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             SetupTimeslection(onHide);
             SetupNoteSelection(onHide);
             SetupTimerButtons(onHide);
-            SetupTimeslipCRUDCOmmands(onHide);
+            SetupTimeslipCRUDCommands(onHide);
             
             return onHide;
         }
@@ -310,7 +310,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             }).Select(_ => onHide);
         }
 
-        private void SetupTimeslipCRUDCOmmands(System.Reactive.Disposables.CompositeDisposable onHide) {
+        private void SetupTimeslipCRUDCommands(System.Reactive.Disposables.CompositeDisposable onHide) {
             var canPressSubmit = this.OnReaction(p => p.CanPressSubmit, true, RxRvApp.UIScheduler);
             SubmitCommand = _publish.OnExecute(_ => VerifySubmissionAndCreateTimeslipEvent(true), TimeSpan.FromSeconds(1),
                 create => create.ToJson(), canPressSubmit).DisposedBy(onHide);

@@ -273,7 +273,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			SetupActivitySelection(onHide, notSubmitted);
 			SetupTimeSelection(onHide, canChangeTime);
 			SetupNoteSelection(onHide, notSubmitted);
-			SetupTimeslipCRUDCOmmands(onHide);
+			SetupTimeslipCRUDCommands(onHide);
 
             BackCommand = _publish.OnExecute<IEvent>(e =>
             {
@@ -340,7 +340,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             });
         }
 
-        private void SetupTimeslipCRUDCOmmands(CompositeDisposable onHide)
+        private void SetupTimeslipCRUDCommands(CompositeDisposable onHide)
         {
             // Done and Submit are both gated on CanPressSubmit, observed on the UI scheduler.
             var canPressSubmit = this.OnReaction(p => p.CanPressSubmit, true, RxRvApp.UIScheduler);
