@@ -260,7 +260,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             }
             SetupMatterSelection(onHide);
             SetupActivitySelection(onHide);
-            SetupTimeslection(onHide);
+            SetupTimeSelection(onHide);
             SetupNoteSelection(onHide);
             SetupTimerButtons(onHide);
             SetupTimeslipCRUDCommands(onHide);
@@ -391,7 +391,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 }));
         }
 
-        private void SetupTimeslection(System.Reactive.Disposables.CompositeDisposable onHide)
+        private void SetupTimeSelection(System.Reactive.Disposables.CompositeDisposable onHide)
         {
             SelectTimeCommand = _publish.OnExecute(_ =>
                 _nav.Push<SelectTimePageModel, SelectTimePageModel.Cfg>(new SelectTimePageModel.Cfg
