@@ -188,7 +188,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
                 .DisposedBy(OnHide);
         }
 
-        private void SetupEmailErrorNotifcation(string toEmail)
+        private void SetupEmailErrorNotification(string toEmail)
         {
             ContactInfo = toEmail;
             ComposeEmailForError = _publish.OnExecute(to => new ComposeEmail(new[] { to.ToString() }, "Issue with timeslip {0} - {1} - {2}, {3}".FormatWith(_current.ItemDate, _current.FileNumber, _current.Title, _current.ActivityDescription), string.Empty));

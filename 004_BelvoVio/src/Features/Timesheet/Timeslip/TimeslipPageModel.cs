@@ -331,7 +331,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 		CancelCommand is when the user has pressed back and has decided not to save the timeslip
 		DeleteCommand is when the user has decided to remove the unsubmitted timeslip
 	    */
-	    private void SetupEmailErrorNotifcation(string toEmail)
+	    private void SetupEmailErrorNotification(string toEmail)
         {
             ContactInfo = toEmail;
             ComposeEmailForError = _publish.OnExecute(to =>
