@@ -206,16 +206,16 @@ namespace BelvoVio.Features.Settings
          }
       }
 
-      private ICommand _summaryLayoutCommmand;
+      private ICommand _summaryLayoutCommand;
 
-      public ICommand SummaryLayoutCommmand
+      public ICommand SummaryLayoutCommand
       {
-         get => _summaryLayoutCommmand;
+         get => _summaryLayoutCommand;
          private set
          {
-            if (Equals(_summaryLayoutCommmand, value))
+            if (Equals(_summaryLayoutCommand, value))
                return;
-            _summaryLayoutCommmand = value;
+            _summaryLayoutCommand = value;
             OnPropertyChanged();
          }
       }
