@@ -169,7 +169,7 @@ namespace BelvoVio.Features.Leads.CreateLead
         {
             // Everything subscribed here is added to this disposable; disposing the returned value
             // ends all page subscriptions.
-            var disposabel = new CompositeDisposable();
+            var disposable = new CompositeDisposable();
 
             _app.Lead.LeadSubscription.Where(s => s is UsersQuery).UpdateUIWith(s =>
             {
@@ -185,11 +185,11 @@ namespace BelvoVio.Features.Leads.CreateLead
                         IsSelected = false
                     }));
                 }
-            }).Until(OnError).DisposedBy(disposabel);
+            }).Until(OnError).DisposedBy(disposable);
 
             // Each filter change sends a fresh user query; its results come back through the
             // UsersQuery subscription above.
-            this.OnReaction(s => s.StaffFilter).Do(s => _app.Lead.GetUsers(StaffFilter)).Until(OnError).DisposedBy(disposabel);
+            this.OnReaction(s => s.StaffFilter).Do(s => _app.Lead.GetUsers(StaffFilter)).Until(OnError).DisposedBy(disposable);
 
             // Completion of the assign mutation clears the loading state and swaps to the main
             // page; the loading state is cleared first.
@@ -197,7 +197,7 @@ namespace BelvoVio.Features.Leads.CreateLead
             {
                 _publish(new ToggleOffLoading());
                 _publish(_nav.Swap<MainPageModel>());
-            }).Until(OnError).DisposedBy(disposabel);
+            }).Until(OnError).DisposedBy(disposable);
 
             StaffSelectedCommand = new Command(s =>
             {
@@ -245,7 +245,7 @@ namespace BelvoVio.Features.Leads.CreateLead
                 else
                     _publish(new UserError("You need to select a staff member to assign to"));
             });
-            return disposabel;
+            return disposable;
         }
     }
 
