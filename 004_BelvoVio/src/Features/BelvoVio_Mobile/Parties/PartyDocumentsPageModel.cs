@@ -213,10 +213,10 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 					if (document == null)
 						return _nav.Push<DocumentPageModel>(false);
 
-					var docummentResult = document as DocumentCellModel;
+					var documentCell = document as DocumentCellModel;
 
-					_app.Party.GetDocumentUrl(NameId, docummentResult.Document.DocumentId, docummentResult.Document.Type.ToLower() == "msg");
-					CurrDocName = docummentResult.DocTitle;
+					_app.Party.GetDocumentUrl(NameId, documentCell.Document.DocumentId, documentCell.Document.Type.ToLower() == "msg");
+					CurrDocName = documentCell.DocTitle;
 					_publish(new ToggleIsLoading("Retrieving Document"));
 
 					return null;
