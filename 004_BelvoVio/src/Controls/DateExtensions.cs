@@ -48,8 +48,8 @@ namespace BelvoVio.Controls
         /// </summary>
         public static DateTime GetLastDayOfMonth(this DateTime month)
         {
-            var beginingOfMonth = new DateTime(month.Year, month.Month, 1);
-            return beginingOfMonth.AddMonths(1).AddDays(-1);
+            var beginningOfMonth = new DateTime(month.Year, month.Month, 1);
+            return beginningOfMonth.AddMonths(1).AddDays(-1);
         }
 
         public static DateTime GetFirstDayOfMonth(this DateTime month)
