@@ -409,18 +409,18 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
 
         public String IncompleteResult
         {
-            get { return _incompleteresult; }
+            get { return _incompleteResult; }
             private set
             {
-                if (String.Equals(_incompleteresult, value, StringComparison.OrdinalIgnoreCase))
+                if (String.Equals(_incompleteResult, value, StringComparison.OrdinalIgnoreCase))
                     return;
 
-                _incompleteresult = value;
+                _incompleteResult = value;
                 OnPropertyChanged(nameof(IncompleteResult));
             }
         }
 
-        string _incompleteresult;
+        string _incompleteResult;
 
         public String UnsubmittedResult
         {
