@@ -4,8 +4,6 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 
-using Unity = Autofac.IComponentContext;
-
 using MelnoMex.Common.Client.Events;
 using MelnoMex.Common.Client.Reactions;
 using MelnoMex.Common.Client.Reactive;
