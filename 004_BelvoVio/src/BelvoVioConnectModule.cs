@@ -23,7 +23,7 @@ using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Settings;
 using BelvoVio.Features.Timesheet;
 using BelvoVio.GraphQL.App;
-using Br = System.Reactive.Concurrency.Scheduler;
+using System.Reactive.Concurrency;
 
 namespace BelvoVio
 {
@@ -39,7 +39,7 @@ namespace BelvoVio
             // registered.
             RxnExtensions.OnReactionScheduler = RxRvApp.BackgroundScheduler;
             RxnExtensions.UIScheduler = RxRvApp.UIScheduler;
-            RxnExtensions.UntilScheduler = Br.Immediate;
+            RxnExtensions.UntilScheduler = Scheduler.Immediate;
 
             // Unobserved task faults are logged, then marked observed so the runtime does not
             // escalate them. Each Load adds another handler.
