@@ -18,7 +18,6 @@ using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 
 using BelvoVio.Common;
-using G = BelvoVio.Common;
 using BelvoVio.Controls;
 
 using BelvoVio.Features;
