@@ -19,7 +19,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using Splat;
-using SourceSystem = BelvoVioApi.External.SourceSystemKeys;
+using BelvoVioApi.External;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 {
@@ -311,7 +311,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
             CurrentUserIsInternal = true;
             // Subjects are offered only when a source system is specified and the tenant has at
             // least one subject. A null or empty list counts as having none.
-            TenantHasNoteSubject = app.Settings.SourceSystem != SourceSystem.NoneSpecified && _app.Settings.NoteSubjects != null && _app.Settings.NoteSubjects.Count > 0;
+            TenantHasNoteSubject = app.Settings.SourceSystem != SourceSystemKeys.NoneSpecified && _app.Settings.NoteSubjects != null && _app.Settings.NoteSubjects.Count > 0;
             PageTitle = IsConnect ? "New Message" : "New File Note";
             CurrentSubject = Subjects.Length > 1 ? Subjects[0] : "";
         }

@@ -18,7 +18,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.GraphQL.Client.Models.Timesheet;
 using System.Windows.Input;
 using BelvoVio.Features.Composition;
-using SourceSystem = BelvoVioApi.External.SourceSystemKeys;
+using BelvoVioApi.External;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {
@@ -305,14 +305,14 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         public GeneralTimeslipPage (AppController app, INavigationService<IRxnPageModel> nav) : base (app, nav)
         {
             // Set by source system
-            ShowChargeCodes = _app.Settings.SourceSystem == SourceSystem.PracticeMaster14Point1Onwards || _app.Settings.SourceSystem == SourceSystem.PracticeEssentials15Point4Onwards || _app.Settings.SourceSystem == SourceSystem.ILAP;
-            IsPE = _app.Settings.SourceSystem == SourceSystem.PracticeEssentials15Point4Onwards;
+            ShowChargeCodes = _app.Settings.SourceSystem == SourceSystemKeys.PracticeMaster14Point1Onwards || _app.Settings.SourceSystem == SourceSystemKeys.PracticeEssentials15Point4Onwards || _app.Settings.SourceSystem == SourceSystemKeys.ILAP;
+            IsPE = _app.Settings.SourceSystem == SourceSystemKeys.PracticeEssentials15Point4Onwards;
             // ILAP calls these codes task codes; the other systems that show them call them charge
             // codes.
-            ChargeCodeTitle = _app.Settings.SourceSystem == SourceSystem.ILAP ? "Task Code" : "Charge Code";
+            ChargeCodeTitle = _app.Settings.SourceSystem == SourceSystemKeys.ILAP ? "Task Code" : "Charge Code";
             // For LawMaster3, activity selection is allowed only once a matter exists; the
             // matter-selected handler recomputes this. Every other source system always allows it.
-            LawmasterCanSelectActivity = _app.Settings.SourceSystem == SourceSystem.LawMaster3 ? SelectedMatter != null : true;
+            LawmasterCanSelectActivity = _app.Settings.SourceSystem == SourceSystemKeys.LawMaster3 ? SelectedMatter != null : true;
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 
                 ShowMatterDetails = SelectedMatter != null;
 
-                if (_app.Settings.SourceSystem == SourceSystem.LawMaster3) {
+                if (_app.Settings.SourceSystem == SourceSystemKeys.LawMaster3) {
                     // Reloads activities for the new matter; a null matter passes a null id. The
                     // refreshed list is handled by the TimesheetActivitiesQuery subscription in
                     // SetupActivitySelection.
@@ -419,7 +419,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // matter is picked under LawMaster3. If the current activity is not in the refreshed
             // list, compared by StringValue, it is cleared.
             _app.Timesheet.TimesheetSubscription.Where (s => s is TimesheetActivitiesQuery).Subscribe (s => {
-                if (_app.Settings.SourceSystem != SourceSystem.LawMaster3) {
+                if (_app.Settings.SourceSystem != SourceSystemKeys.LawMaster3) {
                     return;
                 }
 

@@ -17,7 +17,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.Helpers;
 using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
-using EnumSourceSystem = BelvoVioApi.External.SourceSystemKeys;
+using BelvoVioApi.External;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {
@@ -495,7 +495,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			// Initial population
 			if(!Activities.AnyItems())
 			{
-				if (_app.Settings.SourceSystem == EnumSourceSystem.LEAP)
+				if (_app.Settings.SourceSystem == SourceSystemKeys.LEAP)
 				{
 					// A MatterId of 0 means no matter, so the lookup runs without one.
 					if (MatterId != 0)

@@ -15,7 +15,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using System.Windows.Input;
 using BelvoVio.Component;
 using BelvoVio.Helpers;
-using SourceSystem = BelvoVioApi.External.SourceSystemKeys;
+using BelvoVioApi.External;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {
@@ -245,12 +245,12 @@ namespace BelvoVio.Features.Timesheet.Timeslip
         {
             // Chambers uses the wording "task codes" and other source systems use "charge rates".
             // The placeholder follows the same rule.
-            PageTitle = _app.Settings.SourceSystem == SourceSystem.Chambers ? " Task Codes" : " Charge Rates";
-            Placeholder = _app.Settings.SourceSystem == SourceSystem.Chambers ? "Search Task Codes" : "Search Charge Rates";
+            PageTitle = _app.Settings.SourceSystem == SourceSystemKeys.Chambers ? " Task Codes" : " Charge Rates";
+            Placeholder = _app.Settings.SourceSystem == SourceSystemKeys.Chambers ? "Search Task Codes" : "Search Charge Rates";
             ShouldShowFilterion = true;
             ChargeRateCells = new ObservableCollectionFast<ChargeRateCellModel>();
             // Set only for the source system whose rates come from the PE lookup in Show.
-            ForPE = _app.Settings.SourceSystem == SourceSystem.Pelvelia;
+            ForPE = _app.Settings.SourceSystem == SourceSystemKeys.Pelvelia;
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             // Showing the page again with rates already listed does not request them again.
             if (!ChargeRateCells.AnyItems()) // only request charge rates if there were none previously
             {
-                if (_app.Settings.SourceSystem == SourceSystem.Pelvelia)
+                if (_app.Settings.SourceSystem == SourceSystemKeys.Pelvelia)
                 {
                     // This source system looks up rates for the configured matter, so Configure
                     // must run before Show.
