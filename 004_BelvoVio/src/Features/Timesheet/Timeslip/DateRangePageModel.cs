@@ -17,6 +17,7 @@ using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.GraphQL.Settings;
 using BelvoVio.Common;
+using BelvoVioApi.External;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Reactive;
 using MelnoMex.BelvoVio.Domain;
@@ -112,7 +113,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
             }
             // Keeps the item date on the final start date after any moves above.
             ItemDate = StartDate; // make sure these are in sync
-            if (_app.Settings.SourceSystem == 9 && SelectedMatter != null)
+            if (_app.Settings.SourceSystem == SourceSystemKeys.LawMaster3 && SelectedMatter != null)
             {
                 LawmasterCanSelectActivity = true;
             }
