@@ -149,10 +149,10 @@ namespace BelvoVio.Features.Matters.MatterList
                 // The label hash picks the colour, so the same label always gets the same colour
                 // across rows.
                 if (IsInprotech)
-                    return AppConst.MatterColors[Math.Abs((int)(Matter.PropertyLabel?.CalculateHash() ?? 0)) % AppConst.MatterColors.Length];
+                    return AppConst.MatterColors[Math.Abs(Matter.PropertyLabel?.CalculateHash() ?? 0) % AppConst.MatterColors.Length];
 
                 // A null category hashes as 0 and gets the first colour.
-                return AppConst.MatterColors[Math.Abs((int)(Matter.MatterCategory?.CalculateHash() ?? 0)) % AppConst.MatterColors.Length];
+                return AppConst.MatterColors[Math.Abs(Matter.MatterCategory?.CalculateHash() ?? 0) % AppConst.MatterColors.Length];
             }
         }
     }

@@ -54,7 +54,7 @@ namespace BelvoVio.Features.Timesheet.Drafts
                     return Color.Gray;
 
                 else
-                    return AppConst.MatterColors[Math.Abs((int) (Timeslip?.MatterCategory?.CalculateHash() ?? 0)) % AppConst.MatterColors.Length];
+                    return AppConst.MatterColors[Math.Abs(Timeslip?.MatterCategory?.CalculateHash() ?? 0) % AppConst.MatterColors.Length];
             }
         }
 

@@ -59,7 +59,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
 		/// </summary>
 		public Color IconColor {
 			// A null category always maps to the first colour.
-			get => AppConst.MatterColors[Math.Abs((int) (Timeslip.MatterCategory == null ? 0L : (long) PageHelpers.CalculateHash(Timeslip.MatterCategory))) % AppConst.MatterColors.Length];
+			get => AppConst.MatterColors[Math.Abs(Timeslip.MatterCategory == null ? 0 : PageHelpers.CalculateHash(Timeslip.MatterCategory)) % AppConst.MatterColors.Length];
 		}
 
 		public string ActivityAndTitle
