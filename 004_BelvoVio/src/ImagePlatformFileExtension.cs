@@ -20,9 +20,7 @@ namespace BelvoVio
             if (Source == null)
                 return null;
 
-            var imageSource = ImageSource.FromFile(Source);
-
-            return imageSource;
+            return ImageSource.FromFile(Source);
         }
         #endregion
         #endregion

@@ -22,9 +22,7 @@ namespace BelvoVio
             if (Source == null)
                 return null;
 
-            var imageSource = ImageSource.FromResource(Source, typeof(ToggleButton));
-
-            return imageSource;
+            return ImageSource.FromResource(Source, typeof(ToggleButton));
         }
         #endregion
         #endregion

@@ -30,9 +30,7 @@ namespace BelvoVio.Features.Templates
 
         public override IDisposable Show()
         {
-            var liveBag = new CompositeDisposable();
-
-            return liveBag;
+            return new CompositeDisposable();
         }
 
         public override IObservable<IDisposable> ShowLongRunning()

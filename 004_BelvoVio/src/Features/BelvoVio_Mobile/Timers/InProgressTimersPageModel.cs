@@ -179,9 +179,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Timers
 
             StartStopTimerCommand = _publish.OnExecute((selected) => {
                 var timerSelected = selected as TimerCellModel;
-                var action = new StartStopTimerAction() { Timer = timerSelected?.Timer, };
-
-                return action;
+                return new StartStopTimerAction() { Timer = timerSelected?.Timer, };
             });
             
             //This subscription manages starting or stopping the timer
