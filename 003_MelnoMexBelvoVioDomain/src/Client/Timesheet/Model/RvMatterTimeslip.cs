@@ -59,9 +59,9 @@ namespace MelnoMex.BelvoVio.Domain.Client.Timesheet.Model
         {
             get
             {
-                var cD = NonChargeableDuration;
-                var nCD = ChargeableDuration;
-                return (cD.HasValue && nCD.HasValue) ? cD.GetValueOrDefault() + nCD.GetValueOrDefault() : (TimeSpan?)null;
+                var nonChargeable = NonChargeableDuration;
+                var chargeable = ChargeableDuration;
+                return (nonChargeable.HasValue && chargeable.HasValue) ? nonChargeable.GetValueOrDefault() + chargeable.GetValueOrDefault() : (TimeSpan?)null;
             }
         }
 
