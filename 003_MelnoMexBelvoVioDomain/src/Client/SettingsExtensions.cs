@@ -29,7 +29,7 @@ namespace MelnoMex.BelvoVio.Domain.Client
                                 var value = settings.GetProperty(p.Name);
                                 // Reads attributes from the runtime type. CanOverride
                                 // is true unless the property has NoOverride.
-                                var cantOverride = !settings.GetType().HasAttribute<NoOverride>(p.Name);
+                                var canOverride = !settings.GetType().HasAttribute<NoOverride>(p.Name);
                                 return new SettingMeta
                                 {
                                     Name = name,
@@ -39,7 +39,7 @@ namespace MelnoMex.BelvoVio.Domain.Client
                                               !p.PropertyType.GetTypeInfo().IsEnum
                                               ? value.ToJson()
                                               : value.ToString(),
-                                    CanOverride = cantOverride
+                                    CanOverride = canOverride
                                 }; }
                             catch (Exception errEx)
                             {
