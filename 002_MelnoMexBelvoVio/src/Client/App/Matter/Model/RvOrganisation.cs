@@ -107,8 +107,8 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
         /// </summary>
         public IRvdEmail GetOrCreateEmailType(string type)
         {
-            var paddress = Emails.FirstOrDefault(f => f.GetId() == type);
-            if (paddress != null) return paddress;
+            var existing = Emails.FirstOrDefault(f => f.GetId() == type);
+            if (existing != null) return existing;
 
             var c = new RvEmail(type, null);
             Emails = Emails.Union(new[] { c }).ToArray();
@@ -161,8 +161,8 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
         public IRvdPhoneNumber GetOrCreatePhoneNumbersById(string id)
         {
-            var paddress = PhoneNumbers.FirstOrDefault(f => id == f.GetId());
-            if (paddress != null) return paddress;
+            var existing = PhoneNumbers.FirstOrDefault(f => id == f.GetId());
+            if (existing != null) return existing;
 
             var c = new RvPhoneNumber(id, null);
             PhoneNumbers = PhoneNumbers.Union(new[] { c }).ToArray();
