@@ -57,7 +57,7 @@ namespace BelvoVio.Droid
         protected override void OnActivityResult(int requestCode, Android.App.Result resultCode, Intent data)
         {
             // Publishes before calling base, so subscribers see the result first.
-            _activityResults.OnNext(new ActivityResult() { REturnCode = requestCode, Outcome = resultCode, Sender = data });
+            _activityResults.OnNext(new ActivityResult() { RequestCode = requestCode, Outcome = resultCode, Sender = data });
             base.OnActivityResult(requestCode, resultCode, data);
         }
 

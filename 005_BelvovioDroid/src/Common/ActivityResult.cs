@@ -8,7 +8,7 @@ namespace Belvovio.Droid.Common
     /// </summary>
     public class ActivityResult
     {
-        public int REturnCode { get; set; }
+        public int RequestCode { get; set; }
         public Result Outcome { get; set; }
         public Intent Sender { get; set; }
     }

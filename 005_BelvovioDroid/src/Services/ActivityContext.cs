@@ -50,7 +50,7 @@ namespace BelvoVio.Droid.Services
                 _startActivityForResult(intent, outCome);
                 // The result stream is filtered by request code, so results meant for other
                 // requests are ignored; only the first match completes the sequence.
-                return _resultStream.FirstAsync(r => r.REturnCode == outCome).FirstAsync();
+                return _resultStream.FirstAsync(r => r.RequestCode == outCome).FirstAsync();
             });
         }
 
