@@ -41,22 +41,22 @@ namespace BelvoVio.Droid.Services
             _startActivity(intent);
         }
 
-        public IObservable<Belvovio.Droid.Common.ActivityResult> StartActivityForResult(Intent intent, int outCome)
+        public IObservable<Belvovio.Droid.Common.ActivityResult> StartActivityForResult(Intent intent, int requestCode)
         {
             // The activity is launched when a subscriber arrives, not when this method is called,
             // so an unsubscribed call starts nothing.
             return RrObservable.Create<Belvovio.Droid.Common.ActivityResult>(() =>
             {
-                _startActivityForResult(intent, outCome);
+                _startActivityForResult(intent, requestCode);
                 // The result stream is filtered by request code, so results meant for other
                 // requests are ignored; only the first match completes the sequence.
-                return _resultStream.FirstAsync(r => r.RequestCode == outCome).FirstAsync();
+                return _resultStream.FirstAsync(r => r.RequestCode == requestCode).FirstAsync();
             });
         }
 
-        public Intent RegisterReceiver(BroadcastReceiver reciever, IntentFilter intent)
+        public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
-            return _registerReceiver(reciever, intent);
+            return _registerReceiver(receiver, filter);
         }
 
         public IObservable<Belvovio.Droid.Common.PermissionResults> RequestPermission(params string[] permission)

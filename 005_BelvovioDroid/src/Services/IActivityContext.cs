@@ -11,8 +11,8 @@ namespace BelvoVio.Droid.Services
     {
         ContentResolver Resolver { get; }
         void StartActivity(Intent intent);
-        IObservable<Belvovio.Droid.Common.ActivityResult> StartActivityForResult(Intent intent, int outCome);
-        Intent RegisterReceiver(BroadcastReceiver reciever, IntentFilter intent);
+        IObservable<Belvovio.Droid.Common.ActivityResult> StartActivityForResult(Intent intent, int requestCode);
+        Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter);
         IObservable<Belvovio.Droid.Common.PermissionResults> RequestPermission(params string[] permission);
     }
 }
