@@ -80,7 +80,7 @@ public class Handlers :
     public Handlers(Store store, User user, string baseUrl) { S = store; U = user; Base = baseUrl; }
 
     /// <summary>The client's type filled from plain values (its setters are private), as its JSON reader fills it.</summary>
-    static T As<T>(object values) => JObject.FromObject(values).ToObject<T>(JsonSerializer.Create(TEnantDomainEventExtensions.DefaultSettings));
+    static T As<T>(object values) => JObject.FromObject(values).ToObject<T>(JsonSerializer.Create(TenantDomainEventExtensions.DefaultSettings));
 
     static IObservable<T> Answer<T>(T value) => Observable.Return(value);
 

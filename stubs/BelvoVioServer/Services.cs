@@ -95,7 +95,7 @@ public static class Services
                     var answer = path == "command"
                         ? new BelvoVioCommandMediator(factory).Send<IObservable<object>>(message, ResultOf(type, typeof(TenantCmd<>)))
                         : new BelvoVioQueryMediator(factory).Send<IObservable<object>>(message, ResultOf(type, typeof(TenantQry<>)));
-                    return Results.Text(JsonConvert.SerializeObject(answer.Wait(), TEnantDomainEventExtensions.DefaultSettings), "application/json");
+                    return Results.Text(JsonConvert.SerializeObject(answer.Wait(), TenantDomainEventExtensions.DefaultSettings), "application/json");
                 }
                 catch (Exception e)
                 {

@@ -58,7 +58,7 @@ namespace MelnoMex.BelvoVio.Domain.Events
         }
     }
 
-    public static class TEnantDomainEventExtensions
+    public static class TenantDomainEventExtensions
     {
         public static JsonSerializerSettings DefaultSettings = new JsonSerializerSettings
         {

@@ -67,7 +67,7 @@ namespace MelnoMex.BelvoVio.Domain.Client.Services
         {
             return _configuration.FirstAsync().SelectMany(cfg =>
             {
-                var body = JsonConvert.SerializeObject(new { Type = message.GetType().FullName, Message = message }, TEnantDomainEventExtensions.DefaultSettings);
+                var body = JsonConvert.SerializeObject(new { Type = message.GetType().FullName, Message = message }, TenantDomainEventExtensions.DefaultSettings);
                 return connection.Call(c => c.PostAsync("{0}/{1}".FormatWith(cfg.BelvoVioServicesBaseUrl.TrimEnd('/'), path), new StringContent(body, Encoding.UTF8, "application/json")));
             })
             .SelectMany(r => r.EnsureSuccessStatusCode().Content.ReadAsStringAsync())
