@@ -65,10 +65,10 @@ namespace MelnoMex.BelvoVio.Domain.Events
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
             // This allows us to get the concrete type back
             TypeNameHandling = TypeNameHandling.Auto,
-            ContractResolver = new NonPubicPropertiesResolver()
+            ContractResolver = new NonPublicPropertiesResolver()
         };
 
-        public class NonPubicPropertiesResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
+        public class NonPublicPropertiesResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
         {
             protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
             {
