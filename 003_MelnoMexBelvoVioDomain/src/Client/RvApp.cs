@@ -55,7 +55,7 @@ namespace MelnoMex.BelvoVio.Domain.Client
         private readonly ITenantCredentials _tenantCredentials;
 
         public RvApp()
-            : this(NoOpAuthService.Instance, NoOpAuthentiationConfiguration.Instance, NoOpCommandService.Instance,
+            : this(NoOpAuthService.Instance, NoOpAuthenticationConfiguration.Instance, NoOpCommandService.Instance,
                 new BasicTenant("", null), NoOpCommandService.Instance.ConfigurationProvider, new NoOpEncryptionService())
         {
             _app = new global::MelnoMex.BelvoVio.Client.App.App();
@@ -114,7 +114,7 @@ namespace MelnoMex.BelvoVio.Domain.Client
         /// </summary>
         public RvApp(string tenant, IConfigurationProvider tenantConfigurationProvider,
                      IConfigurationProvider roleConfigurationProvider)
-            : this(NoOpAuthService.Instance, NoOpAuthentiationConfiguration.Instance, NoOpCommandService.Instance,
+            : this(NoOpAuthService.Instance, NoOpAuthenticationConfiguration.Instance, NoOpCommandService.Instance,
                    new BasicTenant("", null), tenantConfigurationProvider, new NoOpEncryptionService())
         {
             Tenant = tenant;

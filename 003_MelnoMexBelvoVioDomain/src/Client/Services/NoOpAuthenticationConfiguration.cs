@@ -7,13 +7,13 @@ using ValueTypeExtensions = MelnoMex.Interfaces.Client.Extensions.ValueTypeExten
 
 namespace MelnoMex.BelvoVio.Domain.Client.Services
 {
-    public class NoOpAuthentiationConfiguration : IRvServiceHostConfiguration, IBelvoVioServicesConfiguration
+    public class NoOpAuthenticationConfiguration : IRvServiceHostConfiguration, IBelvoVioServicesConfiguration
     {
         /// <summary>
         /// While the field initialiser runs, Instance is still null, so one new instance is
         /// created.
         /// </summary>
-        public static NoOpAuthentiationConfiguration Instance = Instance ?? new NoOpAuthentiationConfiguration();
+        public static NoOpAuthenticationConfiguration Instance = Instance ?? new NoOpAuthenticationConfiguration();
         public string BelvoVioAuthenticationServiceBaseUrl { get; set; }
         public string BelvoVioServicesHost { get; set; }
         public string BelvoVioSupportHost { get; set; }
