@@ -4,7 +4,7 @@ namespace MelnoMex.BelvoVio.Domain.AppInsights
     /// Progress snapshot of a document sync. Counts and byte totals are longs to hold large
     /// volumes.
     /// </summary>
-    public class DocumentSyncStatusEvent : TenantSystemDomaintEvent
+    public class DocumentSyncStatusEvent : TenantSystemDomainEvent
     {
         public long TransferBytesPerSecond { get; set; }
 

@@ -3,7 +3,7 @@ namespace MelnoMex.BelvoVio.Domain.AppInsights
     /// <summary>
     /// Tenant domain event tagged with the system that raised it.
     /// </summary>
-    public class TenantSystemDomaintEvent : MelnoMex.BelvoVio.Domain.Events.TenantDomainEvent
+    public class TenantSystemDomainEvent : MelnoMex.BelvoVio.Domain.Events.TenantDomainEvent
     {
         public string System { get; set; }
     }
