@@ -43,7 +43,6 @@ namespace MelnoMex.BelvoVio.Domain.Client
                                            result =>
                                            {
 											   sideEffectSub.Dispose();
-                                               var exampleBase = typeof(TR).IsGenericType ? typeof(TR).GetGenericTypeDefinition() : null;
                                            }
                                            ,
 											error =>
