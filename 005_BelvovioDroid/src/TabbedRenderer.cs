@@ -1,4 +1,3 @@
-using android = Android;
 using Android.Content;
 using Android.Graphics;
 using Android.Support.Design.Widget;
@@ -8,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using AView = Android.Views.View;
-using AppCompat = Android.Support.V7.App.AppCompatActivity;
 
 [assembly: ExportRenderer(typeof(TabbedPage), typeof(BelvoVio.Droid.TabbedRenderer))]
 namespace BelvoVio.Droid
