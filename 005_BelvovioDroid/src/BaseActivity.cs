@@ -39,7 +39,7 @@ namespace BelvoVio.Droid
         private ReporterErrorLogger _errorLogger;
         public const string TAG = "MainActivity";
 
-        void CheckAndRequstIfNessecary(string[] permissions, int code)
+        void CheckAndRequestIfNecessary(string[] permissions, int code)
         {
             try
             {
