@@ -58,7 +58,7 @@ namespace BelvoVio.Tests.Core
             var app = new AppController(new ConfigurationProvider());
             app.Settings.SuggestCustomButtons = suggestButtons;
             var smart = new SmartSettingsOrchestrator(app, null, null, null);
-            smart.ConfigiurePublishFunc(published.Add);
+            smart.ConfigurePublishFunc(published.Add);
             return smart;
         }
 

@@ -18,7 +18,7 @@ namespace BelvoVio.Features.Alerts
 {
     /// <summary>
     /// Turns app events into dialogs, toasts, loading spinners and scheduled notifications, and
-    /// publishes follow-up events through the function set by ConfigiurePublishFunc.
+    /// publishes follow-up events through the function set by ConfigurePublishFunc.
     /// </summary>
     public class UserAlertOrchestrator : ReportsStatus,
                                          IEventProcessor<ToastAlert>,
@@ -38,7 +38,7 @@ namespace BelvoVio.Features.Alerts
         private readonly IUserDialogs _userDialogs;
         private readonly INotification _notificationService;
         /// <summary>
-        /// Stays null until ConfigiurePublishFunc is called, and an alert's OnOk event is published
+        /// Stays null until ConfigurePublishFunc is called, and an alert's OnOk event is published
         /// through it, so it must be set before any such alert is dismissed.
         /// </summary>
         private Action<IEvent> _publish;
@@ -61,7 +61,7 @@ namespace BelvoVio.Features.Alerts
             SetupDialogAlertQueue();
         }
 
-        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        public void ConfigurePublishFunc(Action<IEvent> eventFunc)
         {
             _publish = eventFunc;
         }

@@ -54,7 +54,7 @@ namespace BelvoVio.Features.Authentication
         /// The publish action is supplied after construction, so _publish stays null until this has
         /// been called.
         /// </summary>
-        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        public void ConfigurePublishFunc(Action<IEvent> eventFunc)
         {
             _publish = eventFunc;
         }

@@ -48,7 +48,7 @@ namespace BelvoVio.Features.Authentication
             _brand = brand;
             _device = device;
             // Subscriptions are wired up in the constructor, but their handlers call _publish, so
-            // ConfigiurePublishFunc must run before any result arrives.
+            // ConfigurePublishFunc must run before any result arrives.
             SetupUserSubscriptions();
         }
 
@@ -344,7 +344,7 @@ namespace BelvoVio.Features.Authentication
             return null;
         }
 
-        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        public void ConfigurePublishFunc(Action<IEvent> eventFunc)
         {
             _publish = eventFunc;
         }

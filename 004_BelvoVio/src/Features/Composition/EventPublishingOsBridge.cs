@@ -10,13 +10,13 @@ namespace BelvoVio.Features.Composition
     {
         Action<IEvent> _publish;
 
-        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        public void ConfigurePublishFunc(Action<IEvent> eventFunc)
         {
             _publish = eventFunc;
         }
 
         /// <summary>
-        /// ConfigiurePublishFunc must have been called first, since _publish is invoked without a
+        /// ConfigurePublishFunc must have been called first, since _publish is invoked without a
         /// check.
         /// </summary>
         public void OnResume()

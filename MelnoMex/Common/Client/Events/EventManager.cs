@@ -58,7 +58,7 @@ namespace MelnoMex.Common.Client.Events
         /// </summary>
         public void AddPublisher(IEventPublisher<T> publisher)
         {
-            publisher.ConfigiurePublishFunc(Publish);
+            publisher.ConfigurePublishFunc(Publish);
         }
 
         /// <summary>

@@ -8,6 +8,6 @@ namespace MelnoMex.Interfaces.Client.Events
     /// </summary>
     public interface IEventPublisher<T>
     {
-        void ConfigiurePublishFunc(Action<T> eventFunc);
+        void ConfigurePublishFunc(Action<T> eventFunc);
     }
 }

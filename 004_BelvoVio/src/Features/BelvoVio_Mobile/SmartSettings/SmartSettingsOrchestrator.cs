@@ -33,7 +33,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
         private readonly AppController _app;
         private readonly INavigationService<IRxnPageModel> _nav;
         /// <summary>
-        /// Stays null until ConfigiurePublishFunc is called; the prompt paths call it directly.
+        /// Stays null until ConfigurePublishFunc is called; the prompt paths call it directly.
         /// </summary>
         private Action<IEvent> _publish = null;
         private MatterSummary _expectedDefaultMatter;
@@ -356,7 +356,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
         /// Must be called before any check that can prompt or any SetDefaultMatter with shouldSet
         /// true.
         /// </summary>
-        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        public void ConfigurePublishFunc(Action<IEvent> eventFunc)
         {
             _publish = eventFunc;
         }

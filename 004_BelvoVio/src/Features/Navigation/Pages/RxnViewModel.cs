@@ -103,7 +103,7 @@ namespace BelvoVio.Features.Navigation.Pages
             }
         }
 
-        public void ConfigiurePublishFunc(Action<IEvent> eventFunc)
+        public void ConfigurePublishFunc(Action<IEvent> eventFunc)
         {
             _publish = eventFunc;
         }
