@@ -16,11 +16,11 @@ using ClientState = MelnoMex.BelvoVio.Client.App.App;
 
 namespace BelvoVio.Tests.Domain
 {
-    // Jobs 47 and 48: part 002's command contracts, client state and projections.
+    // Part 002's command contracts, client state and projections.
     public class ClientDomainTests
     {
         [Fact]
-        public void Job47_password_change_is_checked_and_a_failed_result_throws_its_message()
+        public void Password_change_is_checked_and_a_failed_result_throws_its_message()
         {
             var cmd = new ChangePassword("firm", "ann", "old", "new-pass1");
             Assert.Equal("firm", cmd.Tenant);
@@ -35,7 +35,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job48_login_then_logout_through_RvApp_changes_App_state()
+        public void Login_then_logout_through_RvApp_changes_App_state()
         {
             var rv = new RvApp();
             var app = new ClientState();
@@ -64,7 +64,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job48_matter_built_from_events_shows_a_document_that_a_role_rule_hides()
+        public void Matter_built_from_events_shows_a_document_that_a_role_rule_hides()
         {
             var matter = new RvMatter("firm");
             var docs = new RvDocuments("M1");

@@ -27,8 +27,8 @@ using Xunit;
 
 namespace BelvoVio.Tests.Domain
 {
-    // Jobs 49-51: part 003's façade, settings and device info, run without a server (the
-    // façade's own no-op command service stands where the firm's services would answer).
+    // Part 003's façade, settings and device info, run without a server (the façade's own no-op
+    // command service stands where the firm's services would answer).
     public class ClientFacadeTests
     {
         private static RvApp OfflineApp()
@@ -37,7 +37,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job49_a_timeslip_recorded_through_RvApp_is_kept_and_queued_for_the_tenant()
+        public void A_timeslip_recorded_through_RvApp_is_kept_and_queued_for_the_tenant()
         {
             var app = OfflineApp();
             var cmd = new CreateTimeslip(new DateTimeOffset(2026, 3, 2, 9, 0, 0, TimeSpan.Zero), TimeSpan.FromMinutes(30), 5, 7, note: "Drafting");
@@ -53,7 +53,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job49_login_then_logout_through_RvApp_with_its_no_op_services()
+        public void Login_then_logout_through_RvApp_with_its_no_op_services()
         {
             var app = new RvApp();
 
@@ -75,7 +75,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job49_settings_read_their_defaults_until_a_value_is_stored()
+        public void Settings_read_their_defaults_until_a_value_is_stored()
         {
             var store = new InMemoryConfigurationProvider();
             var client = new RvClientSettings(store, new NoOpEncryptionService());
@@ -111,7 +111,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job50_client_configuration_defaults_follow_the_security_mode_and_yield_to_stored_values()
+        public void Client_configuration_defaults_follow_the_security_mode_and_yield_to_stored_values()
         {
             var store = new InMemoryConfigurationProvider();
             var cfg = new BelvoVioClientConfiguration(store, new ActiveSecurityMode());
@@ -134,7 +134,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job50_the_client_composes_its_app_signed_out_from_its_modules()
+        public void The_client_composes_its_app_signed_out_from_its_modules()
         {
             var errors = 0;
             var manager = new BelvoVioClientApplicationManager(_ => { }, _ => errors++, null, new Platform());
@@ -206,7 +206,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job51_default_device_and_system_info_report_what_they_know()
+        public void Default_device_and_system_info_report_what_they_know()
         {
             var device = new DefaultDevice();
             var info = new DefaultAppSystemInfo(new UserCredentials { Username = "ann" });

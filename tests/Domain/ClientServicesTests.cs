@@ -22,8 +22,8 @@ using Xunit;
 
 namespace BelvoVio.Tests.Domain
 {
-    // Jobs 49, 50 and 52: part 003's client, composed as its caller composes it, against the firm's
-    // services as the server stand-in answers them (each test signs in afresh).
+    // Part 003's client, composed as its caller composes it, against the firm's services as the
+    // server stand-in answers them (each test signs in afresh).
     public class ClientServicesTests : IDisposable
     {
         private readonly ServerStandIn _server = new ServerStandIn(Directory.CreateTempSubdirectory("belvovio-server").FullName);
@@ -48,7 +48,7 @@ namespace BelvoVio.Tests.Domain
         private void LogIn() { _app.Login("acme", "anne@acmelegal.example", "Staff#2024").Wait(); }
 
         [Fact]
-        public void Job49_login_then_a_matter_looked_up_from_the_services()
+        public void Login_then_a_matter_looked_up_from_the_services()
         {
             var token = _app.Login("acme", "anne@acmelegal.example", "Staff#2024").Wait();
 
@@ -62,7 +62,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job49_a_timeslip_recorded_is_read_back_from_the_services()
+        public void A_timeslip_recorded_is_read_back_from_the_services()
         {
             LogIn();
             var today = DateTimeOffset.Now.Date;
@@ -77,7 +77,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job50_a_call_without_a_session_is_refused_then_answered_after_login()
+        public void A_call_without_a_session_is_refused_then_answered_after_login()
         {
             LogIn();
             Resolve<IUserAuthenticationService>().Logout();
@@ -91,7 +91,7 @@ namespace BelvoVio.Tests.Domain
         }
 
         [Fact]
-        public void Job52_the_tenants_source_system_set_then_read_back()
+        public void The_tenants_source_system_set_then_read_back()
         {
             LogIn();
             var tenants = new TenantConfigurationServicesClient(Resolve<IBelvoVioServiceConfiguration>(), Resolve<ITenantCredentials>(),

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace BelvoVio.Tests.GraphQL
 {
-    // Jobs 2-7, 12-14, 16-23, 25-27, 29-32, 34-37, 40-43: every server read or write goes through
-    // the text GraphQLBuilder makes and the reply GraphClient reads.
+    // Every server read or write goes through the text GraphQLBuilder makes and the reply
+    // GraphClient reads.
     public class GraphQLClientTests
     {
         [Fact]
