@@ -8,7 +8,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
     {
         public TimerPage()
         {
-            // Loads the layout from TimerPageModel.xaml, whose x:Class names this page.
+            // Loads the layout from TimerPage.xaml.
             InitializeComponent();
         }
     }
