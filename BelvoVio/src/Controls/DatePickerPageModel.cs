@@ -19,6 +19,7 @@ using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
 using MelnoMex.Common.Client.Reactive;
 using BelvoVio.GraphQL.Settings;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Controls
 {
@@ -391,7 +392,7 @@ namespace BelvoVio.Controls
 
 			LoadingStats = true;
 			LoadingDates = true;
-			Mobile.TrackEvent("View Calendar", new Dictionary<string, string>
+			Analytics.TrackEvent("View Calendar", new Dictionary<string, string>
 			{
 				{"Tenant", _app.User.TenantId},
 			});

@@ -3,6 +3,7 @@ using MelnoMex.Interfaces.Client.Logging;
 using BelvoVio.Features.Alerts;
 using System;
 using System.Collections.Generic;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Services
 {
@@ -27,7 +28,7 @@ namespace BelvoVio.Services
                 // Null when the match came only from inner exception text.
                 properties.Add("Code", error?.Message);
                 properties.Add("Tenant", report.Tenant);
-                Controls.Mobile.TrackEvent(eventName, properties);
+                Analytics.TrackEvent(eventName, properties);
             }
             if (report.Error.ToString().Contains("HttpRequestException"))
             {

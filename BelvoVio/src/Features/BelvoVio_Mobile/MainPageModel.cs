@@ -46,7 +46,7 @@ using TimesheetSummary = BelvoVio.GraphQL.Client.Models.Timesheet.TimesheetSumma
 using MatterSelected = BelvoVio.Features.Matters.MatterList.MattersListPageModel.MatterSelected;
 using TimeslipCreated = BelvoVio.Features.Timesheet.Timeslip.TimeslipPageModel.TimeslipCreated;
 using PartySelected = BelvoVio.Features.Parties.PartiesList.PartiesListPageModel.PartySelected;
-using Analytics = BelvoVio.Controls.Mobile;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile
 {

@@ -16,6 +16,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Firm;
 using BelvoVio.Services;
 using Xamarin.Essentials;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Connect
 {
@@ -98,7 +99,7 @@ namespace BelvoVio.Features.Connect
             OpenMaterialCommand = _publish.OnExecute(document => {
                 // The usage event is recorded before the null check, so it is logged even when
                 // nothing was chosen.
-                Mobile.TrackEvent("Open Document", new Dictionary<string, string> { { "Tenant", _app.User.TenantId }, { "Source", "MatterSummary" } });
+                Analytics.TrackEvent("Open Document", new Dictionary<string, string> { { "Tenant", _app.User.TenantId }, { "Source", "MatterSummary" } });
 
                 // With no item chosen, the command goes to the documents page instead of opening a
                 // link.

@@ -20,6 +20,7 @@ using Xamarin.Forms;
 using BelvoVio.GraphQL.Client.Query;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Query.Generic;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Connect
 {
@@ -153,7 +154,7 @@ namespace BelvoVio.Features.Connect
                 { "Source", "MatterSummary" },
             };
             // The event is tracked for every execution, including a null parameter.
-            Mobile.TrackEvent("Open Document", eventProperties);
+            Analytics.TrackEvent("Open Document", eventProperties);
 
             if (document != null)
             {

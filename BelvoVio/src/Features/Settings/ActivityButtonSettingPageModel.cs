@@ -15,6 +15,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client;
 using BelvoVio.GraphQL.Client.Mutation;
 using Xamarin.Forms;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Settings
 {
@@ -199,7 +200,7 @@ namespace BelvoVio.Features.Settings
             this.OnReactionTo<SaveAction>()
                 .Do(_ =>
                 {
-                    Mobile.TrackEvent("Modify Home Page", new Dictionary<string, string>
+                    Analytics.TrackEvent("Modify Home Page", new Dictionary<string, string>
                     {
                         { "Tenant", _app.User.TenantId }
                     });

@@ -16,6 +16,7 @@ namespace BelvoVio.GraphQL.Client
     using BelvoVio.GraphQL.Client.Models.Lead;
     using System.Reactive.Subjects;
     using BelvoVio.Controls;
+    using Microsoft.Azure.Mobile.Analytics;
 
     public class GraphClient
     {
@@ -215,7 +216,7 @@ namespace BelvoVio.GraphQL.Client
                     {"Query Name", queryTypeName}
                 };
                 // Sent only on paths that reach the end of the try; early returns are not timed.
-                BelvoVio.Controls.Mobile.TrackEvent(telemetryEvent, properties);
+                Analytics.TrackEvent(telemetryEvent, properties);
             }
             catch (Exception exc)
             {

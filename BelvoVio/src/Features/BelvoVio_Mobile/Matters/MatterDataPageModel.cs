@@ -11,6 +11,7 @@ using Autofac;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using BelvoVio.Controls;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {
@@ -101,7 +102,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
         public void SwapToTab()
 		{
             _publish(new NavigationEvent { ToPage = nameof(MatterDataPageModel) });
-            Mobile.TrackEvent("View Matter Data", new Dictionary<string, string>
+            Analytics.TrackEvent("View Matter Data", new Dictionary<string, string>
             {
                 { "Tenant", _app.User.TenantId }
             });

@@ -28,6 +28,7 @@ using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Microsoft.Azure.Mobile.Analytics;
 using Browser = Xamarin.Essentials.Browser;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
@@ -312,7 +313,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
         public void SwapToTab()
         {
             _publish(new NavigationEvent() {ToPage = nameof(MatterDocumentsPageModel)});
-            Controls.Mobile.TrackEvent("View Matter Documents", new Dictionary<string, string>()
+            Analytics.TrackEvent("View Matter Documents", new Dictionary<string, string>()
             {
                 {"Tenant", _app.User.TenantId}
             });
@@ -327,7 +328,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
             
             DocumentSelectedCommand = _publish.OnExecute<NavigationAction>(document =>
             {
-                Controls.Mobile.TrackEvent("Open Document", new Dictionary<string, string>()
+                Analytics.TrackEvent("Open Document", new Dictionary<string, string>()
                 {
                     {"Tenant", _app.User.TenantId},
                     {"Source", "MatterSummary"}

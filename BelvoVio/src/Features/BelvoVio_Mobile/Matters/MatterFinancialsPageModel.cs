@@ -19,6 +19,7 @@ using OxyPlot;
 using BelvoVio.Controls;
 using BelvoVio.Features.Composition;
 using BelvoVio.Features.Navigation;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {
@@ -288,7 +289,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
         {
             _publish(new NavigationEvent { ToPage = nameof(MatterSummaryPageModel) });
             // The tenant id is sent with every summary-tab view event.
-            Mobile.TrackEvent("View Matter Summary", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+            Analytics.TrackEvent("View Matter Summary", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
 
         }
 

@@ -21,6 +21,7 @@ using BelvoVio.Features.Composition;
 using BelvoVio.GraphQL.Client.Models.Matter;
 
 using MelnoMex.Common.Client.Reactive;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {
@@ -215,7 +216,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 	        // change.
 	        _publish(new NavigationEvent { ToPage = "MatterNotesPageModel" });
 
-            Mobile.TrackEvent("View Matter Notes",
+            Analytics.TrackEvent("View Matter Notes",
                 new System.Collections.Generic.Dictionary<string, string>
                 {
                     {"Tenant", _app.User.TenantId}
@@ -329,7 +330,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 
             CreateNoteCommand = _publish.OnExecute(_ =>
             {
-                Mobile.TrackEvent("Start File Note",
+                Analytics.TrackEvent("Start File Note",
                     new System.Collections.Generic.Dictionary<string, string>
                     {
                         {"Custom", "False"},
@@ -362,7 +363,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
                     // "Submitting" while it runs.
                     _publish(new ToggleIsLoading("Submitting"));
 	                
-                    Mobile.TrackEvent("Create File Note",
+                    Analytics.TrackEvent("Create File Note",
 		                new System.Collections.Generic.Dictionary<string, string>
 		                {
 			                {"Tenant", _app.User.TenantId}

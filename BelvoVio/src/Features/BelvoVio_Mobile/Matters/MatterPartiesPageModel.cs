@@ -15,6 +15,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using Xamarin.Forms;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {
@@ -189,7 +190,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
             // Publishes navigation to this page, then records a view event tagged with the user's
             // tenant.
             _publish(new NavigationEvent { ToPage = nameof(MatterPartiesPageModel) });
-            Mobile.TrackEvent("View Matter Parties", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+            Analytics.TrackEvent("View Matter Parties", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
         }
 
         public override void WillAppear()

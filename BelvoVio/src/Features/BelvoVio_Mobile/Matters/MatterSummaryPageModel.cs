@@ -18,6 +18,7 @@ using OxyPlot.Xamarin.Forms;
 using OxyPlot;
 using OxyPlot.Series;
 using BelvoVio.Controls;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {
@@ -205,7 +206,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 			var props = new System.Collections.Generic.Dictionary<string, string> {
 					{ "Tenant", _app.User.TenantId }
 				};
-			Mobile.TrackEvent(s, props);
+			Analytics.TrackEvent(s, props);
 			
 		}
 

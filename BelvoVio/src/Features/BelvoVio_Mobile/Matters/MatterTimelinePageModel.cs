@@ -10,6 +10,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Matter;
 using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Interfaces.Client.Events;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Matters
 {
@@ -115,7 +116,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
         public void SwapToTab()
         {
             _publish(new NavigationEvent() { ToPage = nameof(MatterTimelinePageModel) });
-            Controls.Mobile.TrackEvent("View MatterSummary Timeline",
+            Analytics.TrackEvent("View MatterSummary Timeline",
                 new Dictionary<string, string>()
                 {
                     {

@@ -18,6 +18,7 @@ using MelnoMex.Interfaces.Client.Events;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using BelvoVio.GraphQL.App;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
 {
@@ -244,7 +245,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
             this.OnReactionTo<SaveAction>()
                 .Do(_ =>
             {
-                Mobile.TrackEvent("Modify Home Page", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+                Analytics.TrackEvent("Modify Home Page", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
                 // Cleared before the settings are written, because the save completes on the
                 // device with no reply to wait for.
                 HasUnsavedChanges = false;

@@ -15,6 +15,7 @@ using BelvoVio.Features.Settings;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Mutation;
 using Xamarin.Forms;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
 {
@@ -184,7 +185,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
             this.OnReactionTo<SaveAction>()
                 .Do(_ =>
                 {
-                    Mobile.TrackEvent("Modify Home Page", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+                    Analytics.TrackEvent("Modify Home Page", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
                     HasUnsavedChanges = false;
                     // The "Add New" placeholder is never stored.
                     _app.Settings.MenuButtons = SavedButtons();

@@ -25,6 +25,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 	using BelvoVio.Controls;
 	using MelnoMex.Interfaces.Client.Events;
 	using BelvoVio.Features.Navigation.Pages;
+	using Microsoft.Azure.Mobile.Analytics;
 
 	/// <inheritdoc />
 	public class CreateClientNotePageModel : RxnViewModel, IViewModelWithCfg<CreateClientNotePageModel.Cfg>
@@ -474,7 +475,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 				.Do(note =>
 				{
 					this._publish(new ToggleIsLoading("Submitting"));
-					Mobile.TrackEvent("Create File Note", new System.Collections.Generic.Dictionary<string, string> { ["Tenant"] = _app.User.TenantId });
+					Analytics.TrackEvent("Create File Note", new System.Collections.Generic.Dictionary<string, string> { ["Tenant"] = _app.User.TenantId });
 
                     // The star rating is flattened into a string of asterisks, one per star:
                     // StarCount 3 gives "***", and 0 gives an empty reference. It is rebuilt from

@@ -20,6 +20,7 @@ using BelvoVio.GraphQL.Client;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using Splat;
 using BelvoVioApi.External;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Notes
 {
@@ -424,7 +425,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Notes
                 .Do(note =>
                     {                     
                         _publish.ToggleIsLoading("Submitting");
-                        Controls.Mobile.TrackEvent("Create File Note", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+                        Analytics.TrackEvent("Create File Note", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
                         // CurrentGuid is passed along so that the resulting subscription message
                         // can be matched back to this screen.
                         _app.Matter.AddMatterNote(_app.User.FriendlyName, note.Subject, note.Body, note.ForInternalUse, note.Key, CurrentGuid, AppConst.AppVersion.IsConnect(),FromNotes);

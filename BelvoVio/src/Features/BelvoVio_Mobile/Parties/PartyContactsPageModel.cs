@@ -14,6 +14,7 @@ using Xamarin.Forms;
 using BelvoVio.Controls;
 using BelvoVio.Features.Timesheet.PhoneCallTimer;
 using BelvoVio.Features.Timesheet.Timeslip;
+using Microsoft.Azure.Mobile.Analytics;
 
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties
@@ -163,7 +164,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
         public void SwapToTab()
         {
             _publish(new NavigationEvent { ToPage = nameof(PartyContactsPageModel) });
-            Mobile.TrackEvent("View Party Contacts", new Dictionary<string, string>{{"Tenant", _app.User.TenantId},});
+            Analytics.TrackEvent("View Party Contacts", new Dictionary<string, string>{{"Tenant", _app.User.TenantId},});
         }
 
 

@@ -19,6 +19,7 @@ using BelvoVio.Features.Timesheet.Timeslip;
 using BelvoVio.Helpers;
 using BelvoVio.GraphQL.Client.Query;
 using BelvoVio.GraphQL.Client.Query.Result;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 {
@@ -198,7 +199,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 		public void SwapToTab()
 		{
 			_publish(new NavigationEvent { ToPage = "PartyDocumentsPageModel" });
-			Controls.Mobile.TrackEvent("View Party Documents", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+			Analytics.TrackEvent("View Party Documents", new Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
 		}
 
 		public override IDisposable Show()
@@ -208,7 +209,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 			DocumentSelectedCommand = _publish
 				.OnExecute(document =>
 				{
-					Controls.Mobile.TrackEvent("Open Document", new Dictionary<string, string> { { "Tenant", _app.User.TenantId }, { "Source", "MatterSummary" } });
+					Analytics.TrackEvent("Open Document", new Dictionary<string, string> { { "Tenant", _app.User.TenantId }, { "Source", "MatterSummary" } });
 
 					if (document == null)
 						return _nav.Push<DocumentPageModel>(false);

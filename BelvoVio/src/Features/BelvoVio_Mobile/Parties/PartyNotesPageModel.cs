@@ -19,6 +19,7 @@ using Autofac;
 
 using System.Reactive.Disposables;
 using MelnoMex.Common.Client.Reactions;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 {
@@ -116,7 +117,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 			// Publishes navigation to this tab by model name, then records the view against the
 			// user's tenant.
 			_publish(new NavigationEvent { ToPage = nameof(PartyNotesPageModel) });
-			Mobile.TrackEvent("View Party Notes", new Dictionary<string, string>
+			Analytics.TrackEvent("View Party Notes", new Dictionary<string, string>
 			{
 				{ "Tenant", _app.User.TenantId }
 			});
@@ -147,7 +148,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 			// "False", and then opens the client note page for this party.
 			CreateNoteCommand = _publish.OnExecute<NavigationAction>(a =>
 			{
-				Mobile.TrackEvent("Start Client Note", new Dictionary<string, string>
+				Analytics.TrackEvent("Start Client Note", new Dictionary<string, string>
 				{
 					{ "Custom", false.ToString() },
 					{ "Tenant", _app.User.TenantId }

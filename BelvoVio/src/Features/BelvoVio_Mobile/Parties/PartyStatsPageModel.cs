@@ -8,6 +8,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Models.Party;
 using BelvoVio.GraphQL.Client.Query.Generic;
 using BelvoVio.GraphQL.Client.Query.Result;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 {
@@ -256,7 +257,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 			_publish(new NavigationEvent { ToPage = nameof(PartyStatsPageModel) });
 
             // send usage data to azure
-            Controls.Mobile.TrackEvent("View Party Stats",new Dictionary<string, string>{{"Tenant",_app.User.TenantId}});
+            Analytics.TrackEvent("View Party Stats",new Dictionary<string, string>{{"Tenant",_app.User.TenantId}});
 
         }
 

@@ -19,6 +19,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 	using MelnoMex.Common.Client.Reactive;
 
 	using Rg.Plugins.Popup.Contracts;
+	using Microsoft.Azure.Mobile.Analytics;
 
 	public class PartySummaryPageModel : OutputViewModel, IViewModelWithCfg<PartyDetailsCfg>
 	{
@@ -320,7 +321,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Parties
 			var name = "View Party Summary";
 			var data = new System.Collections.Generic.Dictionary<string, string>();
 			data.Add("Tenant", _app.User.TenantId);
-			Mobile.TrackEvent(name, data);
+			Analytics.TrackEvent(name, data);
 		}
 
 

@@ -16,6 +16,7 @@ using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Client.Query.Result;
 using BelvoVio.Controls;
 using MelnoMex.Interfaces.Client.Events;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.BelvoVio_Mobile.Timers
 {
@@ -166,7 +167,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Timers
                     { "Custom", "False" },
                     { "Tenant" , this._app.User.TenantId }
                 };
-                Controls.Mobile.TrackEvent(eventName, eventProperties);
+                Analytics.TrackEvent(eventName, eventProperties);
                 return _nav.Push<TimerPageModel, TimerPageModel.Cfg>(new TimerPageModel.Cfg() { ShouldToastValidationWarning = false });
              });
 

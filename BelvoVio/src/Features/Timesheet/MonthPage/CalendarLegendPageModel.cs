@@ -7,6 +7,7 @@ using BelvoVio.Features.Navigation;
 using BelvoVio.Features.Navigation.Pages;
 using BelvoVio.GraphQL.App;
 using Xamarin.Forms;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Timesheet.MonthPage
 {
@@ -194,7 +195,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage
         public CalendarLegendPageModel(AppController app, INavigationService<IRxnPageModel> nav) : base(app, nav)
         {
             PageTitle = "Calendar Legend";
-            Mobile.TrackEvent("View Calendar Legend", new Dictionary<string, string> {{
+            Analytics.TrackEvent("View Calendar Legend", new Dictionary<string, string> {{
                     "Tenant", _app.User.TenantId
                 }});
 

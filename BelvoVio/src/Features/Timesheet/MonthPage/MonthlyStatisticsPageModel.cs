@@ -17,6 +17,7 @@ using BelvoVio.GraphQL.Client.Query.Result;
 using MelnoMex.Common.Client.Reactive;
 using System.Reactive.Subjects;
 using Splat;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Timesheet.MonthPage {
     /// <summary>
@@ -266,7 +267,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage {
 
 	        switch (StatType) {
 		        case (StatisticsType.Total):
-                    Mobile.TrackEvent("View Month Statistics", new Dictionary<string, string> {{"Type", "Total"}, { "Tenant", _app.User.TenantId }});
+                    Analytics.TrackEvent("View Month Statistics", new Dictionary<string, string> {{"Type", "Total"}, { "Tenant", _app.User.TenantId }});
 			        ListTotalTitle = "Monthly Summary";
 			        if (ShowFees) {
 				        // Sum over nullable decimals skips nulls and returns 0 for an empty list,
@@ -287,7 +288,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage {
 					}
 				    break;
 		        case (StatisticsType.NonChargeable):
-                    Mobile.TrackEvent("View Month Statistics", new Dictionary<string, string> {{"Type", "NonChargeable"}, { "Tenant", _app.User.TenantId }});
+                    Analytics.TrackEvent("View Month Statistics", new Dictionary<string, string> {{"Type", "NonChargeable"}, { "Tenant", _app.User.TenantId }});
                     ListTotalTitle = "Non Chargeable";
 					if (_mode == TimeMode.Units) {
 						ListTotal = "{0} units".FormatWith (stats.Sum (m => m.NonChargeableUnits));
@@ -297,7 +298,7 @@ namespace BelvoVio.Features.Timesheet.MonthPage {
 					}
 				    break;
 		        case (StatisticsType.Chargeable):
-                    Mobile.TrackEvent("View Month Statistics", new Dictionary<string, string> {{"Type", "Chargeable"}, { "Tenant", _app.User.TenantId }});
+                    Analytics.TrackEvent("View Month Statistics", new Dictionary<string, string> {{"Type", "Chargeable"}, { "Tenant", _app.User.TenantId }});
                     ListTotalTitle = "Chargeable";
 			        if (ShowFees) {
 				        ListTotalFees = "{0}{1}".FormatWith (AppConst.CurrencySymbol,

@@ -14,6 +14,7 @@ using MelnoMex.Common.Client.Reactive;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Interfaces.Client.Events;
 using System.Reactive.Linq;
+using Microsoft.Azure.Mobile.Analytics;
 using static BelvoVio.Controls.RvContactList;
 
 namespace BelvoVio.Features.Timesheet.PhoneCallTimer
@@ -210,7 +211,7 @@ namespace BelvoVio.Features.Timesheet.PhoneCallTimer
                         ts.AssociateMatter(DefaultMatter);
                     }
 
-                    Mobile.TrackEvent("Start Timeslip", new Dictionary<string, string> { { "Type", "Phone Call" }, { "Tenant", _app.User.TenantId } });
+                    Analytics.TrackEvent("Start Timeslip", new Dictionary<string, string> { { "Type", "Phone Call" }, { "Tenant", _app.User.TenantId } });
 
                     return _nav.Push<TimeslipPage, TimeslipSimplePageModel, TimeslipSimplePageModel.SimpleCfg>(
                         new TimeslipSimplePageModel.SimpleCfg

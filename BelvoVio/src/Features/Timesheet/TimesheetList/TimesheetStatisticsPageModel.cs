@@ -19,6 +19,7 @@ using BelvoVio.GraphQL.Client.Models.Timesheet;
 using BelvoVio.GraphQL.Client.Query.Result;
 using Xamarin.Forms;
 using MelnoMex.Interfaces.Client.Events;
+using Microsoft.Azure.Mobile.Analytics;
 using IAction = MelnoMex.Interfaces.Client.Events.IAction;
 using IEvent = MelnoMex.Interfaces.Client.Events.IEvent;
 
@@ -588,7 +589,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
             var data = new Dictionary<string, string>();
             data.Add("Period", "Day");
 
-            Mobile.TrackEvent("View Statistics", data);
+            Analytics.TrackEvent("View Statistics", data);
 
             LoadingStats = true;
 
@@ -731,7 +732,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                             var data = new Dictionary<string, string>();
                             data.Add("Period", "Week");
 
-                            Mobile.TrackEvent("View Statistics", data);
+                            Analytics.TrackEvent("View Statistics", data);
 
                             ShowWeekStats(_weeklyStatistics.ToArray(), _app.Settings.TimeCaptureMode);
                             FeeComparison = _weekFeeCompare;
@@ -751,7 +752,7 @@ namespace BelvoVio.Features.Timesheet.TimesheetList
                             var data = new Dictionary<string, string>();
                             data.Add("Period", "Month");
 
-                            Mobile.TrackEvent("View Statistics", data);
+                            Analytics.TrackEvent("View Statistics", data);
 
                             ShowMonthStats(_monthlyStatistics.ToArray(), _app.Settings.TimeCaptureMode);
                             FeeComparison = _monthFeeCompare;

@@ -27,6 +27,7 @@ using BelvoVio.GraphQL.Settings;
 using MelnoMex.Common.Client.Reactions.Commanding;
 using MelnoMex.Common.Client.Reactive;
 using Xamarin.Forms;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Timesheet.Timeslip
 {
@@ -231,7 +232,7 @@ namespace BelvoVio.Features.Timesheet.Timeslip
 			ItemDate = StartDate;
 			if (!IsCreateMode)
 			{
-				Controls.Mobile.TrackEvent("View Timeslip", new Dictionary<string, string>
+				Analytics.TrackEvent("View Timeslip", new Dictionary<string, string>
 				{
 					{ "Tenant", _app.User.TenantId}
 				});

@@ -40,6 +40,7 @@ using BelvoVio.Features.Timesheet.WeekBrowser;
 using System.ComponentModel;
 using BelvoVio.GraphQL;
 using BelvoVio.GraphQL.App;
+using Microsoft.Azure.Mobile.Analytics;
 
 namespace BelvoVio.Features.Timesheet.WeekBrowser
 {
@@ -511,13 +512,13 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                 switch(activity.Type)
                 {
                     case ActivityType.Timer:
-                        Mobile.TrackEvent("Show Timers List", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+                        Analytics.TrackEvent("Show Timers List", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
                         return _nav.Push<InProgressTimersPageModel>(modal: false);
                     case ActivityType.Phone:
-                        Mobile.TrackEvent("View Phone Dialler", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+                        Analytics.TrackEvent("View Phone Dialler", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
                         return _nav.Push<PhoneCallTimerTabbedPageModel>(modal: false);
                     case ActivityType.DateRange:
-                        Mobile.TrackEvent("Start Date Range", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
+                        Analytics.TrackEvent("Start Date Range", new System.Collections.Generic.Dictionary<string, string> { { "Tenant", _app.User.TenantId } });
                         return _nav.Push<DateRangePageModel, DateRangePageModel.Cfg>(
                            new DateRangePageModel.Cfg
                            {
@@ -544,7 +545,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                             }
                         }
 
-                        Mobile.TrackEvent("Start Timeslip", new System.Collections.Generic.Dictionary<string, string> {
+                        Analytics.TrackEvent("Start Timeslip", new System.Collections.Generic.Dictionary<string, string> {
                             { "Type", "Default" },
                             { "Custom", isCustomAsString },
                             {"Tenant", _app.User.TenantId }
