@@ -15,9 +15,9 @@ namespace BelvoVio.Controls
     public class RvDatesDisplay : Grid
     {
         public static readonly BindableProperty DatesProperty =
-            BindableProperty.Create<RvDatesDisplay, MatterDate_[]>(
+            BindableProperty.Create<RvDatesDisplay, MatterDateEntry[]>(
                 p => p.Dates,
-                default(MatterDate_[]),
+                default(MatterDateEntry[]),
                 BindingMode.OneWay,
                 null,
                 null,
@@ -35,9 +35,9 @@ namespace BelvoVio.Controls
                 null);
 
 
-        public MatterDate_[] Dates
+        public MatterDateEntry[] Dates
         {
-            get { return (MatterDate_[]) GetValue(DatesProperty); }
+            get { return (MatterDateEntry[]) GetValue(DatesProperty); }
             set
             {
                 if (Equals(Dates, value)) return;

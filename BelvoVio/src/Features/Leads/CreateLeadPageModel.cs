@@ -42,7 +42,7 @@ namespace BelvoVio.Features.Leads
         private List<string> _areaOfLawList;
         private List<GuidDescription> _sourceIdList;
         private List<GuidDescription> _areaOfLawIdList;
-        private List<GuidDescription2> _locationIdList;
+        private List<OfficeDescription> _locationIdList;
         private ICommand _submitLeadCommand;
 
         public string FirstName
@@ -248,7 +248,7 @@ namespace BelvoVio.Features.Leads
             }
         }
 
-        public List<GuidDescription2> LocationIdList
+        public List<OfficeDescription> LocationIdList
         {
             get => _locationIdList;
             set

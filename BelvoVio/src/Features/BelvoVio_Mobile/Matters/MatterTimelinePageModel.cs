@@ -56,9 +56,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
             }
         }
 
-        private MatterDate_[] _dates;
+        private MatterDateEntry[] _dates;
 
-        public MatterDate_[] CompletedDates
+        public MatterDateEntry[] CompletedDates
         {
             get => _dates;
             set
@@ -69,9 +69,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Matters
             }
         }
 
-        private MatterDate_[] _dueDates;
+        private MatterDateEntry[] _dueDates;
 
-        public MatterDate_[] DueDates
+        public MatterDateEntry[] DueDates
         {
             get => _dueDates;
             set

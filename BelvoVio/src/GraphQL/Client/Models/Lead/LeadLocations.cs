@@ -13,6 +13,6 @@ namespace BelvoVio.GraphQL.Client.Models.Lead
 
     public class LeadOffices : GraphObject
     {
-        public List<GuidDescription2> Office { get; set; }
+        public List<OfficeDescription> Office { get; set; }
     }
 }

@@ -9,6 +9,6 @@ namespace BelvoVio.GraphQL.Client.Models.Matter
     /// </summary>
     public class MatterDates : GraphObject
     {
-        public IEnumerable<MatterDate_> Dates { get; set; }
+        public IEnumerable<MatterDateEntry> Dates { get; set; }
     }
 }

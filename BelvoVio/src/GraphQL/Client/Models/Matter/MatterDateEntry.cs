@@ -4,10 +4,9 @@ using BelvoVio.GraphQL.Client.Query.Generic;
 namespace BelvoVio.GraphQL.Client.Models.Matter
 {
     /// <summary>
-    /// A single dated item on a matter. The underscore keeps the class name different from its
-    /// MatterDate property.
+    /// A single dated item on a matter.
     /// </summary>
-    public class MatterDate_ : GraphObject
+    public class MatterDateEntry : GraphObject
     {
         public int MatterId { get; set; }
 

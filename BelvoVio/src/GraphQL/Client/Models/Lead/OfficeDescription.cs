@@ -6,7 +6,7 @@ namespace BelvoVio.GraphQL.Client.Models.Lead
     /// <summary>
     /// The same entry for firm offices, whose id field the server spells guidID.
     /// </summary>
-    public class GuidDescription2 : GraphObject
+    public class OfficeDescription : GraphObject
     {
         public Guid GuidID { get; set; }
 
