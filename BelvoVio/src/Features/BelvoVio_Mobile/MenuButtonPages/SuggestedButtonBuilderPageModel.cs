@@ -550,8 +550,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.MenuButtonPages
                 CurrentActivity.DefaultMatter = CurrentMatter;
                 CurrentActivity.Type = IsTimer ? ActivityType.Timer : ActivityType.Activity;
                 // The duration is written only when it differs from the settings default and is
-                // non-zero. Otherwise it is cleared, so the activity follows the settings default. The (int) cast
-                // drops any fraction, so 30.5 minutes compares equal to a default of 30.
+                // non-zero. Otherwise it is cleared, so the activity follows the settings default.
+                // The (int) cast drops any fraction, so 30.5 minutes compares equal to a default of
+                // 30.
                 if ((int)DefaultDuration.TotalMinutes != _app.Settings.DefaultDurationMinutes && DefaultDuration != TimeSpan.Zero)
                     CurrentActivity.DefaultDuration = DefaultDuration;
                 else
