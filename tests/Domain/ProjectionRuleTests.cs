@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MelnoMex.BelvoVio.Client;
 using MelnoMex.BelvoVio.Client.App.Matter.Events;
@@ -95,6 +96,37 @@ namespace BelvoVio.Tests.Domain
             firm.Apply(new MatterSecurityRuleSetup("Client", "Family", 1, 9, "Partner", false));
             firm.Apply(new MatterSecurityRuleRemoved("Client", "Family", 1, 9, "Clerk"));
             Assert.Equal("Partner", firm.MatterSecurity.Single().Role);
+        }
+
+        [Fact]
+        public void A_fired_staff_member_is_logged_with_the_firm_and_the_staff_code()
+        {
+            var firm = new LoggedFirm();
+            firm.FireStaffMember(new RvStaffMember("AB"));
+
+            StaffDomainEvent fired = firm.Logged.OfType<StaffFiredEvent>().Single();
+            Assert.Equal(("firm", "AB"), (fired.Tenant, fired.StaffCode));
+        }
+
+        private class LoggedFirm : RvFirm
+        {
+            public LoggedFirm() : base("firm") { }
+            public ITenantDomainEvent[] Logged => Changes.ToArray();
+        }
+
+        [Fact]
+        public void Imported_matter_details_keep_each_staff_row_and_an_undated_timeline_entry()
+        {
+            var matter = new RvMatter("firm", "M1");
+            matter.ApplyResult(new List<rrl_MatterStaffResult> { new rrl_MatterStaffResult { NameID = 7 }, new rrl_MatterStaffResult { NameID = 8 } });
+            Assert.Equal(new[] { "7", "8" }, matter.Relationships.Single().IndividualRefs.Select(i => i.NameKey));
+
+            matter.ApplyResult(new RjMatterDetails
+            {
+                TimeLine = new List<RjDate> { new RjDate { Description = "Settlement", Type = "Due", DueDate = new DateTime(2026, 3, 1) }, new RjDate { Description = "Exchange", Type = "Due" } },
+                Staff = new List<RjStaff>()
+            });
+            Assert.Equal(new DateTime?[] { new DateTime(2026, 3, 1), null }, matter.Agendas.Select(a => a.MatterDate));
         }
 
         [Fact]

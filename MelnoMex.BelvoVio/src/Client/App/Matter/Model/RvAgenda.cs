@@ -27,10 +27,10 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model {
         public DateTime? LastUpdate { get; private set; }
 
         /// <summary>
-        /// Overwrites MatterDate with a non-null date, so a completed update always leaves a date
+        /// Overwrites MatterDate; a null date (an imported entry with neither date) leaves none
         /// set.
         /// </summary>
-        public void UpdateAgenda(bool systemCritical, bool completed, DateTime date, float? sortOrder) {
+        public void UpdateAgenda(bool systemCritical, bool completed, DateTime? date, float? sortOrder) {
             SystemCritical = systemCritical;
             Completed = completed;
             SortOrder = sortOrder;

@@ -164,13 +164,12 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
             Financial = result.MatterFinancial;
 
 
-            // Completed dates use CompletedDate, the rest DueDate; the matching nullable one must
-            // have a value or .Value throws. Imported timeline dates are never marked system
-            // critical.
+            // Completed dates use CompletedDate, the rest DueDate; an entry without that date keeps
+            // no date. Imported timeline dates are never marked system critical.
             foreach (var date in result.TimeLine)
             {
                 this.GetOrCreateAgendasById("", date.Description, date.Type)
-                    .UpdateAgenda(false, date.Completed, date.Completed ? date.CompletedDate.Value : date.DueDate.Value, (float)date.SortOrder);
+                    .UpdateAgenda(false, date.Completed, date.Completed ? date.CompletedDate : date.DueDate, (float)date.SortOrder);
             }
 
             // Staff share one relationship with key -1, so repeated imports reuse it.

@@ -65,9 +65,9 @@ namespace MelnoMex.BelvoVio.Client.App.Matter.Model
 
             foreach (var staffMember in result)
             {
-                // Every staff row passes -1 as the matter name key. Because of the duplicate check
-                // in CreateIndividualAssociation, only the first row with that key is kept.
-                CreateIndividualAssociation(staffMember.NameID.ToString(), staffMember.MatterRole, "", -1, staffMember.Sequence);
+                // Each staff row is keyed by its NameID, so the duplicate check in
+                // CreateIndividualAssociation drops only a repeated staff member.
+                CreateIndividualAssociation(staffMember.NameID.ToString(), staffMember.MatterRole, "", staffMember.NameID, staffMember.Sequence);
 
             }
            

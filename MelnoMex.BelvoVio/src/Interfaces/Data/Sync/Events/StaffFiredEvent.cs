@@ -3,8 +3,8 @@ using MelnoMex.BelvoVio.Client.App.Matter.Events;
 namespace MelnoMex.BelvoVio.Interfaces.Data.Sync.Events
 {
     /// <summary>
-    /// StaffCode hides the base property. The constructor sets only this one, so the base StaffCode
-    /// stays null.
+    /// StaffCode hides the base property. The two-argument constructor sets both, with the
+    /// tenant.
     /// </summary>
     public class StaffFiredEvent : StaffDomainEvent
     {
@@ -14,7 +14,7 @@ namespace MelnoMex.BelvoVio.Interfaces.Data.Sync.Events
         {
         }
 
-        public StaffFiredEvent(string tenant, string staffCode) : base(tenant)
+        public StaffFiredEvent(string tenant, string staffCode) : base(tenant, staffCode)
         {
             StaffCode = staffCode;
         }
