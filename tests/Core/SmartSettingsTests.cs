@@ -1,10 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
 using BelvoVio.Features.Alerts;
 using BelvoVio.Features.BelvoVio_Mobile.SmartSettings;
 using BelvoVio.GraphQL.App;
 using BelvoVio.GraphQL.Settings;
+using MelnoMex.BelvoVio.Domain;
 using MelnoMex.Interfaces.Client.Events;
 using Xamarin.Forms;
 using Xunit;
@@ -37,6 +40,37 @@ namespace BelvoVio.Tests.Core
             Assert.Contains(published.OfType<UserQuestion>(), q => q.Content.Contains("file: 02401"));
         }
 
+        [Fact]
+        public void A_suggested_button_once_recorded_is_not_suggested_again()
+        {
+            // Fifteen Drafting slips, then a sixteenth: on one file (matter only), on other files
+            // (activity only), and of 30 minutes on other files (duration only).
+            Assert.Equal(1, RecordedSuggestions(i => Action("02401", "Drafting")));
+            Assert.Equal(1, RecordedSuggestions(i => Action("024" + i, "Drafting")));
+            Assert.Equal(1, RecordedSuggestions(i => Action("024" + i, "Drafting", TimeSpan.FromMinutes(30))));
+        }
+
+        private static int RecordedSuggestions(Func<int, UserActionInfo> action)
+        {
+            var smart = Orchestrator(new List<IEvent>(), Enumerable.Range(10, 14).Select(action), suggestButtons: false);
+            // The suggestion is stored on the background scheduler: here it is stored at once.
+            var background = RxRvApp.BackgroundScheduler;
+            RxRvApp.BackgroundScheduler = ImmediateScheduler.Instance;
+            try
+            {
+                foreach (var i in new[] { 30, 31 })
+                {
+                    smart.Process(new UserActionRecorded { ActionInfo = action(i) });
+                    smart.Process(new CheckForSmartSettings());
+                }
+            }
+            finally
+            {
+                RxRvApp.BackgroundScheduler = background;
+            }
+            return LocalDb.SelectAll<SuggestedButton>().Count();
+        }
+
         private static bool OffersDefaultMatter(int otherActions)
         {
             var published = new List<IEvent>();
@@ -62,10 +96,11 @@ namespace BelvoVio.Tests.Core
             return smart;
         }
 
-        private static UserActionInfo Action(string fileNumber, string activity = null)
+        private static UserActionInfo Action(string fileNumber, string activity = null, TimeSpan duration = default)
         {
             return new UserActionInfo
             {
+                Duration = duration,
                 MatterJson = "{\"FileNumber\":\"" + fileNumber + "\"}",
                 ActivityJson = activity == null ? null : "{\"StringValue\":\"" + activity + "\"}",
                 Action = ActionType.Timeslip

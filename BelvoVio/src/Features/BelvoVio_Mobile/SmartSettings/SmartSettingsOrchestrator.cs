@@ -177,7 +177,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
                     _suggestedButton = new MenuButton(new ActivityInfo
                     {
                         Activity = activity?.StringValue,
-                        DefaultMatter = matter,
+                        DefaultMatter = null,
                         DefaultDuration = @event.ActionInfo.Duration,
                         Color = GetColorByButtonAmount(),
                         Title = activity?.StringValue ?? "Title",
@@ -199,7 +199,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
                     {
                         Activity = activity?.StringValue,
                         DefaultMatter = matter,
-                        DefaultDuration = @event.ActionInfo.Duration,
+                        DefaultDuration = null,
                         Color = GetColorByButtonAmount(),
                         Title = activity?.StringValue ?? "Title",
                         Icon = "write.png",
@@ -220,7 +220,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
                     {
                         Activity = activity?.StringValue,
                         DefaultMatter = null,
-                        DefaultDuration = @event.ActionInfo.Duration,
+                        DefaultDuration = null,
                         Color = GetColorByButtonAmount(),
                         Title = activity?.StringValue ?? "Title",
                         Icon = "write.png",
@@ -244,7 +244,7 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
         {
             if (AppConst.AppVersion == AppType.Docs)
             {
-                var amount = _app.Settings.MenuButtons.Length;
+                var amount = _app.Settings.MenuButtons?.Length ?? 0;
 
                 if (amount < 4)
                 {
@@ -266,8 +266,9 @@ namespace BelvoVio.Features.BelvoVio_Mobile.SmartSettings
 
             if (AppConst.AppVersion.IsTime())
             {
-                // An integer times 2 never equals 1, so Time apps always take the third colour.
-                if (_app.Settings.ActivityButtons.Length * 2 == 1)
+                // Time apps alternate: an odd number of buttons so far takes the second colour, an
+                // even one the third.
+                if ((_app.Settings.ActivityButtons?.Length ?? 0) % 2 == 1)
                 {
                     return AppConst.ActivityButtonColors[1];
                 }
