@@ -233,5 +233,29 @@ namespace BelvoVio.Tests.App
                 Assert.Contains(_server.Output, l => l.Contains("mutation assignStaffToLead") && !l.Contains("errors"));
             }
         }
+
+        [Fact]
+        public void A_lead_saved_a_second_time_is_refused_with_the_servers_reason()
+        {
+            using (var device = Launch())
+            {
+                LogIn(device);
+                Tap(device, "New Lead");
+                device.WaitFor("Nature Of Enquiry:");
+                device.Send($"type {device.NumberOf("Nature Of Enquiry:")} Buying a house");
+                device.Send($"type {device.NumberOf("First Name:")} Tom");
+                device.Send($"type {device.NumberOf("Last Name:")} Baker");
+                device.Send($"type {device.NumberOf("Email:")} tom@mail.example");
+                device.Send($"type {device.NumberOf("Source:")} Referral");
+                Assert.Contains("Would you like to assign the lead?", device.Send("tap 1"));
+                device.Send("tap 1");
+                device.Send("back");
+                // Back on the lead, whose source picker is empty again.
+                device.Send($"type {device.NumberOf("Source:")} Referral");
+                device.Send("tap 1");
+
+                Assert.Contains("The lead exists already", device.WaitFor("The lead exists already"));
+            }
+        }
     }
 }

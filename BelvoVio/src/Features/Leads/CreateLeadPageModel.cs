@@ -322,8 +322,8 @@ namespace BelvoVio.Features.Leads
                     // clears whether the submit succeeded or not.
                     _publish(new ToggleOffLoading());
 
-                    // The prompt appears only when the returned error is null or whitespace; on
-                    // any error text the handler does nothing beyond clearing the loading state.
+                    // The prompt appears only when the returned error is null or whitespace; any
+                    // error text is shown to the user instead.
                     if (mutation.CreateLead.Error.IsNullOrWhitespace())
                     {
                         // The Yes branch opens the assign page with this model's LeadId, so the id
@@ -336,6 +336,10 @@ namespace BelvoVio.Features.Leads
 
                         
 
+                    }
+                    else
+                    {
+                        _publish(new UserError(mutation.CreateLead.Error));
                     }
                 }).Until(OnError).DisposedBy(disp);
 
