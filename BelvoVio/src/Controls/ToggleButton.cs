@@ -370,10 +370,10 @@ namespace BelvoVio.Controls
 
             var tapped = new Action<View>(_ =>
             {
-                // With CanToggleOff false, a tap leaves Checked unchanged in either state, but the
-                // command below still runs. Checked is assigned before Execute, so the command and
-                // any TwoWay binding already see the new value.
-                Checked = CanToggleOff ? !Checked : Checked;
+                // With CanToggleOff false, a tap checks an unchecked button and leaves a checked one
+                // checked; the command below runs either way. Checked is assigned before Execute,
+                // so the command and any TwoWay binding already see the new value.
+                Checked = CanToggleOff ? !Checked : true;
                 if (Command != null) Command.Execute(CommandParameter);
             });
 

@@ -185,9 +185,8 @@ namespace BelvoVio.Features.BelvoVio_Mobile.Timers
             
             //This subscription manages starting or stopping the timer
             this.OnReactionTo<StartStopTimerAction>().Do(s => {
-                // Every StartStopTimerAction received calls Stop on its timer, whatever its
-                // current state.
-                s.Timer.Stop();
+                // A running timer is stopped and a stopped one started.
+                if (s.Timer.IsRunning) s.Timer.Stop(); else s.Timer.Start();
             }).Until(OnError).DisposedBy(disposables);
             
             return disposables;

@@ -748,11 +748,9 @@ namespace BelvoVio.Features.Matters.MatterList
 
             _app.Party.PartySubscription.Where(s => s is PartyMattersMasterQuery).UpdateUIWith(s =>
             {
-                // Unlike the matter handler, a party reply with a stale query id clears the list
-                // and resets the continuation instead of being ignored.
+                // As in the matter handler, a party reply with a stale query id is ignored.
                 if (s.QueryId != _continuation.TokenID)
                 {
-                    ClearMatters();
                     return;
                 }
 

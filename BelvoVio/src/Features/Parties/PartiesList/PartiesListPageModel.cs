@@ -280,6 +280,7 @@ namespace BelvoVio.Features.Parties.PartiesList
         public void Configure(Cfg cfg)
         {
             AskedBy = cfg.AskedBy;
+            _defaultParty = cfg.DefaultParty;
             
             EmptyListText = "Please enter a search to populate the list";
             
@@ -420,8 +421,8 @@ namespace BelvoVio.Features.Parties.PartiesList
                     // re-inserted at the top before fresh results arrive.
                     ClearParties();
                     // Only the search text is passed, so the current TypeFilter is kept by
-                    // GetPartyQuery.
-                    return GetPartyQuery(SearchFilter);
+                    // GetPartyQuery; the list ClearParties left is not cleared again.
+                    return GetPartyQuery(SearchFilter, shouldClear: false);
                 })
                 .PipeTo(partyQuery).DisposedBy(disp);
 

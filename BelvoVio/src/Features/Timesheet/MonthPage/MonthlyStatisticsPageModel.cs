@@ -250,13 +250,13 @@ namespace BelvoVio.Features.Timesheet.MonthPage {
             // page appears. Cells read the setting again when they are built.
             _mode = _app.Settings.TimeCaptureMode;
             var onHide = new CompositeDisposable ();
-			// onHide owns every subscription made in SetupStats. Disposing it ends the refresh
-			// reaction and the result handler.
+			// onHide owns every subscription made in SetupStats. It is handed back, so hiding the
+			// page disposes it and ends the refresh reaction and the result handler.
 			SetupStats (onHide);
 			// The configured figures are already on screen at this point, so the spinner is turned
 			// off before the server replies.
 			IsLoading = false;
-            return base.ShowLongRunning ();
+            return Observable.Return<IDisposable> (onHide);
         }
 
 	    private void SetupStats (CompositeDisposable onHide)

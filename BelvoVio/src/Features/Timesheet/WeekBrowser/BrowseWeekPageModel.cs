@@ -390,11 +390,10 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                                         .UpdateUIWith(filteredActivities =>
                                         {
                                             // The menu is rebuilt only when the JSON hash of the
-                                            // current buttons differs from the stored one. The
-                                            // hash is taken again after the rebuild, so an
-                                            // emission that leaves the buttons unchanged skips the
+                                            // incoming activities differs from the stored one, so
+                                            // an emission that leaves them unchanged skips the
                                             // work.
-                                            if(MenuButtons.ToJson().GetHashCode() != MenuHash)
+                                            if(filteredActivities.ToJson().GetHashCode() != MenuHash)
                                             {
                                                 DefaultActivities = filteredActivities.Where(s => s.DefaultButton).ToArray();
                                                 MenuButtons = DefaultActivities.Select(s =>
@@ -418,7 +417,7 @@ namespace BelvoVio.Features.Timesheet.WeekBrowser
                                                     return button;
                                                 }).ToArray();
 
-                                                MenuHash = MenuButtons.ToJson().GetHashCode();
+                                                MenuHash = filteredActivities.ToJson().GetHashCode();
                                             }
 
 
