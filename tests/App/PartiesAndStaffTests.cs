@@ -20,6 +20,7 @@ namespace BelvoVio.Tests.App
             _device.Send($"type {_device.NumberOf("user ID:")} anne@acmelegal.example");
             _device.Send($"type {_device.NumberOf("password:")} Staff#2024");
             _device.Send($"tap {_device.NumberOf("[ Register ]")}");
+            _device.WaitFor("Show Timesheet");
         }
 
         public void Dispose()
