@@ -207,20 +207,26 @@ namespace BelvoVio.Tests.App
             }
         }
 
+        // From the home page: a new lead with its required fields, saved.
+        private static string SaveNewLead(Device device)
+        {
+            Tap(device, "New Lead");
+            device.WaitFor("Nature Of Enquiry:");
+            device.Send($"type {device.NumberOf("Nature Of Enquiry:")} Buying a house");
+            device.Send($"type {device.NumberOf("First Name:")} Tom");
+            device.Send($"type {device.NumberOf("Last Name:")} Baker");
+            device.Send($"type {device.NumberOf("Email:")} tom@mail.example");
+            device.Send($"type {device.NumberOf("Source:")} Referral");
+            return device.Send("tap 1");
+        }
+
         [Fact]
         public void A_new_lead_is_saved_and_assigned_to_a_staff_member()
         {
             using (var device = Launch())
             {
                 LogIn(device);
-                Tap(device, "New Lead");
-                device.WaitFor("Nature Of Enquiry:");
-                device.Send($"type {device.NumberOf("Nature Of Enquiry:")} Buying a house");
-                device.Send($"type {device.NumberOf("First Name:")} Tom");
-                device.Send($"type {device.NumberOf("Last Name:")} Baker");
-                device.Send($"type {device.NumberOf("Email:")} tom@mail.example");
-                device.Send($"type {device.NumberOf("Source:")} Referral");
-                Assert.Contains("Would you like to assign the lead?", device.Send("tap 1"));
+                Assert.Contains("Would you like to assign the lead?", SaveNewLead(device));
 
                 device.Send("tap 1");
                 device.Send($"type {device.NumberOf("Search Staff")} Brian");
@@ -240,14 +246,7 @@ namespace BelvoVio.Tests.App
             using (var device = Launch())
             {
                 LogIn(device);
-                Tap(device, "New Lead");
-                device.WaitFor("Nature Of Enquiry:");
-                device.Send($"type {device.NumberOf("Nature Of Enquiry:")} Buying a house");
-                device.Send($"type {device.NumberOf("First Name:")} Tom");
-                device.Send($"type {device.NumberOf("Last Name:")} Baker");
-                device.Send($"type {device.NumberOf("Email:")} tom@mail.example");
-                device.Send($"type {device.NumberOf("Source:")} Referral");
-                Assert.Contains("Would you like to assign the lead?", device.Send("tap 1"));
+                Assert.Contains("Would you like to assign the lead?", SaveNewLead(device));
                 device.Send("tap 1");
                 device.Send("back");
                 // Back on the lead, whose source picker is empty again.
