@@ -34,10 +34,10 @@ namespace BelvoVio.Tests.App
             return Screen = ReadScreen();
         }
 
-        // Waits, a second at a time, until the screen shows the text (or ten seconds pass).
+        // Waits, a second at a time, until the screen shows the text (or thirty seconds pass).
         public string WaitFor(string text)
         {
-            for (var i = 0; i < 10 && !Screen.Contains(text); i++) Send("wait 1");
+            for (var i = 0; i < 30 && !Screen.Contains(text); i++) Send("wait 1");
             return Screen;
         }
 

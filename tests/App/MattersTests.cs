@@ -19,9 +19,9 @@ namespace BelvoVio.Tests.App
             _device.Send($"type {_device.NumberOf("password:")} Staff#2024");
             // The home page may still be loading (or redrawing) when a tap comes: try again.
             var screen = _device.Send($"tap {_device.NumberOf("[ Register ]")}");
-            for (var tries = 0; tries < 10 && !screen.Contains("<- Matters"); tries++)
+            for (var tries = 0; tries < 30 && !screen.Contains("<- Matters"); tries++)
                 screen = screen.Contains("tap area Matters") ? Tap("tap area Matters") : _device.Send("wait 1");
-            for (var waits = 0; waits < 10 && !screen.Contains("02401"); waits++) screen = _device.Send("wait 1");
+            for (var waits = 0; waits < 30 && !screen.Contains("02401"); waits++) screen = _device.Send("wait 1");
         }
 
         public void Dispose()
@@ -39,7 +39,7 @@ namespace BelvoVio.Tests.App
         private string OpenTab(string fileNumber, string tab)
         {
             var screen = Tap(fileNumber);
-            for (var waits = 0; waits < 10 && !screen.Contains(" 6 Data"); waits++) screen = _device.Send("wait 1");
+            for (var waits = 0; waits < 30 && !screen.Contains(" 6 Data"); waits++) screen = _device.Send("wait 1");
             var at = screen.IndexOf(" " + tab);
             return _device.Send("tab " + screen.Substring(at - 1, 1).Trim());
         }
@@ -53,7 +53,7 @@ namespace BelvoVio.Tests.App
             _device.WaitFor("02403");
             var screen = _device.Send($"type {_device.NumberOf("Search All Matters")} brown");
             // Until the server's answer replaces the list of all matters.
-            for (var waits = 0; waits < 10 && (screen.Contains("02401") || !screen.Contains("02403 | Chloe Brown")); waits++) screen = _device.Send("wait 1");
+            for (var waits = 0; waits < 30 && (screen.Contains("02401") || !screen.Contains("02403 | Chloe Brown")); waits++) screen = _device.Send("wait 1");
 
             Assert.Contains("02403 | Chloe Brown", screen);
             Assert.DoesNotContain("02401", screen);

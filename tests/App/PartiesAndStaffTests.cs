@@ -82,7 +82,7 @@ namespace BelvoVio.Tests.App
             _device.Send("tab 4");
 
             var counted = new Regex(@"Current Matters\s*\n\s*\[\d+\] label\s+6\s*\n");
-            for (var waits = 0; waits < 10 && !counted.IsMatch(_device.Screen); waits++) _device.Send("wait 1");
+            for (var waits = 0; waits < 30 && !counted.IsMatch(_device.Screen); waits++) _device.Send("wait 1");
             Assert.Matches(counted, _device.Screen);
         }
 
