@@ -121,7 +121,7 @@ namespace BelvoVio.Tests.App
             screen = Tap("[ Send ]");
 
             Assert.Contains("Anna Smith", screen);
-            Assert.Contains(_server.Output, l => l.Contains("mutation createPendingComment user=anna.smith@mail.example"));
+            Assert.Contains(_server.WaitFor(_device, "mutation createPendingComment user=anna.smith@mail.example"), l => l.Contains("mutation createPendingComment user=anna.smith@mail.example"));
         }
     }
 }

@@ -107,11 +107,12 @@ namespace BelvoVio.Tests.App
             _device.Send("tab 2");
             Tap("Create New Note");
             _device.Send($"type {_device.NumberOf("editor")} Met about the will");
-            var screen = _device.Send("tap 1");
+            _device.Send("tap 1");
 
+            var screen = _device.WaitFor("<2 Notes>");
             Assert.Contains("<2 Notes>", screen);
             Assert.Contains("Anne Carter - " + DateTime.Now.ToString("dd MMM yyyy") + " | Met about the will", screen);
-            Assert.Contains(_server.Output, l => l.Contains("mutation createPendingPartyComment"));
+            Assert.Contains(_server.WaitFor(_device, "mutation createPendingPartyComment"), l => l.Contains("mutation createPendingPartyComment"));
         }
 
         [Fact]
@@ -124,7 +125,7 @@ namespace BelvoVio.Tests.App
             _device.Send($"type {_device.NumberOf("editor")} Spoke to the agent");
 
             Assert.Contains("Show Timesheet", _device.Send("tap 1"));
-            Assert.Contains(_server.Output, l => l.Contains("mutation createPendingComment"));
+            Assert.Contains(_server.WaitFor(_device, "mutation createPendingComment"), l => l.Contains("mutation createPendingComment"));
         }
 
         [Fact]

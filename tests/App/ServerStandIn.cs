@@ -44,6 +44,13 @@ namespace BelvoVio.Tests.App
 
         public string[] Output { get { lock (_output) return _output.ToArray(); } }
 
+        // Waits, a second at a time, until the server has printed a line holding the text (or thirty seconds pass).
+        public string[] WaitFor(Device device, string text)
+        {
+            for (var i = 0; i < 30 && !Output.Any(l => l.Contains(text)); i++) device.Send("wait 1");
+            return Output;
+        }
+
         public void Dispose()
         {
             if (!_process.HasExited) _process.Kill();

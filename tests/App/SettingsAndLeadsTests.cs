@@ -47,8 +47,7 @@ namespace BelvoVio.Tests.App
         // Changed settings go to the server at the next of the app's ten-second ticks.
         private void WaitForSettingsPush(Device device)
         {
-            for (var i = 0; i < 12 && !_server.Output.Any(l => l.Contains("mutation updateLocalSettings")); i++) device.Send("wait 1");
-            Assert.Contains(_server.Output, l => l.Contains("mutation updateLocalSettings"));
+            Assert.Contains(_server.WaitFor(device, "mutation updateLocalSettings"), l => l.Contains("mutation updateLocalSettings"));
         }
 
         [Fact]
@@ -61,7 +60,7 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("Do you want to reset anne@acmelegal.example's password?", Tap(device, "Reset Password?"));
 
                 Assert.Contains("If you are a registered user an email will be sent", device.Send("tap 1"));
-                Assert.Contains(_server.Output, l => l.Contains("password reset mail for anne@acmelegal.example"));
+                Assert.Contains(_server.WaitFor(device, "password reset mail for anne@acmelegal.example"), l => l.Contains("password reset mail for anne@acmelegal.example"));
             }
         }
 
@@ -114,7 +113,7 @@ namespace BelvoVio.Tests.App
                 Assert.Contains("User – anne@acmelegal.example", screen);
 
                 Assert.Contains("Thanks, we have received your information", device.Send($"hold {device.NumberOf("BelvoVio Mobile")}"));
-                Assert.Contains(_server.Output, l => l.Contains("/api/telemetry/tracktrace 200"));
+                Assert.Contains(_server.WaitFor(device, "/api/telemetry/tracktrace 200"), l => l.Contains("/api/telemetry/tracktrace 200"));
             }
         }
 
@@ -235,8 +234,8 @@ namespace BelvoVio.Tests.App
                 var screen = device.Send("tap 1");
 
                 Assert.Contains("Show Timesheet", screen);
-                Assert.Contains(_server.Output, l => l.Contains("mutation createLead") && !l.Contains("errors"));
-                Assert.Contains(_server.Output, l => l.Contains("mutation assignStaffToLead") && !l.Contains("errors"));
+                Assert.Contains(_server.WaitFor(device, "mutation createLead"), l => l.Contains("mutation createLead") && !l.Contains("errors"));
+                Assert.Contains(_server.WaitFor(device, "mutation assignStaffToLead"), l => l.Contains("mutation assignStaffToLead") && !l.Contains("errors"));
             }
         }
 
